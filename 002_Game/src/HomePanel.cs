@@ -1,0 +1,207 @@
+using Views;
+using Framework.UI;
+using FJson;
+using IcecreamView;
+using Framework.Utils.UITools;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class HomePanel : IC_AbstractModule
+{
+    #region ui组件
+    public Button NewsBtn;
+    public Button SettingBtn;
+    public Button SeedBtn;
+    public Button ArchiveBtn;
+    public Image IsReadNew;
+    public Button AddmMoney;
+    public TextNumber TotalMoney;
+    public Transform PlantRoot;
+
+    public SceneIntroAnimator sceneAim;
+    #endregion
+
+    #region 私有成员变量
+    private Image NesImage;
+    #endregion
+    /// <summary>
+    /// Events bound here are unbound in OnCloseView; if the view is opened again without
+    /// reinitialising, no handlers are bound.
+    /// </summary>
+    public override void OnInitView()
+    {
+        // 当货币被使用时刷新uI show
+        print("初始化主页");
+        RefresMoney();
+        SeedBtn.onClick.AddListener(OnSeedBtnClick);
+        NewsBtn.onClick.AddListener(OnNewsBtnClick);
+        SettingBtn.onClick.AddListener(OnSettingBtnClick);
+        ArchiveBtn.onClick.AddListener(OnArchiveBtnClick);
+        AddmMoney.onClick.AddListener(OnAddMoneyClick);
+        // RenderSystem gets the plant root before Render runs, because Render draws the plant
+        // through it.
+        RenderSystem.Instance.plantRoot = PlantRoot;
+
+        // The methods are overloaded by name; the EventArg overloads match these bindings, and the
+        // parameterless RefresMoney is for direct calls.
+        IC_Controller.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
+        IC_Controller.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
+
+        Render();
+    }
+
+    void Render()
+    {
+        if (Account.Instance.AccountGameData.CultivateData != null)
+        {
+            RenderSystem.Instance.Init();
+            RenderSystem.Instance.Render();
+        }
+    }
+
+    /// <summary>
+    /// A zero balance is topped up with 1000 each time the view opens, and an empty news list gets
+    /// a first news item.
+    /// </summary>
+    public override void OnOpenView(IC_ViewData parameters)
+    {
+        if (Account.Instance.AccountGameData.GoldCurrency == 0)
+        {
+            IC_UIEventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, (int)1000);
+        }
+
+        //判断是否有新闻
+        if (Account.Instance.AccountGameData.PlayerNewsData.Length == 0)
+        {
+            NewsEventSystem.Instance.CreateNews(1);
+        }
+        RefresMoney();
+
+    }
+
+    public void OnClick_ToCG()
+    {
+        IC_Controller.Instance.OpenView("CGLoadingPanel");
+    }
+
+    private void OnAddMoneyClick()
+    {
+        IC_UIEventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, 500);
+        RefresMoney();
+    }
+
+    private void RefresMoney()
+    {
+        // Animates the displayed number to the current balance over 0.25 s.
+        TotalMoney.ToNumber(Account.Instance.AccountGameData.GoldCurrency, 0.25f, null);
+    }
+    public override void OnCloseView()
+    {
+        IC_Controller.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
+        IC_Controller.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
+
+    }
+
+    private void RefreshNews(EventArg eventArg)
+    {
+        // The marker is shown when isNewsRead is true, following the flag exactly as named.
+        if (Account.Instance.AccountGameData.PlayerNewsData.isNewsRead)
+        {
+            IsReadNew.gameObject.SetActive(true);
+        }
+        else
+        {
+            IsReadNew.gameObject.SetActive(false);
+        }
+    }
+
+    private void RefresMoney(EventArg eventArg)
+    {
+        TotalMoney.ToNumber(Account.Instance.AccountGameData.GoldCurrency, 0.25f, null);
+    }
+
+    public override void OnFocusActive()
+    {
+        if (Account.Instance.AccountGameData.PlayerNewsData.isNewsRead)
+        {
+            IsReadNew.gameObject.SetActive(true);
+        }
+        else
+        {
+            IsReadNew.gameObject.SetActive(false);
+        }
+    }
+    /// <summary>
+    /// 点击新闻按钮
+    /// </summary>
+    private void OnNewsBtnClick()
+    {
+        IC_Controller.Instance.OpenView("NewsPanel");
+    }
+
+
+    /// <summary>
+    /// Seed button: a finished plant goes to assessment, an unfinished one to cultivation, and with
+    /// no plant the seed library opens directly.
+    /// </summary>
+    private void OnSeedBtnClick()
+    {
+        if (Account.Instance.AccountGameData.CultivateData != null)
+        {
+            if (Account.Instance.AccountGameData.CultivateData.HasFinalStage())
+            {
+                UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
+                {
+                    IC_Controller.Instance.OpenView("AssessmentLoadingPanel");
+                });
+            }
+            else
+            {
+                UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前有正在植物培养，是否前往控制台喵", () =>
+                {
+                    IC_Controller.Instance.OpenView("CultivatePanel");
+                });
+            }
+        }
+        else
+        {
+            IC_Controller.Instance.OpenView("ArchivePanel");
+        }
+    }
+
+    private void OnSettingBtnClick()
+    {
+        IC_Controller.Instance.OpenView("SettingPanel");
+    }
+
+
+    private void OnArchiveBtnClick()
+    {
+        if (Account.Instance.AccountGameData.CultivateData != null)
+        {
+            if (Account.Instance.AccountGameData.CultivateData.HasFinalStage())
+            {
+                UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
+                {
+                    IC_Controller.Instance.OpenView("AssessmentLoadingPanel");
+                });
+                // Runs immediately, not in the dialog callback, so the stats are multiplied on
+                // every click even if the player cancels.
+                Account.Instance.AccountGameData.CultivateData.plantBaseData *= StringUtils.DecodeRangeNumList(RofManagerConfig.Instance.RofCropsTable.GetDataByID(Account.Instance.AccountGameData.CultivateData.CurrCropId).ExtOffset);
+            }
+            else
+            {
+                IC_Controller.Instance.OpenView("CultivatePanel");
+            }
+        }
+        else if (Account.Instance.AccountGameData.CultivateData == null)
+        {
+            UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前没有植物培养，是否前往种子库喵", () =>
+            {
+                IC_Controller.Instance.OpenView("ArchivePanel");
+            });
+        }
+
+    }
+}

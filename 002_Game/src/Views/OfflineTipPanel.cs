@@ -1,0 +1,51 @@
+using System.GameManager;
+using System.OfflineSystem;
+using Framework.Audio;
+using Framework.Utils;
+using Framework.Utils.AudioController;
+using Framework.Utils.Extend;
+using Framework.Utils.UITools;
+using IcecreamView;
+using TMPro;
+using Script.Core.Utils.Extend;
+using UnityEngine.UI;
+using Unity.Mathematics;
+using UnityEngine;
+
+namespace Views {
+/// <summary>
+/// Tip shown after returning from offline, listing the time away and the reward.
+/// </summary>
+public class OfflineTipPanel : IC_AbstractModule {
+    [SerializeField] private TMP_Text _content;
+    [SerializeField] private Button _getBtn;
+    public override void OnInitView() {
+        _getBtn.onClick.AddListener(OnClick_GetAward, SeAudio.Btn_Click);
+    }
+
+    public override void OnOpenView(IC_ViewData parameters) {
+        var offlineTimeSpan = MgrBase<OfflineMgr>.Instance.OfflineTimeSpan;
+        double offlineSeconds = offlineTimeSpan.TotalSeconds;
+        double offlineMinutes = offlineTimeSpan.TotalMinutes;
+        double ofllineAwardTotal = Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes;
+        // math.min caps this at 1, so the amount shown here is either 0 or 1.
+        int awardWithAD = (int)math.min(ofllineAwardTotal * 0.1f, 1);
+        // The current text is used as the format template, so a second open formats text that has
+        // already been filled in.
+        _content.text = string.Format(_content.text, offlineSeconds.ShowSecondsTime(), awardWithAD.ShowText(),
+            ofllineAwardTotal.ShowText(), NumberShowText.ShowSecondsTime(Account.Instance.AccountGameData.GetMaxOfflineDuration*60));
+    }
+
+    private void OnClick_GetAward() {
+        // Marks the offline check as done before granting gold and closing.
+        MgrMonoBase<GameManager>.Instance.HasCheckOffline = true;
+        double offlineMinutes = MgrBase<OfflineMgr>.Instance.OfflineTimeSpan.TotalMinutes;
+        // This repeats the capped formula from OnOpenView, so the gold granted matches the amount
+        // displayed.
+        int ofllineAwardTotal2 = (int)math.min(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
+        SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.AddGoldUI, ofllineAwardTotal2);
+        AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
+        ViewConnector.CloseView();
+    }
+}
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Framework.Utils.SingletonTemplate;
+using UnityEngine;
+
+namespace Framework.Utils
+{
+    public class DebugLogTrigger : MgrMonoBase<DebugLogTrigger>
+    {
+        string LogName;
+        private Queue<string> tempLog;
+        private float _curTime;
+        private bool _isLog;
+        protected override void InitMgr()
+        {
+            ClearLog();
+            tempLog = new Queue<string>();
+            // The threaded callback can run off the main thread while Update drains the same
+            // Queue.
+            Application.logMessageReceivedThreaded += LogMessage;
+            var timeSpan = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+            // The file name is the UTC start time in milliseconds, so each session writes its own
+            // file.
+            LogName = Convert.ToInt64(timeSpan.TotalMilliseconds).ToString();
+        }
+
+        void OnDestroy()
+        {
+            Application.logMessageReceivedThreaded -= LogMessage;
+            OnQuit();
+        }
+
+        void LogMessage(string condition, string stacktrace, LogType type)
+        {
+            // Nothing is queued until StartLog runs.
+            if (!_isLog) return;
+            string str = string.Format("[ {0} {1}] : {2} \n    -【{3}】\n", type.ToString(), DateTime.Now, condition, stacktrace);
+            tempLog.Enqueue(str);
+        }
+
+        void OnQuit()
+        {
+            SaveLog();
+        }
+
+        private float MaxUnit = 1;
+        /// <summary>
+        /// The queue is flushed to disk about once per MaxUnit second.
+        /// </summary>
+        void Update()
+        {
+            _curTime += Time.deltaTime;
+            if (_curTime >= MaxUnit)
+            {
+                _curTime = 0;
+                SaveLog();
+            }
+        }
+
+        public void StartLog()
+        {
+            _isLog = true;
+        }
+
+        string FullPath => FileHelper.UnityRootPath + "/log/" + LogName;
+        void ClearLog()
+        {
+        }
+
+        void SaveLog()
+        {
+            // An empty file is created first because FileMode.Open throws when the file is
+            // missing.
+            if (!FileHelper.CheckPath(FullPath))
+            {
+                FileHelper.WriteFile(FileHelper.UnityRootPath + "/log/", LogName, FileHelper.StringToArrayByteUtf8(""));
+            }
+
+            using (FileStream fStream = new FileStream(FullPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+            {
+                try
+                {
+                    while (tempLog.Count > 0)
+                    {
+                        string log = tempLog.Dequeue();
+                        // Each write moves to the end of the stream so the log only ever appends.
+                        fStream.Position = fStream.Length;
+                        var b = FileHelper.StringToArrayByteUtf8(log);
+                        fStream.Write(b, 0, b.Length);
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e);
+                    throw;
+                }
+            }
+
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using FJson.Core;
+using Unity.Mathematics;
+
+namespace Framework.Utils
+{
+    [Serializable]
+    [FSerializeBaseClass]
+    public class ESingeNumber : EData<float>
+    {
+
+        public ESingeNumber() : base(0f)
+        {
+        }
+
+        public ESingeNumber(float value = 0) : base(value)
+        {
+        }
+
+        public void Add(float value)
+        {
+            // Clamps at zero, so a negative add bottoms out at 0.
+            Write(math.max((Read + value), 0));
+        }
+    }
+}

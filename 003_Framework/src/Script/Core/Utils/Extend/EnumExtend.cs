@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+
+namespace Script.Core.Utils.Extend
+{
+    public static class EnumExtend
+    {
+        /// <summary>
+        /// A new Random is seeded on every call, so calls made close together can return the same
+        /// value.
+        /// </summary>
+        public static T RandomEnum<T>()
+        {
+            Array arrDropType = Enum.GetValues(typeof(T));
+            var random = new Random();
+
+            return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+        }
+
+        public static T RandomEnum<T>(this T value) where T : Enum
+        {
+            Array arrDropType = Enum.GetValues(typeof(T));
+            var random = new Random();
+
+            return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+        }
+
+        /// <summary>
+        /// If excludeValue is the enum's only value, this loop never ends.
+        /// </summary>
+        public static T RandomEnum<T>(this Enum value, T excludeValue) where T : Enum
+        {
+            Array arrDropType = Enum.GetValues(typeof(T));
+            var random = new Random();
+            var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+
+            while (result.Equals(excludeValue))
+            {
+                result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// If every value is excluded, this loop never ends.
+        /// </summary>
+        public static T RandomEnum<T>(this Enum value, T[] excludeValues) where T : Enum
+        {
+            Array arrDropType = Enum.GetValues(typeof(T));
+            var random = new Random();
+            var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+
+            while (Array.IndexOf(excludeValues, result) != -1)
+            {
+                result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            }
+
+            return result;
+        }
+
+        public static System.Collections.Generic.List<T> RandomEnumList<T>(int count)
+        {
+            // Clamping to the number of values stops the no-repeat loop below from spinning
+            // forever.
+            count = Math.Clamp(count, 0, Enum.GetValues(typeof(T)).Length);
+
+            Array allEnum = Enum.GetValues(typeof(T));
+            List<T> result = new List<T>();
+            
+            for (int i = 0; i < count; i++)
+            {
+                var random = new Random();
+                var t = (T) allEnum.GetValue(random.Next(allEnum.Length));
+
+                while (result.Contains(t))
+                {
+                    t = (T) allEnum.GetValue(random.Next(allEnum.Length));
+                }
+
+                result.Add(t);
+            }
+
+            return result;
+        }
+    }
+}

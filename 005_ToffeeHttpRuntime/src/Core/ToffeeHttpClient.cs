@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using ToffeeHttp.Runtime.Core.ResponseHandler;
+using UnityEngine.Networking;
+using Uri = System.Uri;
+
+namespace ToffeeHttp.Runtime.Core
+{
+    /// <summary>
+    /// Keeps named server groups and sends requests to them, or sends directly to a full URL.
+    /// </summary>
+    public class ToffeeHttpClient
+    {
+        #region 外网预留接口
+
+        Dictionary<string, HttpConfig> _httpConfigs = new Dictionary<string, HttpConfig>();
+
+
+        /// <summary>
+        /// Replaces the whole group table with the given dictionary, not a copy; null is ignored.
+        /// </summary>
+        public void SetServerConfig(Dictionary<string, HttpConfig> configs)
+        {
+            if (configs != null)
+            {
+                _httpConfigs = configs;
+            }
+        }
+
+
+        /// <summary>
+        /// Builds the request handler and channel with their parameterless constructors.
+        /// </summary>
+        public void AppendServer<T, T1>(
+            IRequestHeader requestHeader,
+            IResponseHandler responseHandler,
+            string serverPath,
+            int port,
+            int timeOut,
+            string serverGroup) where T : IRequestHandler, new() where T1 : IMsgChannel, new()
+        {
+            var handler = new T();
+            var channel = new T1();
+            AppendServer(handler, channel, requestHeader, responseHandler, serverPath, port, timeOut, serverGroup);
+        }
+
+        public void AppendServer(IRequestHandler requestHandler,
+            IMsgChannel channel,
+            IRequestHeader requestHeader,
+            IResponseHandler responseHandler,
+            string serverPath,
+            int port,
+            int timeOut,
+            string serverGroup)
+        {
+            // Re-registering a group name overwrites its earlier config.
+            _httpConfigs[serverGroup] =
+                new HttpConfig
+                {
+                    ServerPath = HttpCheck(serverPath),
+                    Port = port,
+                    TimeOut = timeOut,
+                    RequestHandler = requestHandler,
+                    MsgChannel = channel,
+                    RequestHeader = requestHeader,
+                    ResponseHandler = responseHandler,
+                };
+        }
+
+        public bool HasServer(string serverGroup)
+        {
+            return _httpConfigs.ContainsKey(serverGroup);
+        }
+        
+        
+        /// <summary>
+        /// HTTP请求封装方法
+        /// </summary>
+        /// <param name="uri"></param>
+        /// <param name="data"></param>
+        /// <param name="callback"></param>
+        /// <param name="timeOut"></param>
+        public void QuickHttpSend(string uri,
+            HttpRequestData data,
+            Action<HttpResponse> callback,int timeOut)
+        {
+            // Null handlers and channel fall back to the defaults in the main overload.
+            QuickHttpSend(uri, data, callback, null, null, null,timeOut);
+        }
+
+
+        public void QuickHttpSend(string uri,
+            HttpRequestData data, Action<HttpResponse> callback, IMsgChannel msgChannel,int outTime=3)
+        {
+            QuickHttpSend(uri, data, callback, null, null, msgChannel, outTime);
+        }
+
+        public void QuickHttpSend(string uri,
+            HttpRequestData data, Action<HttpResponse> callback
+            , IResponseHandler responseHandler = null
+            , IRequestHandler requestHandler = null
+            , IMsgChannel msgChannel = null
+            ,int outTime = 20)
+        {
+            // Missing parts fall back to GET/POST building, text decoding and always-accept
+            // responses.
+            requestHandler ??= new DefaultRequestHandler();
+            msgChannel ??= new MsgChannelDefault();
+            responseHandler ??= new NoneResponseHandler();
+
+            var request = new HttpRequest(responseHandler, requestHandler, msgChannel, new Uri(HttpCheck(uri)), data);
+            // Timeout in seconds; the direct path skips any request header hook.
+            request.webRequest.timeout = outTime;
+            //开始HTTP请求发送
+            request.Send(callback);
+        }
+
+        #endregion
+
+
+        public void HttpSend(string serverGroup,
+            string method,
+            HttpRequestData data,
+            Action<HttpResponse> callback)
+        {
+            var request = CreateHttpRequest(method, data, serverGroup);
+            //开始网络请求
+            request.Send(callback);
+        }
+
+        public HttpRequest CreateHttpRequest(string method,
+            HttpRequestData data,
+            string serverGroup)
+        {
+            // Unknown groups throw rather than sending to a default server.
+            if (!_httpConfigs.ContainsKey(serverGroup))
+            {
+                throw new Exception("无效ServerGroup，请检查是否配置了指定服务器接口");
+            }
+
+            HttpConfig config = _httpConfigs[serverGroup];
+            var uri = new Uri(config.ServerPath + ":" + config.Port + method);
+            var request = new HttpRequest(config.ResponseHandler, config.RequestHandler, config.MsgChannel, uri, data);
+            request.webRequest.timeout = config.TimeOut;
+            // Runs after the timeout is set and before sending, so the hook sees the final
+            // request.
+            config.RequestHeader.OnBeforeRequest(request.webRequest, data);
+            return request;
+        }
+
+        string HttpCheck(string url)
+        {
+            if (url.IndexOf("http://", StringComparison.OrdinalIgnoreCase) == -1 &&
+                url.IndexOf("https://", StringComparison.OrdinalIgnoreCase) == -1)
+                url = url.Insert(0, "http://");
+            return url;
+        }
+    }
+}
