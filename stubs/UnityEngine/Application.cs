@@ -1,0 +1,120 @@
+// Stand-in for Unity's Application: the save folder from GAME_DATA_PATH, the Assets folder, Quit and the log callbacks.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese = 6,
+        English = 10,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
+        Unknown = 42
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static event LogCallback logMessageReceivedThreaded;
+        public static event Action quitting;
+        public static event Action<bool> focusChanged;
+
+        private static string _persistentDataPath;
+        private static string _assetsPath;
+
+        /// <summary>The save folder: GAME_DATA_PATH when set, else ~/.local/share/Game.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (_persistentDataPath != null) return _persistentDataPath;
+                var env = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                var path = string.IsNullOrEmpty(env)
+                    ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "Game")
+                    : env;
+                Directory.CreateDirectory(path);
+                return path;
+            }
+            set => _persistentDataPath = value;
+        }
+
+        /// <summary>The project's Assets folder; found upwards from the working folder unless set.</summary>
+        public static string dataPath
+        {
+            get
+            {
+                if (_assetsPath != null) return _assetsPath;
+                for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); dir != null; dir = dir.Parent)
+                {
+                    var candidate = Path.Combine(dir.FullName, "Assets");
+                    if (Directory.Exists(candidate)) return _assetsPath = candidate;
+                }
+                for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+                {
+                    var candidate = Path.Combine(dir.FullName, "Assets");
+                    if (Directory.Exists(candidate)) return _assetsPath = candidate;
+                }
+                return _assetsPath = Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+            }
+            set => _assetsPath = value;
+        }
+
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string temporaryCachePath => Path.Combine(persistentDataPath, "Temp");
+        public static string version => ProjectSettings.Get("bundleVersion", "0.0.0");
+        public static string identifier => ProjectSettings.Get("applicationIdentifier", "");
+        public static string productName => ProjectSettings.Get("productName", "");
+        public static string companyName => ProjectSettings.Get("companyName", "");
+        public static string unityVersion => "2022.3";
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isMobilePlatform => true;
+        public static bool isFocused => true;
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
+
+        public static void Quit()
+        {
+            quitting?.Invoke();
+            EngineLoop.Quit();
+        }
+
+        public static void Quit(int exitCode) => Quit();
+
+        public static void OpenURL(string url) => Debug.Log($"[Application.OpenURL] {url}");
+
+        internal static void CallLog(string condition, LogType type, string stackTrace = "")
+        {
+            logMessageReceived?.Invoke(condition, stackTrace ?? "", type);
+            logMessageReceivedThreaded?.Invoke(condition, stackTrace ?? "", type);
+        }
+
+        internal static void CallFocus(bool focus) => focusChanged?.Invoke(focus);
+    }
+}

@@ -1,0 +1,198 @@
+// Stand-in for Unity's player loop: steps frames of 1/30 s of game time for the Player and the tests.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        public const float FrameTime = 1f / 30f;
+
+        internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<(Object obj, float at)> DestroyQueue = new List<(Object, float)>();
+        private static readonly List<Invocation> Invocations = new List<Invocation>();
+        private static readonly List<Action> UpdateHooks = new List<Action>();
+        private static readonly List<Action> LateUpdateHooks = new List<Action>();
+        private static readonly List<Action> MainThreadQueue = new List<Action>();
+
+        private class Invocation
+        {
+            public MonoBehaviour owner;
+            public string method;
+            public float at;
+            public float repeat;
+        }
+
+        /// <summary>True once Application.Quit was called.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>Runs after the MonoBehaviours' Update each frame (tween, task and web request stand-ins).</summary>
+        public static void AddUpdateHook(Action hook) => UpdateHooks.Add(hook);
+
+        public static void RemoveUpdateHook(Action hook) => UpdateHooks.Remove(hook);
+
+        public static void AddLateUpdateHook(Action hook) => LateUpdateHooks.Add(hook);
+
+        /// <summary>Queues work from another thread to run on the loop's next frame.</summary>
+        public static void Post(Action action)
+        {
+            lock (MainThreadQueue) MainThreadQueue.Add(action);
+        }
+
+        /// <summary>Steps one frame.</summary>
+        public static void Step()
+        {
+            Time.Advance(FrameTime);
+            Action[] posted;
+            lock (MainThreadQueue)
+            {
+                posted = MainThreadQueue.ToArray();
+                MainThreadQueue.Clear();
+            }
+            foreach (var a in posted) Guard(a);
+            RunStarts();
+            foreach (var mb in behaviours.ToArray())
+            {
+                if (mb.started && Live(mb)) mb.Send("Update");
+            }
+            foreach (var c in coroutines.ToArray())
+            {
+                if (!c.atEndOfFrame && c.Ready) c.Advance();
+            }
+            RunInvokes();
+            foreach (var hook in UpdateHooks.ToArray()) Guard(hook);
+            RunStarts();
+            foreach (var mb in behaviours.ToArray())
+            {
+                if (mb.started && Live(mb)) mb.Send("LateUpdate");
+            }
+            foreach (var hook in LateUpdateHooks.ToArray()) Guard(hook);
+            foreach (var c in coroutines.ToArray())
+            {
+                if (c.atEndOfFrame && c.Ready) c.Advance();
+            }
+            RunDestroys();
+        }
+
+        /// <summary>Steps frames for the given seconds of game time.</summary>
+        public static void Run(float seconds)
+        {
+            int frames = Mathf.RoundToInt(seconds / FrameTime);
+            for (int i = 0; i < frames && !QuitRequested; i++) Step();
+        }
+
+        /// <summary>Steps frames until the condition holds or the seconds run out; true when it held.</summary>
+        public static bool RunUntil(Func<bool> condition, float maxSeconds = 60)
+        {
+            int frames = Mathf.RoundToInt(maxSeconds / FrameTime);
+            for (int i = 0; i < frames; i++)
+            {
+                if (condition()) return true;
+                Step();
+            }
+            return condition();
+        }
+
+        private static void Guard(Action a)
+        {
+            try
+            {
+                a();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        private static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+
+        private static void RunStarts()
+        {
+            bool any = true;
+            while (any)
+            {
+                any = false;
+                foreach (var mb in behaviours.ToArray())
+                {
+                    if (!mb.started && Live(mb))
+                    {
+                        any = true;
+                        mb.RunStart();
+                    }
+                }
+            }
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            DestroyQueue.Add((obj, Time.time + delay));
+        }
+
+        private static void RunDestroys()
+        {
+            foreach (var item in DestroyQueue.ToArray())
+            {
+                if (item.at > Time.time + 1e-4f) continue;
+                DestroyQueue.Remove(item);
+                if (item.obj != null) item.obj.DestroyNow();
+            }
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        {
+            Invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+        }
+
+        internal static void CancelInvokes(MonoBehaviour owner, string method = null)
+        {
+            Invocations.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
+            Invocations.Any(i => i.owner == (object)owner && (method == null || i.method == method));
+
+        private static void RunInvokes()
+        {
+            foreach (var inv in Invocations.ToArray())
+            {
+                if (inv.at > Time.time + 1e-4f) continue;
+                if (inv.repeat > 0) inv.at += inv.repeat;
+                else Invocations.Remove(inv);
+                if (inv.owner == null || !inv.owner.gameObject.activeInHierarchy) continue;
+                var m = inv.owner.GetType().GetMethod(inv.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                Guard(() => m?.Invoke(inv.owner, null));
+            }
+        }
+
+        /// <summary>Destroys every object and forgets every wait and hook's state, for a fresh start in the tests.</summary>
+        public static void Reset()
+        {
+            foreach (var go in GameObject.sceneObjects.ToArray())
+            {
+                if (go.transform.parent == null) go.DestroyNow();
+            }
+            GameObject.sceneObjects.Clear();
+            behaviours.Clear();
+            coroutines.Clear();
+            DestroyQueue.Clear();
+            Invocations.Clear();
+            lock (MainThreadQueue) MainThreadQueue.Clear();
+            QuitRequested = false;
+            Time.Reset();
+            OnReset?.Invoke();
+        }
+
+        /// <summary>Lets the other stand-ins drop their state on Reset.</summary>
+        public static event Action OnReset;
+
+        internal static void Quit()
+        {
+            foreach (var mb in behaviours.ToArray()) mb.Send("OnApplicationQuit");
+            QuitRequested = true;
+        }
+    }
+}

@@ -1,0 +1,230 @@
+// Stand-in for Unity's Transform: the hierarchy, sibling order, local and world position, rotation and scale.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [NonSerialized] internal Transform parentField;
+        [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
+        private Vector3 _localPosition;
+        private Quaternion _localRotation = Quaternion.identity;
+        private Vector3 _localScale = Vector3.one;
+
+        protected internal Transform()
+        {
+        }
+
+        public Transform parent
+        {
+            get => parentField;
+            set => SetParent(value, true);
+        }
+
+        public Transform root
+        {
+            get
+            {
+                var t = this;
+                while (t.parentField != null) t = t.parentField;
+                return t;
+            }
+        }
+
+        public int childCount => children.Count;
+
+        public Transform GetChild(int index) => children[index];
+
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == parentField) return;
+            Vector3 pos = position;
+            Quaternion rot = rotation;
+            Vector3 scale = lossyScale;
+            DetachFromParent();
+            if (p != null)
+            {
+                AttachTo(p);
+            }
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                var ps = parentField != null ? parentField.lossyScale : Vector3.one;
+                _localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            if (p != null && p.gameObject.inScene) gameObject.AddToScene();
+            gameObject.RefreshActive();
+        }
+
+        private static float Div(float a, float b) => b == 0 ? a : a / b;
+
+        internal void AttachTo(Transform p)
+        {
+            parentField = p;
+            p.children.Add(this);
+        }
+
+        internal void DetachFromParent()
+        {
+            if (parentField == null) return;
+            parentField.children.Remove(this);
+            parentField = null;
+        }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (var t = this; t != null; t = t.parentField)
+                if (t == p) return true;
+            return false;
+        }
+
+        public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentField == null) return;
+            var list = parentField.children;
+            list.Remove(this);
+            list.Insert(Math.Clamp(index, 0, list.Count), this);
+        }
+
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+
+        /// <summary>A child by name, or by a path of names.</summary>
+        public Transform Find(string n)
+        {
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (var c in t.children)
+                {
+                    if (c.gameObject.name == part)
+                    {
+                        next = c;
+                        break;
+                    }
+                }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string n) => Find(n);
+
+        public void DetachChildren()
+        {
+            foreach (var c in children.ToArray()) c.SetParent(null);
+        }
+
+        public Vector3 localPosition
+        {
+            get => _localPosition;
+            set => _localPosition = value;
+        }
+
+        public Quaternion localRotation
+        {
+            get => _localRotation;
+            set => _localRotation = value;
+        }
+
+        public Vector3 localScale
+        {
+            get => _localScale;
+            set => _localScale = value;
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get => _localRotation.eulerAngles;
+            set => _localRotation = Quaternion.Euler(value);
+        }
+
+        public Vector3 eulerAngles
+        {
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
+        }
+
+        public Quaternion rotation
+        {
+            get => parentField == null ? _localRotation : parentField.rotation * _localRotation;
+            set => _localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
+        }
+
+        public Vector3 position
+        {
+            get => parentField == null ? _localPosition : parentField.TransformPoint(_localPosition);
+            set => _localPosition = parentField == null ? value : parentField.InverseTransformPoint(value);
+        }
+
+        public Vector3 lossyScale
+        {
+            get
+            {
+                if (parentField == null) return _localScale;
+                return Vector3.Scale(parentField.lossyScale, _localScale);
+            }
+        }
+
+        public Vector3 right => rotation * Vector3.right;
+
+        public Vector3 up => rotation * Vector3.up;
+
+        public Vector3 forward => rotation * Vector3.forward;
+
+        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var local = Quaternion.Inverse(rotation) * (p - position);
+            var s = lossyScale;
+            return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
+        }
+
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
+        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
+
+        public void SetPositionAndRotation(Vector3 p, Quaternion r)
+        {
+            position = p;
+            rotation = r;
+        }
+
+        public void Translate(Vector3 translation) => localPosition += translation;
+
+        public void Rotate(Vector3 eulers) => _localRotation = _localRotation * Quaternion.Euler(eulers);
+
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+
+        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
+
+        public void LookAt(Transform target) => LookAt(target.position);
+
+        internal void CopyFrom(Transform other)
+        {
+            parentField = other.parentField;
+            if (parentField != null) parentField.children[parentField.children.IndexOf(other)] = this;
+            children.AddRange(other.children);
+            foreach (var c in children) c.parentField = this;
+            _localPosition = other._localPosition;
+            _localRotation = other._localRotation;
+            _localScale = other._localScale;
+        }
+    }
+}
