@@ -61,10 +61,25 @@ namespace Framework.Utils
 
         private int ECode(T value, string code)
         {
-            // string.GetHashCode can differ between runtimes or processes, so a hash loaded from
-            // saved data may not match.
-            return (string.Format("{0}{1}{2}{3}{4}", value, code, value.GetHashCode(), value, value))
-                   .GetHashCode();
+            // The hash must be the same in every process, so that a hash loaded from saved data
+            // still matches.
+            return StableHash(string.Format("{0}{1}{2}{3}{4}", value, code, value.GetHashCode(), value, value));
+        }
+
+        /// <summary>
+        /// FNV-1a over the characters, unlike string.GetHashCode the same in every process
+        /// </summary>
+        private static int StableHash(string text)
+        {
+            unchecked
+            {
+                var hash = (int)2166136261;
+                foreach (var c in text)
+                {
+                    hash = (hash ^ c) * 16777619;
+                }
+                return hash;
+            }
         }
     }
 }

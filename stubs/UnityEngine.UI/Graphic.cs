@@ -1,0 +1,76 @@
+// Stand-in for Unity UI's Graphic and MaskableGraphic: colour, material and raycast target; nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private Material m_Material;
+        [SerializeField] private bool m_RaycastTarget = true;
+
+        public virtual Color color
+        {
+            get => m_Color;
+            set => m_Color = value;
+        }
+
+        public virtual Material material
+        {
+            get => m_Material != null ? m_Material : defaultMaterial;
+            set => m_Material = value;
+        }
+
+        public static Material defaultGraphicMaterial { get; } = new Material(Shader.Find("UI/Default"));
+
+        public virtual Material defaultMaterial => defaultGraphicMaterial;
+
+        public virtual Material materialForRendering => material;
+
+        public virtual Texture mainTexture => null;
+
+        public bool raycastTarget
+        {
+            get => m_RaycastTarget;
+            set => m_RaycastTarget = value;
+        }
+
+        public RectTransform rectTransform => (RectTransform)transform;
+
+        public Canvas canvas => GetComponentInParent<Canvas>();
+
+        public virtual void SetAllDirty()
+        {
+        }
+
+        public virtual void SetVerticesDirty()
+        {
+        }
+
+        public virtual void SetMaterialDirty()
+        {
+        }
+
+        public virtual void SetNativeSize()
+        {
+        }
+
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            var c = m_Color;
+            c.a = alpha;
+            m_Color = c;
+        }
+
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            m_Color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, m_Color.a);
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+}

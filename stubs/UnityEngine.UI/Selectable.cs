@@ -1,0 +1,166 @@
+// Stand-in for Unity UI's Selectable, Button, Toggle and Slider: the state and events that the game's code uses.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set => m_Interactable = value;
+        }
+
+        public Graphic targetGraphic
+        {
+            get => m_TargetGraphic;
+            set => m_TargetGraphic = value;
+        }
+
+        /// <summary>Interactable here and in every CanvasGroup above that does not ignore its parents.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group == null || !group.enabled) continue;
+                if (!group.interactable) return false;
+                if (group.ignoreParentGroups) break;
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get => m_OnClick;
+            set => m_OnClick = value;
+        }
+
+        /// <summary>A click: the listeners run when the button is active and interactable.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] private bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            isOn = !isOn;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] private float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get => m_OnValueChanged;
+            set => m_OnValueChanged = value;
+        }
+
+        public float minValue
+        {
+            get => m_MinValue;
+            set
+            {
+                m_MinValue = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public float maxValue
+        {
+            get => m_MaxValue;
+            set
+            {
+                m_MaxValue = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public bool wholeNumbers
+        {
+            get => m_WholeNumbers;
+            set
+            {
+                m_WholeNumbers = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public virtual float value
+        {
+            get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
+            set => Set(value, true);
+        }
+
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
+            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
+        }
+
+        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+
+        /// <summary>Clamps to the range and, when the value changes, raises onValueChanged.</summary>
+        protected virtual void Set(float input, bool sendCallback)
+        {
+            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_WholeNumbers) v = Mathf.Round(v);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (sendCallback) m_OnValueChanged.Invoke(v);
+        }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for Unity's Camera: plain projection arithmetic for a camera looking along +z.
+namespace UnityEngine
+{
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = Color.black;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+
+        public static Camera main => Object.FindObjectsOfType<Camera>() is { Length: > 0 } all
+            ? System.Array.Find(all, c => c.CompareTag("MainCamera")) ?? all[0]
+            : null;
+
+        public float aspect => (float)Screen.width / Screen.height;
+
+        public int pixelWidth => Screen.width;
+
+        public int pixelHeight => Screen.height;
+
+        /// <summary>World units per pixel at the given depth in front of the camera.</summary>
+        private float UnitsPerPixel(float distance)
+        {
+            float halfHeight = orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return halfHeight * 2f / Screen.height;
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float upp = UnitsPerPixel(local.z);
+            if (upp == 0) upp = 1;
+            return new Vector3(local.x / upp + Screen.width * 0.5f, local.y / upp + Screen.height * 0.5f, local.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float upp = UnitsPerPixel(position.z);
+            var local = new Vector3((position.x - Screen.width * 0.5f) * upp, (position.y - Screen.height * 0.5f) * upp, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var s = WorldToScreenPoint(position);
+            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position) =>
+            ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
+    }
+
+    public static class RectTransformUtility
+    {
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) =>
+            cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
+
+        /// <summary>The screen point in the rect's local space, on the rect's plane.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world = cam == null
+                ? new Vector3(screenPoint.x, screenPoint.y, rect.position.z)
+                : cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z - cam.transform.position.z));
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local);
+            return rect.rect.Contains(local);
+        }
+    }
+}

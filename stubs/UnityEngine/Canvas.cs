@@ -1,0 +1,54 @@
+// Stand-in for Unity's Canvas and CanvasGroup: sorting and group alpha/interactable values; nothing is drawn.
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public int sortingOrder { get; set; }
+        public bool overrideSorting { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public float planeDistance { get; set; } = 100f;
+        public float scaleFactor { get; set; } = 1f;
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool m_BlocksRaycasts = true;
+        [SerializeField] private bool m_IgnoreParentGroups;
+
+        public float alpha
+        {
+            get => m_Alpha;
+            set => m_Alpha = Mathf.Clamp01(value);
+        }
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set => m_Interactable = value;
+        }
+
+        public bool blocksRaycasts
+        {
+            get => m_BlocksRaycasts;
+            set => m_BlocksRaycasts = value;
+        }
+
+        public bool ignoreParentGroups
+        {
+            get => m_IgnoreParentGroups;
+            set => m_IgnoreParentGroups = value;
+        }
+    }
+}

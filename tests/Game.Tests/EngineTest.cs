@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Base of the tests that run game code: a fresh engine, a fresh save folder and the log lines.
+    /// </summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly List<string> Logs = new List<string>();
+        protected readonly string SaveFolder;
+
+        protected EngineTest()
+        {
+            EngineLoop.Reset();
+            SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(SaveFolder);
+            Application.persistentDataPath = SaveFolder;
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type) => Logs.Add($"{type}: {condition}");
+
+        /// <summary>Steps the player loop for the given seconds of game time.</summary>
+        protected static void Run(float seconds) => EngineLoop.Run(seconds);
+
+        public virtual void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            EngineLoop.Reset();
+            Application.persistentDataPath = null;
+            try
+            {
+                Directory.Delete(SaveFolder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
