@@ -16,6 +16,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> Cache = new Dictionary<string, Object>();
         private static Dictionary<string, Type> _types;
 
+        /// <summary>A value of Assets/Settings/ProjectSettings.asset (the player and build settings).</summary>
+        public static string Setting(string key, string fallback) => ProjectSettings.Get(key, fallback);
+
         /// <summary>The file of an asset path ("Assets/..."); a path without extension matches the file with that stem.</summary>
         public static string Resolve(string assetPath)
         {

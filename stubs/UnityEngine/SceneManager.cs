@@ -11,6 +11,13 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
+    public enum LocalPhysicsMode
+    {
+        None,
+        Physics2D,
+        Physics3D
+    }
+
     public struct Scene
     {
         public Scene(string name)
