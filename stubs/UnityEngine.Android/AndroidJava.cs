@@ -33,7 +33,12 @@ namespace UnityEngine
             _ => a.ToString()
         };
 
-        public void Call(string methodName, params object[] args) => Log(methodName, args);
+        /// <summary>runOnUiThread runs its runnable at once (the UI thread is not rebuilt).</summary>
+        public void Call(string methodName, params object[] args)
+        {
+            Log(methodName, args);
+            if (methodName == "runOnUiThread" && args[0] is AndroidJavaRunnable run) run();
+        }
 
         public T Call<T>(string methodName, params object[] args)
         {

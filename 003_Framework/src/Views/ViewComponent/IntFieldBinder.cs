@@ -43,8 +43,8 @@ namespace Views.ViewComponent
 
         private void OnUpdateValue(string arg0)
         {
-            if (!int.TryParse(arg0, out _curValue)) return;
-
+            if (!int.TryParse(arg0, out var value)) return;
+            _curValue = value;
             OnValueChange?.Invoke(_curValue);
         }
     }
