@@ -9,11 +9,11 @@ namespace Game.Tests.Framework
     public class FileTests : EngineTest
     {
         [Fact]
-        public void FileHelperWritesReadsAndDeletes()
+        public async System.Threading.Tasks.Task FileHelperWritesReadsAndDeletes()
         {
             var dir = Path.Combine(SaveFolder, "a", "b");
             FileHelper.WriteFile(dir, "x.txt", FileHelper.StringToArrayByteUtf8("old text"));
-            FileHelper.WriteFileAsync(dir, "x.txt", FileHelper.StringToArrayByteUtf8("新的")).Wait();
+            await FileHelper.WriteFileAsync(dir, "x.txt", FileHelper.StringToArrayByteUtf8("新的"));
             Assert.Equal("新的", FileHelper.ArrayByteUtf8ToString(FileHelper.ReadFile(dir, "x.txt")));
             FileHelper.DeleteFile(dir, "x.txt");
             Assert.False(FileHelper.CheckPath(dir + "/x.txt"));
