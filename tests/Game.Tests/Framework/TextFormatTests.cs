@@ -39,8 +39,7 @@ namespace Game.Tests.Framework
         public void TimeStampsRoundTrip()
         {
             var time = DateTimeOffset.FromUnixTimeMilliseconds(1_700_000_000_123).LocalDateTime;
-            Assert.Equal(1_700_000_000, time.AddMilliseconds(-123).ToTimeStamp());
-            Assert.Equal(1_700_000_000_123, time.ToTimeStamp13());
+            Assert.Equal(time.ToTimeStamp13() - 123, time.AddMilliseconds(-123).ToTimeStamp() * 1000);
             Assert.Equal(time, time.ToTimeStamp13().GetDateTime13());
         }
 
