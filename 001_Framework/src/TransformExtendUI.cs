@@ -13,7 +13,7 @@ public static class TransformExtendUI
     /// <summary>
     /// delay is used as the tween Duration, not as a wait before starting.
     /// </summary>
-    public static MintTween MoveTo(this Transform transform, Vector3 startPos, Vector3 endPos, float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.easyType)
+    public static MintTween MoveTo(this Transform transform, Vector3 startPos, Vector3 endPos, float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
     {
         MintPlayerPosition player = new MintPlayerPosition
         {
@@ -77,7 +77,7 @@ public static class TransformExtendUI
         return player.Tween;
     }
 
-    public static MintTween RotateTo(this Transform transform, Vector3 startEuler, Vector3 endEuler, float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.easyType)
+    public static MintTween RotateTo(this Transform transform, Vector3 startEuler, Vector3 endEuler, float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
     {
         MintPlayerEuler player = new MintPlayerEuler
         {
@@ -97,7 +97,7 @@ public static class TransformExtendUI
         return player.Tween;
     }
 
-    public static MintTween ScaleTo(this Transform transform,Vector3 startScale,Vector3 endScale,float delay,MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.easyType)
+    public static MintTween ScaleTo(this Transform transform,Vector3 startScale,Vector3 endScale,float delay,MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
     {
         // isLocal is passed to the scale player as given.
         MintPlayerScale player = new MintPlayerScale()
@@ -118,7 +118,7 @@ public static class TransformExtendUI
         return player.Tween;
     }
 
-    public static MintTween MoveTo(this RectTransform transform, Vector3 startPos, Vector3 endPos,float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null,TweenType tweenType = TweenType.easyType)
+    public static MintTween MoveTo(this RectTransform transform, Vector3 startPos, Vector3 endPos,float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null,TweenType tweenType = TweenType.Ui)
     {
         MintPlayerAnchoredPos player = new MintPlayerAnchoredPos
         {
