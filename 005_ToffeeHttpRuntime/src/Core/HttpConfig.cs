@@ -29,4 +29,10 @@ namespace ToffeeHttp.Runtime.Core
         public IResponseHandler ResponseHandler { set; get; }
    
     }
+
+    public enum HttpRequestType
+    {
+        GET,
+        POST
+    }
 }
