@@ -72,7 +72,7 @@ namespace System
             if (curTimeUnit >= AutoSaveUnit)
             {
                 curTimeUnit = 0;
-                Account.Instance.Save(Framework.Save.SaveData.System);
+                Account.Instance.Save(Framework.Save.SaveData.AccountSystemData);
                 OfflineMgr.Instance.UpdateHistoryTime();
             }
         }

@@ -44,7 +44,7 @@ namespace System
             }
 
             /// 记录并刷新其他数据
-            MgrBase<Account>.Instance.Save(Framework.Save.SaveData.Player);
+            MgrBase<Account>.Instance.Save(Framework.Save.SaveData.AccountGameData);
             // Every push saves player data right away, but pulls do not save.
             Debug.Log($"随机池记录增加 ： 池id: {poolId} 物品ID: {id}, 数量: {LocalPoolLog[poolId][id]}");
             return LocalPoolLog[poolId][id];

@@ -118,7 +118,7 @@ public class ArchivePanel : IC_AbstractModule
         Account.Instance.AccountGameData.CultivateData.GeneratePlantByMaturity();
         Account.Instance.AccountGameData.CultivateData.PlantSkinDataProcess();
         // The save runs after the growth data and plant data have been updated.
-        Account.Instance.Save(SaveData.Self);
+        Account.Instance.Save(SaveData.AccountGameData);
     }
 
     public override void OnOpenView(IC_ViewData parameters)

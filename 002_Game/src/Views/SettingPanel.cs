@@ -98,7 +98,7 @@ namespace Views
         /// </summary>
         public override void OnCloseView()
         {
-            MgrBase<Account>.Instance.Save(SaveData.AccountData);
+            MgrBase<Account>.Instance.Save(SaveData.AccountSystemData);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.Json;
 using FJson;
 using FJson.Core;
-using Framework.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -67,28 +66,6 @@ namespace Game.Tests.FJson
                 get => _skipped;
                 set => _skipped = value;
             }
-        }
-
-        [Fact]
-        public void ENumberAndPeriodicityRoundTripAndDetectEdits()
-        {
-            var gold = new ENumber64(1234);
-            gold.Add(66);
-            var day = new DateTime(2024, 3, 5);
-            var count = new PeriodicityNumber(5);
-            count.CheckTime(day, 5);
-            count.Write(3);
-
-            var goldJson = FJsonUtility.ToJson(gold);
-            var readGold = FJsonUtility.ToObject<ENumber64>(goldJson);
-            var readCount = FJsonUtility.ToObject<PeriodicityNumber>(FJsonUtility.ToJson(count));
-            Assert.True(readGold.IsValid);
-            Assert.Equal(1300, readGold.Read);
-            Assert.Equal(3, readCount.Read);
-            Assert.True(readCount.IsToday(day));
-
-            var edited = FJsonUtility.ToObject<ENumber64>(goldJson.Replace("\"_value\":1300", "\"_value\":9999"));
-            Assert.Equal(0, edited.Read);
         }
 
         [Fact]

@@ -60,7 +60,7 @@ namespace System.AchieveSystem
             // from an earlier check.
             if (CurAchievementCompletes.Count > 0)
             {
-                Account.Instance.Save(SaveData.ITEM);
+                Account.Instance.Save(SaveData.AccountGameData);
                 SingletonBase<IC_Controller, Framework.UI.UIManager>.Instance.OpenView("AchievementTip");
             }
         }

@@ -155,7 +155,7 @@ namespace System.AudioHandler
             Account.Instance.AccountSystemData.BGMValue = bgm;
             Account.Instance.AccountSystemData.BSEValue = bse;
             Account.Instance.AccountSystemData.SEValue = se;
-            Account.Instance.Save(SaveData.SYSTEM);
+            Account.Instance.Save(SaveData.AccountSystemData);
         }
     }
 

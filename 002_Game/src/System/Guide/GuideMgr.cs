@@ -66,7 +66,7 @@ namespace System.Guide
         public void CompleteGuide()
         {
             Account.Instance.AccountSystemData.CompleteGuideTable.Add(_curGuideTable);
-            Account.Instance.Save(SaveData.SYSTEM);
+            Account.Instance.Save(SaveData.AccountSystemData);
             // Copied out first because ResetData nulls the field.
             Action temp = _callback;
             ResetData();
