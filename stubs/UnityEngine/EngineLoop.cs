@@ -42,8 +42,32 @@ namespace UnityEngine
             lock (MainThreadQueue) MainThreadQueue.Add(action);
         }
 
+        /// <summary>Like Unity's main-thread context: an await begun on the loop resumes on a later frame.</summary>
+        private sealed class LoopContext : System.Threading.SynchronizationContext
+        {
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => EngineLoop.Post(() => d(state));
+
+            public override System.Threading.SynchronizationContext CreateCopy() => this;
+        }
+
+        private static readonly LoopContext Context = new LoopContext();
+
         /// <summary>Steps one frame.</summary>
         public static void Step()
+        {
+            var outer = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(Context);
+            try
+            {
+                StepFrame();
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(outer);
+            }
+        }
+
+        private static void StepFrame()
         {
             Time.Advance(FrameTime);
             Action[] posted;
@@ -171,9 +195,13 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets every wait and hook's state, for a fresh start in the tests.</summary>
         public static void Reset()
         {
-            foreach (var go in GameObject.sceneObjects.ToArray())
+            // a second pass takes the objects that OnDisable/OnDestroy made while the first ran
+            for (int pass = 0; pass < 2; pass++)
             {
-                if (go.transform.parent == null) go.DestroyNow();
+                foreach (var go in GameObject.sceneObjects.ToArray())
+                {
+                    if (go.transform.parent == null) go.DestroyNow();
+                }
             }
             GameObject.sceneObjects.Clear();
             behaviours.Clear();

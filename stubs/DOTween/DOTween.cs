@@ -1,0 +1,156 @@
+// Stand-in for DOTween (DG.Tweening): tweens driven by the player loop (DOScale, DOFillAmount, SetEase, DOKill, AsyncWaitForCompletion).
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        OutQuad,
+        InSine,
+        InOutSine
+    }
+
+    /// <summary>The running tweens, advanced by game time each frame.</summary>
+    public static class DOTween
+    {
+        private static readonly List<Tween> Tweens = new List<Tween>();
+
+        static DOTween()
+        {
+            EngineLoop.AddUpdateHook(Update);
+            EngineLoop.OnReset += Tweens.Clear;
+        }
+
+        internal static T Add<T>(T tween) where T : Tween
+        {
+            Tweens.Add(tween);
+            return tween;
+        }
+
+        internal static int Kill(object target, bool complete)
+        {
+            var found = Tweens.FindAll(t => ReferenceEquals(t.target, target));
+            foreach (var t in found) t.Kill(complete);
+            return found.Count;
+        }
+
+        private static void Update()
+        {
+            foreach (var t in Tweens.ToArray()) t.Tick(Time.deltaTime);
+            Tweens.RemoveAll(t => !t.active);
+        }
+    }
+
+    public abstract class Tween
+    {
+        internal object target;
+        internal float duration;
+        internal Ease ease = Ease.OutQuad;
+        internal bool active = true;
+        private float _elapsed;
+        private TaskCompletionSource<bool> _done;
+
+        /// <summary>Applies the eased progress 0..1.</summary>
+        internal abstract void Apply(float t);
+
+        internal void Tick(float deltaTime)
+        {
+            if (!active) return;
+            // a tween whose target was destroyed is killed, as DOTween's safe mode does
+            if (target is UnityEngine.Object o && o == null)
+            {
+                Kill(false);
+                return;
+            }
+            _elapsed += deltaTime;
+            bool finished = _elapsed >= duration - 1e-4f;
+            Apply(Evaluate(finished ? 1f : _elapsed / duration));
+            if (finished) Kill(false);
+        }
+
+        private float Evaluate(float t) => ease switch
+        {
+            Ease.InSine => 1f - Mathf.Cos(t * Mathf.PI / 2f),
+            Ease.InOutSine => -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f,
+            _ => 1f - (1f - t) * (1f - t)
+        };
+
+        /// <summary>Stops the tween; with complete it jumps to its end value first.</summary>
+        public void Kill(bool complete = false)
+        {
+            if (!active) return;
+            if (complete) Apply(1f);
+            active = false;
+            _done?.TrySetResult(true);
+        }
+
+        internal Task WhenDone()
+        {
+            _done ??= new TaskCompletionSource<bool>();
+            if (!active) _done.TrySetResult(true);
+            return _done.Task;
+        }
+    }
+
+    public class Tweener : Tween
+    {
+        private readonly Action<float> _apply;
+
+        internal Tweener(object target, float duration, Action<float> apply)
+        {
+            this.target = target;
+            this.duration = duration;
+            _apply = apply;
+        }
+
+        internal override void Apply(float t) => _apply(t);
+    }
+
+    public sealed class Sequence : Tween
+    {
+        internal override void Apply(float t)
+        {
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.ease = ease;
+            return t;
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            var from = target.localScale;
+            var to = new Vector3(endValue, endValue, endValue);
+            return DOTween.Add(new Tweener(target, duration, t => target.localScale = Vector3.Lerp(from, to, t)));
+        }
+
+        /// <summary>Kills the tweens of this target; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+    }
+
+    public static class DOTweenModuleUI
+    {
+        public static Tweener DOFillAmount(this Image target, float endValue, float duration)
+        {
+            var from = target.fillAmount;
+            return DOTween.Add(new Tweener(target, duration, t => target.fillAmount = Mathf.LerpUnclamped(from, endValue, t)));
+        }
+    }
+
+    public static class DOTweenModuleUnityVersion
+    {
+        /// <summary>A task that ends when the tween completes or is killed.</summary>
+        public static Task AsyncWaitForCompletion(this Tween t) => t.WhenDone();
+    }
+}
