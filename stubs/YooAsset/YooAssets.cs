@@ -51,9 +51,9 @@ namespace YooAsset
         public AssetHandle LoadAssetSync(string location, Type type)
         {
             var asset = AssetFiles.Load(location, type);
-            if (asset == null) return new AssetHandle(null, null);
+            if (asset == null) return new AssetHandle(null, location, null);
             _references[location] = _references.TryGetValue(location, out int n) ? n + 1 : 1;
-            return new AssetHandle(asset, () =>
+            return new AssetHandle(asset, location, () =>
             {
                 if (--_references[location] > 0) return;
                 _references.Remove(location);
@@ -68,12 +68,16 @@ namespace YooAsset
     public sealed class AssetHandle
     {
         private Action _onRelease;
+        private readonly AssetInfo _info;
 
-        internal AssetHandle(UnityEngine.Object asset, Action onRelease)
+        internal AssetHandle(UnityEngine.Object asset, string location, Action onRelease)
         {
             AssetObject = asset;
+            _info = new AssetInfo(location);
             _onRelease = onRelease;
         }
+
+        public AssetInfo GetAssetInfo() => _info;
 
         public UnityEngine.Object AssetObject { get; private set; }
 
@@ -89,6 +93,16 @@ namespace YooAsset
             _onRelease?.Invoke();
             _onRelease = null;
         }
+    }
+
+    public sealed class AssetInfo
+    {
+        internal AssetInfo(string assetPath)
+        {
+            AssetPath = assetPath;
+        }
+
+        public string AssetPath { get; }
     }
 
     public sealed class SceneHandle

@@ -12,7 +12,7 @@ namespace System.AudioHandler
     /// Loads clips synchronously through the asset manager and counts references per type-plus-name
     /// key.
     /// </summary>
-    public class AudioSourceHandler : Audio.IAudioSourceHandler
+    public class AudioSourceHandler : Framework.Audio.IAudioSourceHandler
     {
         private static readonly Dictionary<AudioType, string> _AUDIO_PATH = new Dictionary<AudioType, string>()
         {
