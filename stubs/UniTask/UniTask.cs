@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using Cysharp.Threading.Tasks.CompilerServices;
 using UnityEngine;
 
 namespace Cysharp.Threading.Tasks
@@ -116,6 +117,10 @@ namespace Cysharp.Threading.Tasks
         }
     }
 
+}
+
+namespace Cysharp.Threading.Tasks.CompilerServices
+{
     /// <summary>The builder of `async UniTask` methods.</summary>
     public struct AsyncUniTaskMethodBuilder
     {
