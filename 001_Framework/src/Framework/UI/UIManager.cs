@@ -1,5 +1,6 @@
 using Framework.Utils.SingletonTemplate;
 using IcecreamView;
+using System.Loader;
 using UnityEngine;
 
 namespace Framework.UI
@@ -12,8 +13,8 @@ namespace Framework.UI
         protected override void OnInit()
         {
             var node = GameObject.Find("CanvasGroup").transform.GetComponentsInChildren<CanvasNode>();
-            // No view config is passed; panels come only from the CanvasNode children found here.
-            _instance.Init(null, node);
+            // Views are the prefabs in Assets/GameRes/View, created under the CanvasNode found here.
+            _instance.Init(new IC_AddressabelConfig(), node);
         }
     }
 }
