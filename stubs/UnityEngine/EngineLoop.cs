@@ -53,13 +53,16 @@ namespace UnityEngine
         private static readonly LoopContext Context = new LoopContext();
 
         /// <summary>Steps one frame.</summary>
-        public static void Step()
+        public static void Step() => OnLoop(StepFrame);
+
+        /// <summary>Runs host work (a click, a command) on the loop's thread context without stepping a frame.</summary>
+        public static void OnLoop(Action action)
         {
             var outer = System.Threading.SynchronizationContext.Current;
             System.Threading.SynchronizationContext.SetSynchronizationContext(Context);
             try
             {
-                StepFrame();
+                action();
             }
             finally
             {
