@@ -264,7 +264,7 @@ namespace UnityEngine
         {
         }
 
-        public byte[] bytes => _bytes;
+        public byte[] bytes => (byte[])_bytes.Clone();
 
         public string text => System.Text.Encoding.UTF8.GetString(_bytes);
     }
