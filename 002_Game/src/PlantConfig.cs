@@ -9,7 +9,8 @@ public enum PlantNodeType
     Branch,  // 枝
     Leaf,   // 叶
     Flower,     // 花
-    Fruit   // 果实
+    Fruit,   // 果实
+    GrowthPoint // 生长点挂点
 }
 
 [System.Serializable]

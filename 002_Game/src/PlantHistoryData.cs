@@ -1,5 +1,4 @@
 using System;
-using Framework.Manager;
 using Framework.Utils.SingletonTemplate;
 using Game;
 using Game.Data;

@@ -5,11 +5,11 @@ using System.Collections.Generic;
 // 为“阶段”设置一个统一的枚举类型，让代码更可读
 public enum E_GrowthStage
 {
-    Seed,
-    Sprout,
-    GrowingStage1,
-    GrowingStage2,
-    GrowingStage3
+    None,
+    Seedling,
+    Development,
+    Growth,
+    Maturity
 }
 
 [System.Serializable]

@@ -76,9 +76,9 @@ public class RootNodeSkin : BaseNodeSkin
     public override void UpdateSkin()
     {
         var data=Account.Instance.AccountGameData.CultivateData.CalculatePlantStats();
-        var condition=data.NutritionBase;
-        var amount= data.WaterContent;
-        var efficiency = data.FertilityIntensity;
+        var condition=data.maturity;
+        var amount= data.health;
+        var efficiency = data.growth;
         var rootTransform = transform as RectTransform;
         rootTransform.localRotation = Quaternion.identity;
         rootTransform.localScale = Vector3.one;

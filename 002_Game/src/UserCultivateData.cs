@@ -13,7 +13,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using Framework.Single;
 
 public class UserCultivateData
 {
@@ -333,16 +332,16 @@ public class UserCultivateData
         var anchorNode = anchorGo.AddComponent<PlantNode>();
         // 使用 PlantNode 的扩展 Init 方法
         anchorNode.InitRuntime(
-            parent: parentNode,
+            parentNode: parentNode,
             nodeType: PlantNodeType.GrowthPoint,
             plantID: parentNode != null ? parentNode.PlantID : 0,
-            nodeColor: Color.white,
+            color: Color.white,
             growthMode: parentNode != null ? parentNode.GrowthMode : PlantGrowthMode.SingleStem,
             stage: parentNode != null ? parentNode.Stage : E_GrowthStage.None,
             variantIndex: 0,
-            atlasIndex: 0,
+            spriteIndex: 0,
             inChildrenIndex: index,
-            isBackAttached: true,
+            isGrowthAnchor: true,
             displayName: anchorName
         );
         return anchorRT;
@@ -493,16 +492,16 @@ public class UserCultivateData
             node = seedObj.AddComponent<PlantNode>();
         // 使用 PlantNode 的扩展 Init 方法
         node.InitRuntime(
-            parent: null,
+            parentNode: null,
             nodeType: PlantNodeType.Seed,
             plantID: config.plantID,
-            nodeColor: image != null ? image.color : Color.white,
+            color: image != null ? image.color : Color.white,
             growthMode: config.growthMode,
             stage: seedStage,
             variantIndex: 0,
-            atlasIndex: 0,
+            spriteIndex: 0,
             inChildrenIndex: -1,
-            isBackAttached: false,
+            isGrowthAnchor: false,
             displayName: seedName
         );
 
@@ -660,16 +659,16 @@ public class UserCultivateData
             // 使用 PlantNode 的扩展 Init 方法
             var newRootNode = rootObj.GetComponent<PlantNode>() ?? rootObj.AddComponent<PlantNode>();
             newRootNode.InitRuntime(
-                parent: null,
+                parentNode: null,
                 nodeType: PlantNodeType.Root,
                 plantID: config.plantID,
-                nodeColor: rootColor,
+                color: rootColor,
                 growthMode: config.growthMode,
                 stage: stage,
                 variantIndex: 0,
-                atlasIndex: 0,
+                spriteIndex: 0,
                 inChildrenIndex: -1,
-                isBackAttached: false,
+                isGrowthAnchor: false,
                 displayName: rootObj.name
             );
             rootNode = newRootNode;
@@ -811,16 +810,16 @@ public class UserCultivateData
                         var parentNode = anchorGo.GetComponent<PlantNode>();
                         // 使用 PlantNode 的扩展 Init 方法
                         branchNodeComp.InitRuntime(
-                            parent: parentNode,
+                            parentNode: parentNode,
                             nodeType: PlantNodeType.Branch,
                             plantID: config.plantID,
-                            nodeColor: branchColor,
+                            color: branchColor,
                             growthMode: config.growthMode,
                             stage: stage,
                             variantIndex: chosenVariant,
-                            atlasIndex: 0,
+                            spriteIndex: 0,
                             inChildrenIndex: pointIndex,
-                            isBackAttached: false,
+                            isGrowthAnchor: false,
                             displayName: branchObj.name
                         );
 
@@ -1268,16 +1267,16 @@ public class UserCultivateData
             rootNode = lettuceObj.AddComponent<PlantNode>();
         // 使用 PlantNode 的扩展 Init 方法
         rootNode.InitRuntime(
-            parent: null,
+            parentNode: null,
             nodeType: PlantNodeType.Root,
             plantID: config.plantID,
-            nodeColor: rootColor,
+            color: rootColor,
             growthMode: config.growthMode,
             stage: stage,
             variantIndex: 0,
-            atlasIndex: 0,
+            spriteIndex: 0,
             inChildrenIndex: -1,
-            isBackAttached: false,
+            isGrowthAnchor: false,
             displayName: lettuceObj.name
         );
 

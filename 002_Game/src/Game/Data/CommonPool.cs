@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.RandomPool;
 using Framework.Utils.SingletonTemplate;
-using Lite;
-using UnityEngine.Assertions;
 
 namespace Game.Data
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine.Assertions;
 using UnityEngine;
 using FJson;
-using Framework.Common.Extensions;
-using Framework.Network.DataStream;
 
 namespace Game.Data
 {

@@ -136,7 +136,7 @@ namespace System.OfflineSystem
         /// <summary>
         /// 创建在线倒计时handler
         /// </summary>
-        public OfflineTimeHandler CreateTimeHandler(float duration)
+        public OfflineTimeHandler CreateTimeHandler(float duration = 0)
         {
             // The handler starts from the session's current end time, which is server start plus
             // elapsed time, so its countdown survives restarts once it is saved.

@@ -41,12 +41,11 @@ namespace System.RandomPool
         }
 
         /// <summary>
-        /// Returns an int truncated toward zero. For example, min 2 and max 5 yield 2, 3, 4, or 5
-        /// only when the roll is exactly 1.
+        /// A float from min to max inclusive.
         /// </summary>
-        public static int RandomFloat(float min, float max)
+        public static float RandomFloat(float min, float max)
         {
-            return (int)(RandomFloat() * (max - min) + min);
+            return RandomFloat() * (max - min) + min;
         }
 
         public static int RandomFloat(float min, float max, int maxInt)
@@ -88,7 +87,7 @@ namespace System.RandomPool
                 int id = ids[i];
                 int weight = weights[i];
                 commonPoolConfig.poolContents[CardQuality.N].Add(new RandomNode<WeightNode>(id,
-                    new WeightNode() { Id = id, Weight = weight }, -1, weight));
+                    new WeightNode() { Id = id, Weight = weight }, -1, weight, "-1"));
             }
 
             _weightCommonRandomPool = new WeightCommonRandomPool(commonPoolConfig, 0, 0);
@@ -107,7 +106,7 @@ namespace System.RandomPool
         public void PutNode(int id, int weight)
         {
             _weightCommonRandomPool.PutNode(new RandomNode<WeightNode>(id,
-                    new WeightNode() { Id = id, Weight = weight }, -1, weight), CardQuality.N);
+                    new WeightNode() { Id = id, Weight = weight }, -1, weight, "-1"), CardQuality.N);
         }
 
         /// <summary>

@@ -1,0 +1,10 @@
+/// <summary>
+/// 渲染规则所对应的植物阶段
+/// </summary>
+public enum EPlantStageType
+{
+    Seed,
+    Seedling,
+    Growing,
+    Mature
+}

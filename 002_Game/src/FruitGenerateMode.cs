@@ -1,0 +1,9 @@
+/// <summary>
+/// 果实的生成方式
+/// </summary>
+public enum FruitGenerateMode
+{
+    OnGrowthPoint, // 长在生长点上
+    OnRoot, // 长在根上
+    ReplaceRoot // 取代根图
+}

@@ -1,0 +1,12 @@
+namespace MVP.Data
+{
+    /// <summary>
+    /// 对属性的操作
+    /// </summary>
+    public enum OperationType
+    {
+        Add,
+        Multiply,
+        RandomAddOrMultiply
+    }
+}
