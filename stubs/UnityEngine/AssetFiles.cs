@@ -216,6 +216,7 @@ namespace UnityEngine
             if (type == typeof(bool)) return e.GetBoolean();
             if (type.IsPrimitive || type == typeof(decimal)) return System.Convert.ChangeType(e.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
             if (type == typeof(Vector2)) { var v = Floats(e); return new Vector2(v[0], v[1]); }
+            if (type == typeof(Vector2Int)) { var v = Floats(e); return new Vector2Int((int)v[0], (int)v[1]); }
             if (type == typeof(Vector3)) { var v = Floats(e); return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0); }
             if (type == typeof(Vector4)) { var v = Floats(e); return new Vector4(v[0], v[1], v[2], v[3]); }
             if (type == typeof(Quaternion)) { var v = Floats(e); return v.Length == 3 ? Quaternion.Euler(v[0], v[1], v[2]) : new Quaternion(v[0], v[1], v[2], v[3]); }
