@@ -54,9 +54,9 @@ namespace UnityEngine
             var stem = Path.GetFileNameWithoutExtension(file);
             if (ext == ".png" || ext == ".jpg")
             {
-                var tex = (Texture2D)Cached(file, () => new Texture2D(0, 0) { name = stem });
+                var tex = (Texture2D)Cached(file, () => Blank(stem));
                 if (type.IsAssignableFrom(typeof(Texture2D))) return tex;
-                if (type == typeof(Sprite)) return Cached(file + "#sprite", () => Named(Sprite.Create(tex, new Rect(0, 0, 0, 0), new Vector2(0.5f, 0.5f)), stem));
+                if (type == typeof(Sprite)) return Cached(file + "#sprite", () => Named(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)), stem));
                 return null;
             }
             Object asset = ext switch
@@ -87,6 +87,9 @@ namespace UnityEngine
             var file = Resolve(assetPath);
             foreach (var key in Cache.Keys.Where(k => k == file || k.StartsWith(file + "#")).ToArray()) Cache.Remove(key);
         }
+
+        /// <summary>The blank placeholder of a missing picture, at the engine's default size of a new UI element.</summary>
+        internal static Texture2D Blank(string name) => new Texture2D(100, 100) { name = name };
 
         private static Object Named(Object o, string name)
         {
@@ -324,7 +327,8 @@ namespace UnityEngine.U2D
             if (Array.IndexOf(_names, name) < 0) return null;
             if (!_sprites.TryGetValue(name, out var s))
             {
-                s = Sprite.Create(new Texture2D(0, 0) { name = name }, new Rect(0, 0, 0, 0), new Vector2(0.5f, 0.5f));
+                var tex = AssetFiles.Blank(name);
+                s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                 s.name = name;
                 _sprites[name] = s;
             }

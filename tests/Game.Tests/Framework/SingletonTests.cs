@@ -62,8 +62,8 @@ namespace Game.Tests.Framework
         public void ComponentSingletonsReplaceSceneCopiesOnTheirOwnObject(bool mgr)
         {
             var old = new GameObject("old");
-            Component oldPart = mgr ? old.AddComponent<MonoMgr>() : old.AddComponent<Part>();
-            Component made = mgr ? MonoMgr.Instance : SingletonMonoBase<Part>.Instance;
+            UnityEngine.Component oldPart = mgr ? old.AddComponent<MonoMgr>() : old.AddComponent<Part>();
+            UnityEngine.Component made = mgr ? MonoMgr.Instance : SingletonMonoBase<Part>.Instance;
             Assert.Same(made, mgr ? MonoMgr.Instance : SingletonMonoBase<Part>.Instance);
             Assert.Equal(mgr ? "Mgr:[MonoMgr]" : "Mgr::Part", made.gameObject.name);
             if (mgr) Assert.Equal(1, ((MonoMgr)made).Inits);
