@@ -1,0 +1,43 @@
+// Stand-in for Unity's Animation and Animator: clips by name with a length, and the state last played; nothing is animated.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public class AnimationClip : Object
+    {
+        [SerializeField] private float m_Length;
+
+        public float length
+        {
+            get => m_Length;
+            set => m_Length = value;
+        }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        /// <summary>The clips of the component, as the prefab lists them.</summary>
+        [SerializeField] private List<AnimationClip> m_Clips = new List<AnimationClip>();
+
+        public string playing { get; private set; }
+
+        public AnimationClip GetClip(string name) => m_Clips.Find(c => c.name == name);
+
+        public bool Play(string animation)
+        {
+            if (GetClip(animation) == null) return false;
+            playing = animation;
+            return true;
+        }
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        /// <summary>The state last played.</summary>
+        public string state { get; private set; }
+
+        public void Play(string stateName) => state = stateName;
+    }
+}
