@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using IcecreamView;
 using Framework.Utils.SingletonTemplate;
-using Game.Data;
 using Framework.Save;
 
 namespace Views

@@ -1,4 +1,5 @@
-using System.EventManager;
+using System;
+using Framework.UI;
 using Framework.Timer;
 using Framework.Utils;
 using Framework.Utils.Extend;
@@ -47,9 +48,9 @@ public class MvpHubPanel : IC_AbstractModule {
         // The 1000 gold top-up is offered only while the balance is below 1000; otherwise a tip is
         // shown and nothing is granted.
         if(Account.Instance.AccountGameData.GoldCurrency < 1000) {
-            SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.AddGoldUI, 1000);
+            EventManager.Instance.SendEvent(UIEventId.AddGoldUI, 1000);
         } else {
-            SingletonBase<Controller>.Instance.OpenPropTip("你目前还有钱，无法使用花呗");
+            UIManager.Instance.OpenPropTip("你目前还有钱，无法使用花呗");
         }
     }
 
@@ -66,14 +67,14 @@ public class MvpHubPanel : IC_AbstractModule {
         // 获取策略配置
         var strategyConfig = MgrBase<PlantStrategySystem>.Instance.GetStrategyConfig(strategyName);
         if(strategyConfig == null) {
-            SingletonBase<Controller>.Instance.OpenPropTip($"找不到策略配置: {strategyName}");
+            UIManager.Instance.OpenPropTip($"找不到策略配置: {strategyName}");
             return;
         }
 
         // Levels run from 0 to maxLevel inclusive, so a strategy at maxLevel cannot be upgraded
         // any further.
         if(currentLevel >= strategyConfig.maxLevel) {
-            SingletonBase<Controller>.Instance.OpenPropTip($"已达到最高等级: {strategyConfig.maxLevel}");
+            UIManager.Instance.OpenPropTip($"已达到最高等级: {strategyConfig.maxLevel}");
             return;
         }
 
@@ -83,12 +84,12 @@ public class MvpHubPanel : IC_AbstractModule {
         // The cost check reads GoldCurrency directly, while the deduction below goes through the
         // AddGoldUI event.
         if(Account.Instance.AccountGameData.GoldCurrency < upgradeCost) {
-            SingletonBase<Controller>.Instance.OpenPropTip($"金币不足，需要{upgradeCost}金币");
+            UIManager.Instance.OpenPropTip($"金币不足，需要{upgradeCost}金币");
             return;
         }
         
         // 扣除金币
-        SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.AddGoldUI, -upgradeCost);
+        EventManager.Instance.SendEvent(UIEventId.AddGoldUI, -upgradeCost);
         
         // 升级策略
         Account.Instance.AccountGameData.MvpStrategyLevels[strategyName] = currentLevel + 1;
@@ -96,12 +97,12 @@ public class MvpHubPanel : IC_AbstractModule {
         // deduction are persisted together.
         Account.Instance.Save();
         
-        SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.RefreshHubPanel);
+        EventManager.Instance.SendEvent(UIEventId.RefreshHubPanel);
         
         // 刷新UI
         UpdateStrategyButtons();
         
-        SingletonBase<Controller>.Instance.OpenPropTip($"升级成功！{strategyName}策略等级提升至{currentLevel + 1}级");
+        UIManager.Instance.OpenPropTip($"升级成功！{strategyName}策略等级提升至{currentLevel + 1}级");
     }
     
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using Cysharp.Threading.Tasks;
+using Framework.UI;
 using Framework.Utils;
 using Game;
 using IcecreamView;
@@ -63,7 +64,7 @@ public class NewsPanel : IC_AbstractModule {
         Aim.StartAnim();
         CloseBtn.gameObject.SetActive(false);
         await UniTask.Delay(TimeSpan.FromSeconds(0.2f));
-        SingletonBase<Controller>.Instance.CloseView("NewsPanel");
+        UIManager.Instance.CloseView("NewsPanel");
     }
 
     public override void OnOpenView(IC_ViewData parameters) {

@@ -1,5 +1,5 @@
 using System;
-using System.GameManager;
+using Framework.UI;
 using System.OfflineSystem;
 using Framework.Audio;
 using Framework.Save;
@@ -94,7 +94,7 @@ public class OfflineAwardPanel : IC_AbstractModule {
      */
     private void OnClick_UpLevel() {
         if(Account.Instance.AccountGameData.CurHangUpLevelCount.Read <= 0) {
-            SingletonBase<Controller>.Instance.OpenPropTip("以达到今日最大观看次数，明天再试！");
+            UIManager.Instance.OpenPropTip("以达到今日最大观看次数，明天再试！");
             return;
         }
 
@@ -127,7 +127,7 @@ public class OfflineAwardPanel : IC_AbstractModule {
                 GameUpdateMgr.Instance.CreateTimer(0.5f, () => {
                     // The spin count scales with the gain: a gain of 1 gives 1, 2 gives 2, 3 gives
                     // 3 and 4 gives 3.
-                    SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.AddScreenSpinEffect, (int)(hangLevel * 0.7f) + 1);
+                    EventManager.Instance.SendEvent(UIEventId.AddScreenSpinEffect, (int)(hangLevel * 0.7f) + 1);
                     MgrMonoBase<GameManager>.Instance.Vibrator(hangLevel > 3 ? VibratorScale.HeavyLevel : VibratorScale.MediumLevel);
                     AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
                     _mask.SetActive(false);

@@ -1,4 +1,4 @@
-using System.GameManager;
+using System;
 using System.OfflineSystem;
 using Framework.Audio;
 using Framework.Utils;
@@ -43,7 +43,7 @@ public class OfflineTipPanel : IC_AbstractModule {
         // This repeats the capped formula from OnOpenView, so the gold granted matches the amount
         // displayed.
         int ofllineAwardTotal2 = (int)math.min(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
-        SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.AddGoldUI, ofllineAwardTotal2);
+        EventManager.Instance.SendEvent(UIEventId.AddGoldUI, ofllineAwardTotal2);
         AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
         ViewConnector.CloseView();
     }

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using System.EventManager;
+using System;
 using Framework.Audio;
 using Framework.Timer;
 using Framework.Utils;
-using Framework.Utils.AudioController;
 using IcecreamView;
 using MintAnimation.Runtime.Components;
 using TMPro;
@@ -32,7 +31,7 @@ public class PropTipPanel : IC_AbstractModule {
         // Opening the panel with a message sends it through the same event, so the tip is queued
         // like any other.
         if(msgData != null && msgData.MsgCount > 0) {
-            SingletonBase<IC_UIEventManager>.Instance.SendEvent(UIEventId.OpenPropTip, msgData.GetValue<string>(0));
+            EventManager.Instance.SendEvent(UIEventId.OpenPropTip, msgData.GetValue<string>(0));
         }
     }
     [BindUIEvent(UIEventId.OpenPropTip)]

@@ -1,3 +1,4 @@
+using Framework.UI;
 using Framework.Utils;
 using IcecreamView;
 using TMPro;
@@ -25,7 +26,7 @@ public class SeedPanel : IC_AbstractModule {
     }
 
     private void OnCloseBtnClick() {
-        SingletonBase<Controller>.Instance.CloseView("SeedPanel");
+        UIManager.Instance.CloseView("SeedPanel");
     }
 
     public override void OnOpenView(IC_ViewData parameters) { }

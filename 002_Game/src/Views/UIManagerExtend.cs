@@ -1,7 +1,6 @@
 using System;
 using Framework.Asset;
 using Framework.UI;
-using Framework.UI.l47_UniTask;
 using IcecreamView;
 using UnityEngine;
 using UnityEngine.Events;
