@@ -45,8 +45,8 @@ public class HomePanel : IC_AbstractModule
 
         // The methods are overloaded by name; the EventArg overloads match these bindings, and the
         // parameterless RefresMoney is for direct calls.
-        IC_Controller.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
-        IC_Controller.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
+        UIManager.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
+        UIManager.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
 
         Render();
     }
@@ -68,13 +68,13 @@ public class HomePanel : IC_AbstractModule
     {
         if (Account.Instance.AccountGameData.GoldCurrency == 0)
         {
-            IC_UIEventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, (int)1000);
+            System.EventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, (int)1000);
         }
 
         //判断是否有新闻
         if (Account.Instance.AccountGameData.PlayerNewsData.Length == 0)
         {
-            NewsEventSystem.Instance.CreateNews(1);
+            NewsEventSystem.NewsEventSystem.Instance.CreateNews(1);
         }
         RefresMoney();
 
@@ -82,12 +82,12 @@ public class HomePanel : IC_AbstractModule
 
     public void OnClick_ToCG()
     {
-        IC_Controller.Instance.OpenView("CGLoadingPanel");
+        UIManager.Instance.OpenView("CGLoadingPanel");
     }
 
     private void OnAddMoneyClick()
     {
-        IC_UIEventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, 500);
+        System.EventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, 500);
         RefresMoney();
     }
 
@@ -98,8 +98,8 @@ public class HomePanel : IC_AbstractModule
     }
     public override void OnCloseView()
     {
-        IC_Controller.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
-        IC_Controller.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
+        UIManager.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
+        UIManager.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
 
     }
 
@@ -137,7 +137,7 @@ public class HomePanel : IC_AbstractModule
     /// </summary>
     private void OnNewsBtnClick()
     {
-        IC_Controller.Instance.OpenView("NewsPanel");
+        UIManager.Instance.OpenView("NewsPanel");
     }
 
 
@@ -151,28 +151,28 @@ public class HomePanel : IC_AbstractModule
         {
             if (Account.Instance.AccountGameData.CultivateData.HasFinalStage())
             {
-                UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
+                UIManagerExtend.OpenTip(UIManager.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
                 {
-                    IC_Controller.Instance.OpenView("AssessmentLoadingPanel");
+                    UIManager.Instance.OpenView("AssessmentLoadingPanel");
                 });
             }
             else
             {
-                UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前有正在植物培养，是否前往控制台喵", () =>
+                UIManagerExtend.OpenTip(UIManager.Instance, "提示", "当前有正在植物培养，是否前往控制台喵", () =>
                 {
-                    IC_Controller.Instance.OpenView("CultivatePanel");
+                    UIManager.Instance.OpenView("CultivatePanel");
                 });
             }
         }
         else
         {
-            IC_Controller.Instance.OpenView("ArchivePanel");
+            UIManager.Instance.OpenView("ArchivePanel");
         }
     }
 
     private void OnSettingBtnClick()
     {
-        IC_Controller.Instance.OpenView("SettingPanel");
+        UIManager.Instance.OpenView("SettingPanel");
     }
 
 
@@ -182,9 +182,9 @@ public class HomePanel : IC_AbstractModule
         {
             if (Account.Instance.AccountGameData.CultivateData.HasFinalStage())
             {
-                UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
+                UIManagerExtend.OpenTip(UIManager.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
                 {
-                    IC_Controller.Instance.OpenView("AssessmentLoadingPanel");
+                    UIManager.Instance.OpenView("AssessmentLoadingPanel");
                 });
                 // Runs immediately, not in the dialog callback, so the stats are multiplied on
                 // every click even if the player cancels.
@@ -192,14 +192,14 @@ public class HomePanel : IC_AbstractModule
             }
             else
             {
-                IC_Controller.Instance.OpenView("CultivatePanel");
+                UIManager.Instance.OpenView("CultivatePanel");
             }
         }
         else if (Account.Instance.AccountGameData.CultivateData == null)
         {
-            UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", "当前没有植物培养，是否前往种子库喵", () =>
+            UIManagerExtend.OpenTip(UIManager.Instance, "提示", "当前没有植物培养，是否前往种子库喵", () =>
             {
-                IC_Controller.Instance.OpenView("ArchivePanel");
+                UIManager.Instance.OpenView("ArchivePanel");
             });
         }
 

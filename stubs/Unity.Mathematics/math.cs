@@ -11,6 +11,7 @@ namespace Unity.Mathematics
         public static int min(int a, int b) => Math.Min(a, b);
         public static long min(long a, long b) => Math.Min(a, b);
         public static float min(float a, float b) => Math.Min(a, b);
+        public static double min(double a, double b) => Math.Min(a, b);
         public static float lerp(float a, float b, float t) => a + (b - a) * t;
         public static int clamp(int x, int a, int b) => Math.Max(a, Math.Min(b, x));
         public static float clamp(float x, float a, float b) => Math.Max(a, Math.Min(b, x));

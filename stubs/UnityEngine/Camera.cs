@@ -9,6 +9,15 @@ namespace UnityEngine
         Nothing = 4
     }
 
+    public enum CameraType
+    {
+        Game = 1,
+        SceneView = 2,
+        Preview = 4,
+        VR = 8,
+        Reflection = 16
+    }
+
     public sealed class Camera : Behaviour
     {
         public bool orthographic = true;

@@ -1,10 +1,9 @@
+using System;
 using Framework.Utils.SingletonTemplate;
 using UnityEngine.SceneManagement;
 using IcecreamView;
 using System.StateSystem;
-using Framework.Asset.CCAssetSys;
 using Framework.Audio;
-using Framework.Config;
 using Framework.Timer;
 
 namespace Game

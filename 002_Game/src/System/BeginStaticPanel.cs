@@ -25,13 +25,13 @@ namespace System
         [SerializeField]
         private GameObject _loginRoot; //登陆界面的父节点
         [SerializeField]
-        private Game.Component.GameSlider _gameSlider; //游戏的加载进度
+        private global::Game.Component.GameSlider _gameSlider; //游戏的加载进度
         [SerializeField]
         private GameObject _gameLoading; //游戏的加载进度
         [SerializeField]
-        private Text _loadText; //游戏的加载进度
+        private UnityEngine.UI.Text _loadText; //游戏的加载进度
         [SerializeField]
-        private Text _loadProgressText; //游戏的加载进度
+        private UnityEngine.UI.Text _loadProgressText; //游戏的加载进度
         [SerializeField]
         private Animation _openAnim;
 
@@ -45,7 +45,7 @@ namespace System
             if (_instance != null)
                 return;
 
-            _instance = Instantiate(Resources.Load<BeginStaticPanel>(BeginStaticPanelPath));
+            _instance = Instantiate(UnityEngine.Resources.Load<BeginStaticPanel>(BeginStaticPanelPath));
             _instance._yongTipBtn.onClick.AddListener(_instance.ShowYongTip);
             // A new panel always opens in the asset-update state with the login root hidden.
             ShowAssetUpdater();
@@ -61,7 +61,7 @@ namespace System
             // The instance is cleared only after Destroy, and Resources.UnloadUnusedAssets frees
             // the loaded prefab.
             Destroy(_instance.gameObject);
-            Resources.UnloadUnusedAssets();
+            UnityEngine.Resources.UnloadUnusedAssets();
             _instance = null;
         }
 

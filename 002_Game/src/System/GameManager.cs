@@ -1,6 +1,5 @@
 using System.AchieveSystem;
 using System.OfflineSystem;
-using System.PlayerSystem;
 using System.ScriptListener;
 using System.StateSystem;
 using IcecreamView;
@@ -124,7 +123,7 @@ namespace System
         /// </summary>
         public void ExitGame()
         {
-            global::StateSystem.GameStateManager.Instance.OpenState(GameState.GameExit);
+            global::StateSystem.GameStateManager.Instance.OpenState(StateSystem.GameState.GameExit);
         }
 
         /// <summary>

@@ -22,9 +22,9 @@ namespace System.Game
         {
             RefreshChoose();
             OnSelect = OnSelectCamera;
-            SingletonBase<IC_UIEventManager, EventManager>.Instance.BindEvent(EventCode.CAMERA_NEXT, CameraNext);
-            SingletonBase<IC_UIEventManager, EventManager>.Instance.BindEvent(EventCode.CAMERA_SHAKE, CameraShake);
-            SingletonBase<IC_UIEventManager, EventManager>.Instance.BindEvent(EventCode.CAMERA_CHANGE_TYPE,
+            SingletonBase<IC_UIEventManager, EventManager>.Instance.BindEvent(EventCode.GAME_CAMERA_NEXT, CameraNext);
+            SingletonBase<IC_UIEventManager, EventManager>.Instance.BindEvent(EventCode.GAME_CAMERA_SHAKE, CameraShake);
+            SingletonBase<IC_UIEventManager, EventManager>.Instance.BindEvent(EventCode.GAME_CAMERA_CHANEG,
                 CameraChangeType);
         }
 
@@ -87,9 +87,9 @@ namespace System.Game
         /// </summary>
         private void OnDestroy()
         {
-            SingletonBase<IC_UIEventManager, EventManager>.Instance.UnBindEvent(EventCode.CAMERA_NEXT, CameraNext);
-            SingletonBase<IC_UIEventManager, EventManager>.Instance.UnBindEvent(EventCode.CAMERA_SHAKE, CameraShake);
-            SingletonBase<IC_UIEventManager, EventManager>.Instance.UnBindEvent(EventCode.CAMERA_CHANGE_TYPE,
+            SingletonBase<IC_UIEventManager, EventManager>.Instance.UnBindEvent(EventCode.GAME_CAMERA_NEXT, CameraNext);
+            SingletonBase<IC_UIEventManager, EventManager>.Instance.UnBindEvent(EventCode.GAME_CAMERA_SHAKE, CameraShake);
+            SingletonBase<IC_UIEventManager, EventManager>.Instance.UnBindEvent(EventCode.GAME_CAMERA_CHANEG,
                 CameraChangeType);
         }
     }

@@ -28,7 +28,7 @@ namespace System.Game
                 _basicMultiChannelPerlin = _virtualCamera.AddCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
             }
 
-            _basicMultiChannelPerlin.m_NoiseProfile = Resources.Load<NoiseSettings>("Config/Shake");
+            _basicMultiChannelPerlin.m_NoiseProfile = UnityEngine.Resources.Load<NoiseSettings>("Config/Shake");
             _basicMultiChannelPerlin.m_FrequencyGain = 0.85f;
             UpdateShake(0);
         }

@@ -1,6 +1,5 @@
 using FJson;
 using FJson.Core;
-using Framework.Protocol;
 using Framework.Timer;
 using Framework.Utils.SingletonTemplate;
 using Script.Core.Utils.Extend;

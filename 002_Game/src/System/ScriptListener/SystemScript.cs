@@ -5,7 +5,7 @@ using System.AchieveSystem;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using System.Views;
+using Views;
 
 namespace System.ScriptListener
 {

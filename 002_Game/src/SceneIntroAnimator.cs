@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 场景开场动画
+/// </summary>
+public class SceneIntroAnimator : MonoBehaviour
+{
+}
