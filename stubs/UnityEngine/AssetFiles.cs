@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset import and serializer: reads the project's Assets/ folder (prefabs and .asset files as JSON, blank art and sound placeholders, atlases, text and bytes).
+// Stand-in for Unity's asset import and serializer: reads the project's Assets/ folder (prefabs, .asset files and .anim clips as JSON, blank art and sound placeholders, atlases, text and bytes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -62,7 +62,7 @@ namespace UnityEngine
             Object asset = ext switch
             {
                 ".prefab" => Cached(file, () => ReadPrefab(file)),
-                ".asset" => Cached(file, () => ReadScriptable(file)),
+                ".asset" or ".anim" => Cached(file, () => ReadScriptable(file)),
                 ".wav" or ".mp3" or ".ogg" => Cached(file, () => new AudioClip { name = stem }),
                 ".spriteatlas" => Cached(file, () => new SpriteAtlas(JsonSerializer.Deserialize<string[]>(File.ReadAllText(file))) { name = stem }),
                 _ => Cached(file, () => new TextAsset(File.ReadAllBytes(file)) { name = stem })
@@ -135,14 +135,15 @@ namespace UnityEngine
             throw new InvalidDataException($"Unknown type '{name}' in an asset file");
         }
 
-        private static ScriptableObject ReadScriptable(string file)
+        /// <summary>A ScriptableObject (.asset) or an animation clip (.anim): {"type":..., "fields":{...}}.</summary>
+        private static Object ReadScriptable(string file)
         {
             using var doc = JsonDocument.Parse(File.ReadAllText(file));
             var root = doc.RootElement;
-            var so = (ScriptableObject)Activator.CreateInstance(FindType(root.GetProperty("type").GetString()), true);
+            var so = (Object)Activator.CreateInstance(FindType(root.GetProperty("type").GetString()), true);
             so.name = Path.GetFileNameWithoutExtension(file);
             if (root.TryGetProperty("fields", out var fields)) SetFields(so, fields, null);
-            so.AfterClone();
+            (so as ScriptableObject)?.AfterClone();
             return so;
         }
 

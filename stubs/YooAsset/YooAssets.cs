@@ -12,6 +12,8 @@ namespace YooAsset
         private static readonly Dictionary<string, ResourcePackage> Packages = new Dictionary<string, ResourcePackage>();
         private static ResourcePackage _defaultPackage;
 
+        static YooAssets() => EngineLoop.OnReset += () => Packages.Clear();
+
         public static void Initialize()
         {
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,7 @@ namespace Game.Tests
         protected EngineTest()
         {
             EngineLoop.Reset();
+            ResetGame();
             SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(SaveFolder);
             Application.persistentDataPath = SaveFolder;
@@ -26,6 +28,22 @@ namespace Game.Tests
         }
 
         private void OnLog(string condition, string stackTrace, LogType type) => Logs.Add($"{type}: {condition}");
+
+        /// <summary>Drops the game's singletons (the static _instance of MgrBase, MgrMonoBase, SingletonBase and the like) for a fresh game.</summary>
+        protected static void ResetGame()
+        {
+            foreach (var type in typeof(Account).Assembly.GetTypes())
+            {
+                for (var t = type; t != null && !t.ContainsGenericParameters; t = t.BaseType)
+                {
+                    foreach (var name in new[] { "_instance", "_baseObject" })
+                    {
+                        var f = t.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                        if (f != null && !f.IsInitOnly && !f.FieldType.IsValueType) f.SetValue(null, null);
+                    }
+                }
+            }
+        }
 
         /// <summary>Steps the player loop for the given seconds of game time.</summary>
         protected static void Run(float seconds) => EngineLoop.Run(seconds);
