@@ -5,7 +5,6 @@ using Framework.FSMLite;
 using Framework.UI;
 using Framework.UI.SystemUI.Script;
 using IcecreamView;
-using UnityEngine;
 
 namespace System.StateSystem.State
 {
@@ -19,15 +18,15 @@ namespace System.StateSystem.State
         {
             BeginStaticPanel.Create();
             BeginStaticPanel.ShowMessage("加载资源", 0f);
-            var assets = AssetManager.Instance;
+            AssetManager.Instance.Rouse();
             BeginStaticPanel.ShowMessage("加载界面", 0.2f);
-            var ui = UIManager.Instance;
+            _ = UIManager.Instance;
             BeginStaticPanel.ShowMessage("读取存档", 0.4f);
             var system = Account.Instance.AccountSystemData;
             BeginStaticPanel.ShowMessage("加载音频", 0.6f);
             AudioManager.Instance.Init(new AudioSourceHandler("Assets/GameRes/Sound"), system.BGMValue, system.BSEValue, system.SEValue);
             BeginStaticPanel.ShowMessage("加载配置", 0.8f);
-            var tables = RofManagerConfig.Instance;
+            RofManagerConfig.Instance.Rouse();
             BeginStaticPanel.ShowMessage("同步时间", 0.9f);
             GameManager.Instance.InitSystemTime(OnTimeReady);
         }
