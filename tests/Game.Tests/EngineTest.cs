@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using IcecreamView;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -43,6 +47,22 @@ namespace Game.Tests
                     }
                 }
             }
+        }
+
+        /// <summary>The boot scene's canvas and GameSetup; the login button pressed once it shows.</summary>
+        protected static void StartGame()
+        {
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasNode));
+            canvas.transform.SetParent(new GameObject("CanvasGroup").transform);
+            new GameObject("GameSetup").AddComponent<System.GameSetup>();
+            var clock = Stopwatch.StartNew(); // a time server answers in real time
+            while (GameObject.Find("LoginRoot") == null && clock.Elapsed.TotalSeconds < 10)
+            {
+                EngineLoop.Step();
+                Thread.Sleep(1);
+            }
+            GameObject.Find("LoginRoot").GetComponent<Button>().OnPointerClick(null);
+            Run(2);
         }
 
         /// <summary>Steps the player loop for the given seconds of game time.</summary>

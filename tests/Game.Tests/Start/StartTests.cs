@@ -30,22 +30,6 @@ namespace Game.Tests.Start
             base.Dispose();
         }
 
-        /// <summary>The boot scene's canvas and GameSetup; the login button pressed once it shows.</summary>
-        private static void StartGame()
-        {
-            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasNode));
-            canvas.transform.SetParent(new GameObject("CanvasGroup").transform);
-            new GameObject("GameSetup").AddComponent<System.GameSetup>();
-            var clock = Stopwatch.StartNew(); // a time server answers in real time
-            while (GameObject.Find("LoginRoot") == null && clock.Elapsed.TotalSeconds < 10)
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-            GameObject.Find("LoginRoot").GetComponent<Button>().OnPointerClick(null);
-            Run(2);
-        }
-
         /// <summary>A local server answering the first time API with the given time (ms), reached through GAME_HOST_MAP.</summary>
         private void ServeTime(long time)
         {
