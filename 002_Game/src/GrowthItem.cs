@@ -5,6 +5,7 @@ using Framework.Utils.UITools.CommonScroll;
 using Framework.Utils.SingletonTemplate;
 using Framework.Asset;
 using IcecreamView;
+using Framework.UI;
 using Views;
 using System.AchieveSystem;
 
@@ -95,12 +96,12 @@ public class GrowthItem : ScrollCellLogic
     {
         if (isClock)
         {
-            UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", $"是否需要{_data.rofCropsTable.UnlockCost}金币解锁该种子喵？",()=> {
+            UIManagerExtend.OpenTip(UIManager.Instance, "提示", $"是否需要{_data.rofCropsTable.UnlockCost}金币解锁该种子喵？",()=> {
                 locked.gameObject.SetActive(false);
                 // Gold is deducted by event with a negative amount, and the display is refreshed
                 // afterwards.
-                IC_UIEventManager.Instance.SendEvent((int)EventEnumID.CostGoldPos, -_data.rofCropsTable.UnlockCost);
-                IC_Controller.Instance.EventManager.SendEvent((int)EventEnumID.UpdateGold);
+                System.EventManager.Instance.SendEvent((int)EventEnumID.CostGoldPos, -_data.rofCropsTable.UnlockCost);
+                UIManager.Instance.EventManager.SendEvent((int)EventEnumID.UpdateGold);
                 _data.Isunlock = true;
                 // The guard keeps a seed ID from being added to the unlock list twice.
                 if (!Account.Instance.AccountGameData.UnlockSeedList.Contains(_data.rofCropsTable.ID))
@@ -114,7 +115,7 @@ public class GrowthItem : ScrollCellLogic
         else
         {
             // Shown when the gold check fails; the confirm callback does nothing.
-            UIManagerExtend.OpenTip(IC_Controller.Instance, "提示", $"金币不够解锁该种子喵", ()=> {
+            UIManagerExtend.OpenTip(UIManager.Instance, "提示", $"金币不够解锁该种子喵", ()=> {
                 return;
             });
         }
@@ -128,7 +129,7 @@ public class GrowthItem : ScrollCellLogic
     private void OnSelectSeedClick()
     {
         // Passes both the data and this cell so listeners can tell which cell was chosen.
-        IC_Controller.Instance.EventManager.SendEvent((int)EventEnumID.SeedItemSelected, _data, this);
+        UIManager.Instance.EventManager.SendEvent((int)EventEnumID.SeedItemSelected, _data, this);
     }
 
 }

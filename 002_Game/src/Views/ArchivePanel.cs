@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using Framework.Save;
 using Framework.UI;
-using Framework.UI.l47_UniTask;
 using Framework.Utils;
 using Framework.Utils.SingletonTemplate;
 using Framework.Utils.UITools;

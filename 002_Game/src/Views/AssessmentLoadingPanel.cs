@@ -1,4 +1,5 @@
 using System.Collections;
+using Framework.UI;
 using IcecreamView;
 using TMPro;
 using UnityEngine;

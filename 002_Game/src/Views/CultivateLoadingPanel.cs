@@ -106,8 +106,8 @@ namespace Views
             option2.IsFlip = false;
             option1.Duration = 0.2f;
             option2.Duration = 0.2f;
-            option1.EaseType = MintEaseMethod.Ease_OutCubic;
-            option2.EaseType = MintEaseMethod.Ease_OutCubic;
+            option1.EaseType = MintEaseMethod.OutCubic;
+            option2.EaseType = MintEaseMethod.OutCubic;
             Gaizi1.StartAnim();
             Gaizi2.StartAnim();
             
@@ -123,7 +123,7 @@ namespace Views
             Account.Instance.AccountGameData.CultivateData.NextStage();
             Account.Instance.AccountGameData.CultivateData.GeneratePlantByMaturity();
             Account.Instance.AccountGameData.CultivateData.PlantSkinDataProcess();
-            NewsEventSystem.Instance.CreateNews( 1);
+            NewsEventSystem.NewsEventSystem.Instance.CreateNews( 1);
             Account.Instance.Save();
             
             // --- 第三阶段: 退出动画 ---

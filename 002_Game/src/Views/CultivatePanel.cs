@@ -14,7 +14,6 @@ using UnityEngine.Serialization;
 using Views.Cultivate;
 using Game.Component;
 using Game.Data;
-using Scene;
 using Random = UnityEngine.Random;
 
 
@@ -165,7 +164,7 @@ namespace Views
             }
             
            
-            NewsEventSystem.Instance.CreateNews(1);
+            NewsEventSystem.NewsEventSystem.Instance.CreateNews(1);
             // With too little gold only a tip is shown, and neither the cost nor the stage
             // changes.
             if (Account.Instance.AccountGameData.GoldCurrency < totalCost)
@@ -264,17 +263,17 @@ namespace Views
         public void UpdateSeedInfo(UserCultivateData userCultivateData)
         {
             var plantStats = userCultivateData.CalculatePlantStats();
-            // Thresholds fall at each quarter of averageScore. For example, 0.3 gives the "a bit
+            // Thresholds fall at each quarter of growth, the average fit. For example, 0.3 gives the "a bit
             // unhealthy" line, and 0.75 or above gives the healthiest line.
-            if (plantStats.averageScore < 0.25f)
+            if (plantStats.growth < 0.25f)
             {
                 SeedInfo.text = "它看起来病怏怏的喵";
             }
-            else if (plantStats.averageScore < 0.5f)
+            else if (plantStats.growth < 0.5f)
             {
                 SeedInfo.text = "它看起来有点不健康喵";
             }
-            else if (plantStats.averageScore < 0.75f)
+            else if (plantStats.growth < 0.75f)
             {
                 SeedInfo.text = "它看起来健康喵";
             }
