@@ -82,9 +82,13 @@ namespace IcecreamView
                 view.gameObject.SetActive(true);
                 view.BindEvents(EventManager);
             }
-            view.Send(m => m.OnOpenView(data));
             _openViews.Remove(view);
             _openViews.Add(view);
+            view.Send(m => m.OnOpenView(data));
+            if (!_openViews.Contains(view))
+            {
+                return; // the view closed itself while opening
+            }
             view.transform.SetAsLastSibling();
             if (isFocus)
             {
