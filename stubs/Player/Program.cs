@@ -127,19 +127,15 @@ namespace Player
             foreach (Transform child in t) Print(child, depth + 1);
         }
 
-        /// <summary>Sibling indices from the root: sorts objects in the order `show` prints them.</summary>
-        private static string Order(Transform t) => t.parent == null ? "" : Order(t.parent) + t.GetSiblingIndex().ToString("D4");
-
-        /// <summary>NAME#N picks the N-th of several matches, counted in the order `show` prints them.</summary>
+        /// <summary>NAME, or NAME[i] for the i-th (from 0) of several matches, e.g. a list's cells.</summary>
         private static T Find<T>(string name) where T : Component
         {
-            int hash = name.LastIndexOf('#'), pick = 0;
-            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out pick)) name = name.Substring(0, hash);
+            var index = System.Text.RegularExpressions.Regex.Match(name, @"^(.*)\[(\d+)\]$");
+            if (index.Success) name = index.Groups[1].Value;
             var found = UnityEngine.Object.FindObjectsOfType<T>()
-                .Where(c => c.name == name || PathOf(c.transform).EndsWith("/" + name) || PathOf(c.transform) == name)
-                .OrderBy(c => Order(c.transform), StringComparer.Ordinal).ToList();
-            if (pick >= 1 && pick <= found.Count) return found[pick - 1];
-            if (found.Count == 1 && pick == 0) return found[0];
+                .Where(c => c.name == name || PathOf(c.transform).EndsWith("/" + name) || PathOf(c.transform) == name).ToList();
+            if (index.Success && int.Parse(index.Groups[2].Value) < found.Count) return found[int.Parse(index.Groups[2].Value)];
+            if (found.Count == 1) return found[0];
             Console.WriteLine(found.Count == 0
                 ? $"error: no active {typeof(T).Name} named {name}"
                 : $"error: {found.Count} {typeof(T).Name}s match {name}: " + string.Join(", ", found.Select(c => PathOf(c.transform))));

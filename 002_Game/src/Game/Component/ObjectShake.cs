@@ -3,19 +3,24 @@ using UnityEngine;
 namespace Game.Component
 {
     /// <summary>
-    /// 物体抖动：在记下的起始位置附近随机偏移一段时间，结束时回到起始位置
+    /// 物体抖动：围绕记录的静止位置随机偏移，幅度随时间衰减，结束时回到静止位置
     /// </summary>
     public class ObjectShake : MonoBehaviour
     {
-        /// <summary>抖动幅度（像素）</summary>
-        public float Strength = 10f;
+        [SerializeField] private float _strength = 10f;
 
         private Vector3 _startPos;
-        private float _timeLeft;
-        private float _strength;
+        private float _duration;
+        private float _time;
+        private float _scale = 1f;
+
+        private void Awake()
+        {
+            RefreshStartPos();
+        }
 
         /// <summary>
-        /// 把当前位置记为抖动中心
+        /// 以当前位置作为静止位置
         /// </summary>
         public void RefreshStartPos()
         {
@@ -28,20 +33,20 @@ namespace Game.Component
         }
 
         /// <summary>
-        /// 以 Strength 的 scale 倍幅度抖动 duration 秒
+        /// 以 scale 倍幅度抖动 duration 秒
         /// </summary>
         public void ShakeFor(float duration, float scale)
         {
-            _timeLeft = duration;
-            _strength = Strength * scale;
+            _duration = _time = duration;
+            _scale = scale;
         }
 
         private void Update()
         {
-            if (_timeLeft <= 0)
-                return;
-            _timeLeft -= Time.deltaTime;
-            transform.localPosition = _timeLeft > 0 ? _startPos + (Vector3)(Random.insideUnitCircle * _strength) : _startPos;
+            if (_time <= 0) return;
+            _time -= Time.deltaTime;
+            Vector3 offset = _time > 0 ? (Vector3)(Random.insideUnitCircle * (_strength * _scale * _time / _duration)) : Vector3.zero;
+            transform.localPosition = _startPos + offset;
         }
     }
 }
