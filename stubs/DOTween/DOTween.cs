@@ -27,6 +27,7 @@ namespace DG.Tweening
 
         internal static T Add<T>(T tween) where T : Tween
         {
+            tween.startFrame = Time.frameCount + 1;
             Tweens.Add(tween);
             return tween;
         }
@@ -40,7 +41,9 @@ namespace DG.Tweening
 
         private static void Update()
         {
-            foreach (var t in Tweens.ToArray()) t.Tick(Time.deltaTime);
+            // a tween starts playing on the frame after it was made
+            foreach (var t in Tweens.ToArray())
+                if (Time.frameCount >= t.startFrame) t.Tick(Time.deltaTime);
             Tweens.RemoveAll(t => !t.active);
         }
     }
@@ -51,6 +54,7 @@ namespace DG.Tweening
         internal float duration;
         internal Ease ease = Ease.OutQuad;
         internal bool active = true;
+        internal int startFrame;
         private float _elapsed;
         private TaskCompletionSource<bool> _done;
 
