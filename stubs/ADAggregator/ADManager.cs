@@ -1,4 +1,5 @@
-// Stand-in for the ad aggregator SDK (Runtime.ADAggregator): no ads are served; loading is logged.
+// Stand-in for the ad aggregator SDK (Runtime.ADAggregator): no ads are served; loading is logged, a rewarded video reports "watched" after a short wait of game time.
+using System;
 using UnityEngine;
 
 namespace Runtime.ADAggregator
@@ -10,8 +11,35 @@ namespace Runtime.ADAggregator
 
     public class ADManager
     {
+        /// <summary>Seconds of game time a rewarded video "plays".</summary>
+        public const float PlaySeconds = 1f;
+
         public static ADManager Instance { get; } = new ADManager();
 
+        /// <summary>Counts engine resets: a video begun before a reset never reports.</summary>
+        private int _world;
+
+        private ADManager() => EngineLoop.OnReset += () => _world++;
+
         public void LoadAD(AD_Type type) => Debug.Log("ad loaded: " + type);
+
+        /// <summary>Plays the ad for the scene; the callback gets true once it has been watched.</summary>
+        public void AsyncPlayAD(AD_Type type, string sceneCode, Action<bool> callback)
+        {
+            Debug.Log($"ad playing: {type} {sceneCode}");
+            float left = PlaySeconds;
+            int world = _world;
+            Action hook = null;
+            hook = () =>
+            {
+                left -= Time.deltaTime;
+                if (left > 0 && world == _world) return;
+                EngineLoop.RemoveUpdateHook(hook);
+                if (world != _world) return;
+                Debug.Log($"ad watched: {type} {sceneCode}");
+                callback?.Invoke(true);
+            };
+            EngineLoop.AddUpdateHook(hook);
+        }
     }
 }

@@ -127,10 +127,14 @@ namespace Player
             foreach (Transform child in t) Print(child, depth + 1);
         }
 
+        /// <summary>NAME, or NAME[i] for the i-th (from 0) of several matches, e.g. a list's cells.</summary>
         private static T Find<T>(string name) where T : Component
         {
+            var index = System.Text.RegularExpressions.Regex.Match(name, @"^(.*)\[(\d+)\]$");
+            if (index.Success) name = index.Groups[1].Value;
             var found = UnityEngine.Object.FindObjectsOfType<T>()
                 .Where(c => c.name == name || PathOf(c.transform).EndsWith("/" + name) || PathOf(c.transform) == name).ToList();
+            if (index.Success && int.Parse(index.Groups[2].Value) < found.Count) return found[int.Parse(index.Groups[2].Value)];
             if (found.Count == 1) return found[0];
             Console.WriteLine(found.Count == 0
                 ? $"error: no active {typeof(T).Name} named {name}"

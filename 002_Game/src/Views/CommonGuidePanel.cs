@@ -1,10 +1,8 @@
 using DG.Tweening;
 using Framework.UI;
-using Framework.UI.l47_UniTask;
 using Framework.Utils;
 using Framework.Utils.SingletonTemplate;
 using Framework.Timer;
-using Game.Framework.Utils;
 using IcecreamView;
 using System.Guide;
 using UnityEngine;

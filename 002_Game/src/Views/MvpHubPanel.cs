@@ -3,6 +3,7 @@ using Framework.UI;
 using Framework.Timer;
 using Framework.Utils;
 using Framework.Utils.Extend;
+using Framework.Utils.SingletonTemplate;
 using Framework.Utils.UITools;
 using IcecreamView;
 using MintAnimation.Runtime.Components;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Framework.Utils;
+using Framework.Utils.SingletonTemplate;
 using Framework.Utils.UITools;
 using Framework.Utils.UITools.CommonScroll;
 using Framework.Utils.UITools.CommonScroll.ScrollView;

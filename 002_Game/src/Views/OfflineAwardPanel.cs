@@ -5,8 +5,8 @@ using Framework.Audio;
 using Framework.Save;
 using Framework.Timer;
 using Framework.Utils;
-using Framework.Utils.AudioController;
 using Framework.Utils.Extend;
+using Framework.Utils.SingletonTemplate;
 using Framework.Utils.UITools;
 using Game;
 using Game.Component;
@@ -103,7 +103,7 @@ public class OfflineAwardPanel : IC_AbstractModule {
         Account.Instance.AccountGameData.CurHangUpLevelCount.Add(-1);
         Account.Instance.Save();
 
-        ADManager.Instance.AsyncPlayAD(AD_Type.激励, AD_SceneCode.HangUplevel, isSuccess => {
+        ADManager.Instance.AsyncPlayAD(AD_Type.Rewarded, AD_SceneCode.HangUplevel, isSuccess => {
             if(isSuccess) {
                 // Random.Range with int arguments excludes the upper bound, so the gain is 1 to 4
                 // levels.
@@ -147,9 +147,8 @@ public class OfflineAwardPanel : IC_AbstractModule {
      * 领取在线奖励
      */
     private void OnClick_GetAward() {
-        // totalOnlineAward is read but never credited here; claiming only resets the duration list
-        // and the timer.
         double totalOnlineAward = Account.Instance.AccountGameData.GetCurTotalOnlineAward();
+        EventManager.Instance.SendEvent(UIEventId.AddGoldUI, totalOnlineAward);
         Account.Instance.AccountGameData.OnlineAwardDurationList.Clear();
         Account.Instance.AccountGameData.OnlineAwardDuration = MgrBase<OfflineMgr>.Instance.CreateTimeHandler();
         Account.Instance.Save();

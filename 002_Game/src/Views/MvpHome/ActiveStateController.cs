@@ -1,5 +1,4 @@
 using System;
-using Framework.Utils.DataMgr;
 using Framework.Utils.UITools;
 using MVP.Data;
 using UnityEngine;

@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Views.MvpSeedSelect;
+using ScrollView = Framework.Utils.UITools.CommonScroll.ScrollView;
 
 namespace Views.MvpSeedSelect
 {
