@@ -74,6 +74,8 @@ namespace Game.Tests.Guide
             Assert.Contains("HangUpGuide", File.ReadAllText(Path.Combine(SaveFolder, $"AccountSystemData_{Account.Instance.LocalId}.json")));
             Run(1.5f);
             Assert.InRange(Account.Instance.AccountGameData.HangLevel, 1, 4); // the node's button did its own work too
+            Click("OfflineAwardPanel/Bg/UpLevelBtn"); // the finished step's listener moves nothing on
+            Assert.Equal(new[] { "HangUpGuide" }, Account.Instance.AccountSystemData.CompleteGuideTable);
 
             UIManager.Instance.CloseView("OfflineAwardPanel");
             Run(0.1f);

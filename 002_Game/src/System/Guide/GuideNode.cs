@@ -49,10 +49,11 @@ namespace System.Guide
 
         /// <summary>
         /// Disarms the trigger before moving on, so the next node can reuse the same trigger
-        /// object.
+        /// object. Only the running step moves the guide on.
         /// </summary>
         public virtual void NextNode()
         {
+            if (MgrBase<GuideMgr>.Instance.CurGuideNode != this) return;
             if (_guideTrigger != null)
             {
                 _guideTrigger.OnNodeDeActive(this);

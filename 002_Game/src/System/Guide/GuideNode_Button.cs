@@ -3,8 +3,7 @@ using UnityEngine.UI;
 namespace System.Guide
 {
     /// <summary>
-    /// Step that advances when CompleteButton is clicked. The listener stays bound after the step
-    /// ends.
+    /// Step that advances when CompleteButton is clicked while it is the running step.
     /// </summary>
     public class GuideNode_Button : GuideNode
     {
