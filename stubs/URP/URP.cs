@@ -8,9 +8,16 @@ namespace UnityEngine.Rendering
     {
         private const string PipelinePath = "Assets/Settings/UniversalRP.asset";
 
-        /// <summary>The project's pipeline asset; null when the project has none.</summary>
+        private static RenderPipelineAsset _current;
+
+        static GraphicsSettings()
+        {
+            EngineLoop.OnReset += () => _current = null;
+        }
+
+        /// <summary>The project's pipeline asset, held for the run as the engine holds it (an unload keeps it); null when the project has none.</summary>
         public static RenderPipelineAsset currentRenderPipeline =>
-            (RenderPipelineAsset)AssetFiles.Load(PipelinePath, typeof(RenderPipelineAsset));
+            _current != null ? _current : _current = (RenderPipelineAsset)AssetFiles.Load(PipelinePath, typeof(RenderPipelineAsset));
     }
 
     public abstract class RenderPipelineAsset : ScriptableObject

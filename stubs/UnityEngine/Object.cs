@@ -66,6 +66,7 @@ namespace UnityEngine
                 copy.AfterClone();
                 return copy;
             }
+            if (original is Material material) return new Material(material) { name = material.name + "(Clone)" };
             GameObject source = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<object, object>();
             GameObject clone = ObjectCopier.CopyTree(source, map);

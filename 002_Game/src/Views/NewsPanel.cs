@@ -2,6 +2,7 @@ using System;
 using Cysharp.Threading.Tasks;
 using Framework.UI;
 using Framework.Utils;
+using Framework.Utils.SingletonTemplate;
 using Game;
 using IcecreamView;
 using MintAnimation.Core;

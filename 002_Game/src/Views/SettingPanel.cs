@@ -1,3 +1,4 @@
+using System;
 using Framework.Save;
 using Framework.Utils.SingletonTemplate;
 using IcecreamView;
@@ -71,7 +72,7 @@ namespace Views
         private void OnClick_About()
         {
             MgrBase<System.AchieveSystem.AchievementMgr>.Instance.Push(System.AchieveSystem.AchievementCode.None, 1);
-            Debug.Log(MgrBase<System.AchieveSystem.AchievementMgr>.Instance.GetAchieveCount(System.AchieveSystem.AchievementCode.TutorialComplete));
+            Debug.Log(MgrBase<System.AchieveSystem.AchievementMgr>.Instance.GetAchieveCount((int)System.AchieveSystem.AchievementCode.TutorialComplete));
         }
 
 

@@ -1,6 +1,8 @@
-// Stand-in for Unity's UnityEvent and UnityAction: runtime listeners called in the order they were added.
+// Stand-in for Unity's UnityEvent and UnityAction: the persistent calls serialized with the event (target object, method name), then the runtime listeners in the order they were added.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -14,14 +16,47 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] protected List<Delegate> listeners = new List<Delegate>();
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners() => listeners.Clear();
 
-        public int GetPersistentEventCount() => 0;
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
         protected void Call(params object[] args)
         {
             foreach (var l in listeners.ToArray()) l.DynamicInvoke(args);
+        }
+
+        /// <summary>Runs before the runtime listeners, as Unity does.</summary>
+        protected void CallPersistent(params object[] args)
+        {
+            foreach (var call in m_PersistentCalls) call.Invoke(args);
+        }
+    }
+
+    /// <summary>A call set in the inspector: a method by name on the target object (a GameObject target stands for its component of the named type).</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        [SerializeField] private Object m_Target;
+        [SerializeField] private string m_TargetAssemblyTypeName;
+        [SerializeField] private string m_MethodName;
+
+        internal void Invoke(object[] args)
+        {
+            object target = m_Target;
+            if (m_Target is GameObject go && !string.IsNullOrEmpty(m_TargetAssemblyTypeName))
+            {
+                target = go.GetComponent(Type.GetType(m_TargetAssemblyTypeName, true));
+            }
+            if (target == null || target is Object o && o == null) return;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            // the event's own arguments (a dynamic call) or none
+            var method = target.GetType().GetMethods(flags).Where(m => m.Name == m_MethodName)
+                             .OrderByDescending(m => m.GetParameters().Length)
+                             .FirstOrDefault(m => m.GetParameters().Length == args.Length || m.GetParameters().Length == 0)
+                         ?? throw new MissingMethodException(target.GetType().Name, m_MethodName);
+            method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : args, null);
         }
     }
 
@@ -34,6 +69,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            CallPersistent();
             foreach (var l in listeners.ToArray()) ((UnityAction)l)();
         }
     }
@@ -47,6 +83,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            CallPersistent(arg0);
             foreach (var l in listeners.ToArray()) ((UnityAction<T0>)l)(arg0);
         }
     }
@@ -60,6 +97,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            CallPersistent(arg0, arg1);
             foreach (var l in listeners.ToArray()) ((UnityAction<T0, T1>)l)(arg0, arg1);
         }
     }
