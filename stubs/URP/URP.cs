@@ -8,16 +8,13 @@ namespace UnityEngine.Rendering
     {
         private const string PipelinePath = "Assets/Settings/UniversalRP.asset";
 
-        private static RenderPipelineAsset _current;
+        private static RenderPipelineAsset _pipeline;
 
-        static GraphicsSettings()
-        {
-            EngineLoop.OnReset += () => _current = null;
-        }
+        static GraphicsSettings() => EngineLoop.OnReset += () => _pipeline = null;
 
-        /// <summary>The project's pipeline asset, held for the run as the engine holds it (an unload keeps it); null when the project has none.</summary>
+        /// <summary>The project's pipeline asset (null when the project has none); the settings hold it, so unloading unused assets keeps it.</summary>
         public static RenderPipelineAsset currentRenderPipeline =>
-            _current != null ? _current : _current = (RenderPipelineAsset)AssetFiles.Load(PipelinePath, typeof(RenderPipelineAsset));
+            _pipeline ??= (RenderPipelineAsset)AssetFiles.Load(PipelinePath, typeof(RenderPipelineAsset));
     }
 
     public abstract class RenderPipelineAsset : ScriptableObject

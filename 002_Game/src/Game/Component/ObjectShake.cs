@@ -12,6 +12,7 @@ namespace Game.Component
         private Vector3 _startPos;
         private float _duration;
         private float _time;
+        private float _scale = 1f;
 
         private void Awake()
         {
@@ -28,14 +29,23 @@ namespace Game.Component
 
         public void Shake(float duration)
         {
+            ShakeFor(duration, 1f);
+        }
+
+        /// <summary>
+        /// 以 scale 倍幅度抖动 duration 秒
+        /// </summary>
+        public void ShakeFor(float duration, float scale)
+        {
             _duration = _time = duration;
+            _scale = scale;
         }
 
         private void Update()
         {
             if (_time <= 0) return;
             _time -= Time.deltaTime;
-            Vector3 offset = _time > 0 ? (Vector3)(Random.insideUnitCircle * (_strength * _time / _duration)) : Vector3.zero;
+            Vector3 offset = _time > 0 ? (Vector3)(Random.insideUnitCircle * (_strength * _scale * _time / _duration)) : Vector3.zero;
             transform.localPosition = _startPos + offset;
         }
     }
