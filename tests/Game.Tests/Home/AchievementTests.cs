@@ -26,11 +26,11 @@ namespace Game.Tests.Home
             EventManager.Instance.SendEvent(10004, 9000); // TotalCoin reaches 10000
             AchievementMgr.Instance.Push(AchievementCode.WatchAd);
             Run(1);
-            Assert.Equal(("TotalCoin_2", "普通成就", "Show"), (TipName, Tip.Find("Kind").GetComponent<Text>().text, Tip.GetComponent<Animator>().state));
+            Assert.Equal(("家财万贯", "普通成就", "Show"), (TipName, Tip.Find("Kind").GetComponent<Text>().text, Tip.GetComponent<Animator>().state));
             Run(0.5f); // 0.35 s in plus 1 s (half the wait, another is queued)
             Assert.Equal("Hide", Tip.GetComponent<Animator>().state);
             Run(0.5f);
-            Assert.Equal("WatchAd_1", TipName);
+            Assert.Equal("赞助商的朋友", TipName);
             Run(1.5f); // the last one takes the whole wait
             Assert.Equal("Show", Tip.GetComponent<Animator>().state);
             Run(1);
@@ -55,7 +55,7 @@ namespace Game.Tests.Home
 
             Click("SettingBtn");
             Click("AboutBtn"); // completes the hidden one
-            Assert.Equal(("About_1", "隐藏成就"), (TipName, Tip.Find("Kind").GetComponent<Text>().text));
+            Assert.Equal(("好奇心", "隐藏成就"), (TipName, Tip.Find("Kind").GetComponent<Text>().text));
             UIManager.Instance.OpenView("AchievementPanel");
             Assert.Equal("2 / 6", GameObject.Find("Count").GetComponent<Text>().text);
             Assert.Equal(new[] { "好奇心 完成", "小有积蓄 完成", "家财万贯 1000/10000" }, Rows().Take(3));
