@@ -1,8 +1,6 @@
 using System;
 using System.AchieveSystem;
 using System.IO;
-using Framework.UI;
-using IcecreamView;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering;
