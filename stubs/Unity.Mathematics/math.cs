@@ -13,6 +13,7 @@ namespace Unity.Mathematics
         public static float min(float a, float b) => Math.Min(a, b);
         public static double min(double a, double b) => Math.Min(a, b);
         public static float lerp(float a, float b, float t) => a + (b - a) * t;
+        public static float3 lerp(float3 a, float3 b, float t) => new float3(lerp(a.x, b.x, t), lerp(a.y, b.y, t), lerp(a.z, b.z, t));
         public static int clamp(int x, int a, int b) => Math.Max(a, Math.Min(b, x));
         public static float clamp(float x, float a, float b) => Math.Max(a, Math.Min(b, x));
         public static float ceil(float x) => MathF.Ceiling(x);

@@ -28,9 +28,9 @@ namespace UnityEngine.Networking
 
         public Result result { get; private set; }
 
-        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public DownloadHandler downloadHandler { get; internal set; } = new DownloadHandler();
 
-        private UnityWebRequest(HttpMethod method, Uri uri, WWWForm form)
+        internal UnityWebRequest(HttpMethod method, Uri uri, WWWForm form)
         {
             _method = method;
             _uri = uri;
@@ -38,6 +38,8 @@ namespace UnityEngine.Networking
         }
 
         public static UnityWebRequest Get(Uri uri) => new UnityWebRequest(HttpMethod.Get, uri, null);
+
+        public static UnityWebRequest Get(string uri) => Get(new Uri(uri));
 
         public static UnityWebRequest Post(Uri uri, WWWForm formData) => new UnityWebRequest(HttpMethod.Post, uri, formData);
 
@@ -76,8 +78,8 @@ namespace UnityEngine.Networking
 
         private void Finish(UnityWebRequestAsyncOperation operation, Result outcome, byte[] body)
         {
-            result = outcome;
             downloadHandler.data = body ?? Array.Empty<byte>();
+            result = outcome == Result.Success && !downloadHandler.Decode() ? Result.DataProcessingError : outcome;
             operation.Complete();
         }
 
@@ -107,5 +109,8 @@ namespace UnityEngine.Networking
         public byte[] data { get; internal set; }
 
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
+
+        /// <summary>Turns the received bytes into the handler's content; false when they hold none.</summary>
+        internal virtual bool Decode() => true;
     }
 }

@@ -22,6 +22,7 @@ namespace UnityEngine
         }
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int anisoLevel { get; set; } = 1;
         public TextureWrapMode wrapMode { get; set; }
     }
 

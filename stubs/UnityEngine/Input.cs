@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: a mouse that the host may move and press, no touches, gyroscope and acceleration at zero.
+// Stand-in for Unity's Input: a mouse that the host may move and press, no touches, gyroscope and acceleration at zero unless the host moves the device.
 namespace UnityEngine
 {
     public static class Input
@@ -8,7 +8,8 @@ namespace UnityEngine
 
         public static int touchCount => 0;
 
-        public static Vector3 acceleration => Vector3.zero;
+        /// <summary>Zero (the device lies still) unless the host moves it.</summary>
+        public static Vector3 acceleration { get; set; }
 
         public static Gyroscope gyro { get; } = new Gyroscope();
 
@@ -22,7 +23,8 @@ namespace UnityEngine
     {
         public bool enabled { get; set; }
         public float updateInterval { get; set; }
-        public Vector3 gravity => Vector3.zero;
+        /// <summary>Zero (the device lies still) unless the host tilts it.</summary>
+        public Vector3 gravity { get; set; }
     }
 
     public struct Touch

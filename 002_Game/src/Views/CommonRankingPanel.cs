@@ -1,7 +1,6 @@
 using StateSystem.Loader;
 using Cysharp.Threading.Tasks;
 using Framework.UI;
-using Framework.UI.l47_UniTask;
 using Framework.Utils.UITools.CommonScroll.ScrollView;
 using Game;
 using JetBrains.Annotations;

@@ -4,7 +4,6 @@ using Cysharp.Threading.Tasks;
 using Framework.GamePool;
 using Framework.Timer;
 using Framework.UI;
-using Framework.UI.l47_UniTask;
 using Framework.Utils;
 using Framework.Utils.SingletonTemplate;
 using Framework.Utils.UITools.CommonScroll.ScrollView;

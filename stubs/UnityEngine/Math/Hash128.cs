@@ -5,5 +5,8 @@ namespace UnityEngine
     {
         public ulong u64_0;
         public ulong u64_1;
+
+        /// <summary>A hash of all zeros is the invalid one.</summary>
+        public bool isValid => u64_0 != 0 || u64_1 != 0;
     }
 }

@@ -1,6 +1,4 @@
-using Framework.CCFramework;
 using Framework.Utils;
-using Game.ABTest;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

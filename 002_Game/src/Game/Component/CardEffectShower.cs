@@ -71,7 +71,7 @@ namespace Game.Component
         public void ClickClose()
         {
             ResetNode();
-            ToBreak();
+            ToBreak(0);
         }
 
         private void ShowCardComplete()

@@ -1,3 +1,4 @@
+using System;
 using Framework.UI;
 using Framework.Utils.SingletonTemplate;
 using IcecreamView;
