@@ -138,7 +138,15 @@ namespace Player
             return null;
         }
 
-        private static void Click(string name) => Find<Button>(name)?.OnPointerClick(null);
+        /// <summary>A tap: the mouse goes down over the button (seen by the next frame), then the button takes the click.</summary>
+        private static void Click(string name)
+        {
+            var button = Find<Button>(name);
+            if (button == null) return;
+            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(button.GetComponentInParent<Canvas>()?.worldCamera, button.transform.position);
+            Input.PressMouseButton(0);
+            button.OnPointerClick(null);
+        }
 
         private static void Set(string name, float value)
         {

@@ -8,9 +8,13 @@ namespace UnityEngine.Rendering
     {
         private const string PipelinePath = "Assets/Settings/UniversalRP.asset";
 
-        /// <summary>The project's pipeline asset; null when the project has none.</summary>
+        private static RenderPipelineAsset _pipeline;
+
+        static GraphicsSettings() => EngineLoop.OnReset += () => _pipeline = null;
+
+        /// <summary>The project's pipeline asset (null when the project has none); the settings hold it, so unloading unused assets keeps it.</summary>
         public static RenderPipelineAsset currentRenderPipeline =>
-            (RenderPipelineAsset)AssetFiles.Load(PipelinePath, typeof(RenderPipelineAsset));
+            _pipeline ??= (RenderPipelineAsset)AssetFiles.Load(PipelinePath, typeof(RenderPipelineAsset));
     }
 
     public abstract class RenderPipelineAsset : ScriptableObject

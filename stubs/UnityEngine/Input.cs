@@ -13,8 +13,25 @@ namespace UnityEngine
 
         public static Gyroscope gyro { get; } = new Gyroscope();
 
-        /// <summary>No button is ever pressed: the host clicks buttons directly.</summary>
-        public static bool GetMouseButtonDown(int button) => false;
+        private static int _pressedButton = -1;
+        private static int _pressFrame = -1;
+
+        /// <summary>The device lies still and no button is down again in a fresh world.</summary>
+        static Input() => EngineLoop.OnReset += () =>
+        {
+            _pressFrame = -1;
+            acceleration = Vector3.zero;
+            gyro.gravity = Vector3.zero;
+        };
+
+        /// <summary>The host presses a mouse button: GetMouseButtonDown reports it during the next frame.</summary>
+        public static void PressMouseButton(int button)
+        {
+            _pressedButton = button;
+            _pressFrame = Time.frameCount + 1;
+        }
+
+        public static bool GetMouseButtonDown(int button) => button == _pressedButton && Time.frameCount == _pressFrame;
 
         public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
     }
