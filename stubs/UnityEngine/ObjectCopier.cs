@@ -113,7 +113,7 @@ namespace UnityEngine
             if (type.IsValueType) return value;
             if (map.TryGetValue(value, out var done)) return done;
             // the engine serializes no dictionaries, sets or other library classes: the copy keeps its own
-            if (type.Assembly == typeof(object).Assembly || type.Namespace?.StartsWith("System") == true) return Skip;
+            if (type.Assembly == typeof(object).Assembly || type.Assembly.GetName().Name.StartsWith("System")) return Skip;
             if (type.IsSerializable) return CopyObject(value, map);
             return Skip;
         }

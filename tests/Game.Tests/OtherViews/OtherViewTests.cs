@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
@@ -11,14 +10,12 @@ using Coffee.UIExtensions;
 using Framework.RenderFeature;
 using Framework.UI;
 using Framework.Utils;
-using IcecreamView;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
-using CameraEffectUtils = System.CameraEffectUtils;
 using CameraType = Framework.Utils.CameraType;
 
 namespace Game.Tests.OtherViews
