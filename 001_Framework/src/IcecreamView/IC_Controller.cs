@@ -85,10 +85,12 @@ namespace IcecreamView
             _openViews.Remove(view);
             _openViews.Add(view);
             view.Send(m => m.OnOpenView(data));
-            if (!_openViews.Contains(view))
+            if (!_openViews.Remove(view))
             {
                 return; // the view closed itself while opening
             }
+            // views opened by its OnOpenView stay below it
+            _openViews.Add(view);
             view.transform.SetAsLastSibling();
             if (isFocus)
             {
