@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.RandomPool;
 using Framework.Save;
 using Framework.Utils.SingletonTemplate;
@@ -17,18 +18,20 @@ namespace NewsEventSystem
         private static PlayerNewsData NewsData => Account.Instance.AccountGameData.PlayerNewsData;
 
         /// <summary>
-        /// 新增 count 条新闻（不重复已有的新闻）
+        /// 新增 count 条新闻（表中的新闻都出过之前不重复已有的新闻）
         /// </summary>
         public void CreateNews(int count)
         {
+            var table = RofManagerConfig.Instance.RofNewsEventTable;
             var pool = new WeightRandomPool();
-            foreach (var row in RofManagerConfig.Instance.RofNewsEventTable.GetAllRow())
+            foreach (var row in table.GetAllRow())
             {
                 pool.PutNode(row.ID, row.Weight);
             }
             for (int i = 0; i < count; i++)
             {
-                NewsData.NewsIds.AddRange(pool.RandomNodes(1, NewsData.NewsIds));
+                var used = NewsData.NewsIds.Distinct().Count() < table.RowNum ? NewsData.NewsIds : null;
+                NewsData.NewsIds.AddRange(pool.RandomNodes(1, used));
             }
             OnChanged();
         }

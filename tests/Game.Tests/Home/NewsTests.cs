@@ -40,5 +40,17 @@ namespace Game.Tests.Home
             ResetGame();
             Assert.Equal(3, Account.Instance.AccountGameData.PlayerNewsData.ReadIds.Count);
         }
+
+        [Fact]
+        public void CreateNews_DrawsEveryNewsOnce_ThenRepeats_WhenTheTableIsUsedUp()
+        {
+            StartGame(); // home creates the first news
+            int rows = RofManagerConfig.Instance.RofNewsEventTable.RowNum;
+            NewsEventSystem.NewsEventSystem.Instance.CreateNews(rows + 1);
+            var ids = Account.Instance.AccountGameData.PlayerNewsData.NewsIds;
+            Assert.Equal(rows + 2, ids.Count);
+            Assert.Equal(rows, ids.Take(rows).Distinct().Count());
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Error"));
+        }
     }
 }
