@@ -57,6 +57,5 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject(int pointerId) => false;
 
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
     }
 }

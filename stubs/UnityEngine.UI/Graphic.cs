@@ -26,8 +26,6 @@ namespace UnityEngine.UI
 
         public virtual Material defaultMaterial => defaultGraphicMaterial;
 
-        public virtual Material materialForRendering => material;
-
         public virtual Texture mainTexture => null;
 
         public bool raycastTarget
@@ -40,37 +38,13 @@ namespace UnityEngine.UI
 
         public Canvas canvas => GetComponentInParent<Canvas>();
 
-        public virtual void SetAllDirty()
-        {
-        }
-
-        public virtual void SetVerticesDirty()
-        {
-        }
-
-        public virtual void SetMaterialDirty()
-        {
-        }
-
         public virtual void SetNativeSize()
         {
         }
 
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            var c = m_Color;
-            c.a = alpha;
-            m_Color = c;
-        }
-
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            m_Color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, m_Color.a);
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 }

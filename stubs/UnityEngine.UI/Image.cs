@@ -24,15 +24,8 @@ namespace UnityEngine.UI
         [SerializeField] private Type m_Type;
         [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
-        [SerializeField] private bool m_PreserveAspect;
 
         public Sprite sprite
-        {
-            get => m_Sprite;
-            set => m_Sprite = value;
-        }
-
-        public Sprite overrideSprite
         {
             get => m_Sprite;
             set => m_Sprite = value;
@@ -48,18 +41,6 @@ namespace UnityEngine.UI
         {
             get => m_FillAmount;
             set => m_FillAmount = Mathf.Clamp01(value);
-        }
-
-        public FillMethod fillMethod
-        {
-            get => m_FillMethod;
-            set => m_FillMethod = value;
-        }
-
-        public bool preserveAspect
-        {
-            get => m_PreserveAspect;
-            set => m_PreserveAspect = value;
         }
 
         public override Texture mainTexture => m_Sprite != null ? m_Sprite.texture : null;
@@ -82,12 +63,6 @@ namespace UnityEngine.UI
         {
             get => m_Texture;
             set => m_Texture = value;
-        }
-
-        public Rect uvRect
-        {
-            get => m_UVRect;
-            set => m_UVRect = value;
         }
 
         public override Texture mainTexture => m_Texture;

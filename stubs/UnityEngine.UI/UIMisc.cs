@@ -3,7 +3,6 @@ namespace UnityEngine.UI
 {
     public class Mask : EventSystems.UIBehaviour
     {
-        public bool showMaskGraphic { get; set; } = true;
     }
 
     public class GraphicRaycaster : EventSystems.UIBehaviour

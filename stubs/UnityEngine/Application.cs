@@ -17,22 +17,6 @@ namespace UnityEngine
         WebGLPlayer = 17
     }
 
-    public enum NetworkReachability
-    {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
-    }
-
-    public enum SystemLanguage
-    {
-        Chinese = 6,
-        English = 10,
-        ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -82,22 +66,13 @@ namespace UnityEngine
             set => _assetsPath = value;
         }
 
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "Temp");
         public static string version => ProjectSettings.Get("bundleVersion", "0.0.0");
         public static string identifier => ProjectSettings.Get("applicationIdentifier", "");
         public static string productName => ProjectSettings.Get("productName", "");
         public static string companyName => ProjectSettings.Get("companyName", "");
-        public static string unityVersion => "2022.3";
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
 
         public static void Quit()
         {

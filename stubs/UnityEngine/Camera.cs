@@ -1,14 +1,6 @@
 // Stand-in for Unity's Camera: plain projection arithmetic for a camera looking along +z.
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public enum CameraType
     {
         Game = 1,
@@ -23,22 +15,13 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
         public static Camera main => Object.FindObjectsOfType<Camera>() is { Length: > 0 } all
             ? System.Array.Find(all, c => c.CompareTag("MainCamera")) ?? all[0]
             : null;
 
         public float aspect => (float)Screen.width / Screen.height;
-
-        public int pixelWidth => Screen.width;
-
-        public int pixelHeight => Screen.height;
 
         /// <summary>World units per pixel at the given depth in front of the camera.</summary>
         private float UnitsPerPixel(float distance)
@@ -62,14 +45,6 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position) =>
-            ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
     }
 
     public static class RectTransformUtility

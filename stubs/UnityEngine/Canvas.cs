@@ -1,22 +1,12 @@
 // Stand-in for Unity's Canvas and CanvasGroup: sorting and group alpha/interactable values; nothing is drawn.
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
     }
 
@@ -37,12 +27,6 @@ namespace UnityEngine
         {
             get => m_Interactable;
             set => m_Interactable = value;
-        }
-
-        public bool blocksRaycasts
-        {
-            get => m_BlocksRaycasts;
-            set => m_BlocksRaycasts = value;
         }
 
         public bool ignoreParentGroups

@@ -189,8 +189,6 @@ namespace UnityEngine
 
         public float progress { get; protected set; }
 
-        public bool allowSceneActivation { get; set; } = true;
-
         public int priority { get; set; }
 
         public event Action<AsyncOperation> completed

@@ -14,27 +14,17 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
-        public static ILogger unityLogger { get; } = new Logger();
-
         public static void Log(object message) => Application.CallLog(Text(message), LogType.Log);
 
         public static void Log(object message, Object context) => Log(message);
-
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 
         public static void LogWarning(object message) => Application.CallLog(Text(message), LogType.Warning);
 
         public static void LogWarning(object message, Object context) => LogWarning(message);
 
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-
         public static void LogError(object message) => Application.CallLog(Text(message), LogType.Error);
 
         public static void LogError(object message, Object context) => LogError(message);
-
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception) =>
             Application.CallLog($"{exception.GetType().Name}: {exception.Message}", LogType.Exception, exception.StackTrace);
@@ -49,14 +39,6 @@ namespace UnityEngine
         public static void Assert(bool condition, object message)
         {
             if (!condition) Application.CallLog(Text(message), LogType.Assert);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0)
-        {
         }
 
         public static void Break()

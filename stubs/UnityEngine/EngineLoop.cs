@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public static void RemoveUpdateHook(Action hook) => UpdateHooks.Remove(hook);
 
-        public static void AddLateUpdateHook(Action hook) => LateUpdateHooks.Add(hook);
-
         /// <summary>Queues work from another thread to run on the loop's next frame.</summary>
         public static void Post(Action action)
         {

@@ -58,8 +58,6 @@ namespace UnityEngine
 
         public bool activeInHierarchy => _activeInHierarchy && !destroyed;
 
-        public bool isStatic { get; set; }
-
         public Scene scene => new Scene(inScene ? SceneManager.ActiveSceneName : null);
 
         public bool CompareTag(string t) => tag == t;
@@ -189,11 +187,6 @@ namespace UnityEngine
             }
             return sceneObjects.FirstOrDefault(go => !go.destroyed && go.activeInHierarchy && go.name == name);
         }
-
-        public static GameObject FindWithTag(string tag) =>
-            sceneObjects.FirstOrDefault(go => !go.destroyed && go.activeInHierarchy && go.tag == tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
         internal void RemoveComponent(Component c)
         {

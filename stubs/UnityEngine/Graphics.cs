@@ -21,24 +21,7 @@ namespace UnityEngine
             set => m_Height = value;
         }
 
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public int anisoLevel { get; set; } = 1;
-        public TextureWrapMode wrapMode { get; set; }
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
     }
 
     public enum TextureFormat
@@ -108,8 +91,6 @@ namespace UnityEngine
         public Texture2D texture => m_Texture;
 
         public Rect rect => m_Rect;
-
-        public Rect textureRect => m_Rect;
 
         /// <summary>The pivot in pixels from the rect's corner.</summary>
         public Vector2 pivot => m_Pivot;
@@ -228,8 +209,6 @@ namespace UnityEngine
 
         public void SetVector(int id, Vector4 value) => _values[id] = value;
 
-        public Vector4 GetVector(int id) => Get<Vector4>(id);
-
         public void SetTexture(string name, Texture value) => _values[Shader.PropertyToID(name)] = value;
 
         public void SetTexture(int id, Texture value) => _values[id] = value;
@@ -242,11 +221,6 @@ namespace UnityEngine
 
         public bool HasProperty(int id) => _values.ContainsKey(id);
 
-        public void EnableKeyword(string keyword) => _keywords.Add(keyword);
-
-        public void DisableKeyword(string keyword) => _keywords.Remove(keyword);
-
-        public bool IsKeywordEnabled(string keyword) => _keywords.Contains(keyword);
     }
 
     public class Renderer : Component
@@ -281,12 +255,6 @@ namespace UnityEngine
 
         [NonSerialized] private bool _ownMaterial;
 
-        public Material sharedMaterial
-        {
-            get => m_Material;
-            set => m_Material = value;
-        }
-
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
     }
@@ -308,7 +276,5 @@ namespace UnityEngine
             set => m_Color = value;
         }
 
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 }

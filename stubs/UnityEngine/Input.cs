@@ -6,8 +6,6 @@ namespace UnityEngine
         /// <summary>Set by the host; the pointer stays where it was put.</summary>
         public static Vector3 mousePosition { get; set; }
 
-        public static int touchCount => 0;
-
         /// <summary>Zero (the device lies still) unless the host moves it.</summary>
         public static Vector3 acceleration { get; set; }
 

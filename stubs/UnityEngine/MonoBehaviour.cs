@@ -16,8 +16,6 @@ namespace UnityEngine
         [NonSerialized] private bool _onEnableSent;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         internal static MethodInfo FindMessage(Type type, string message)
         {
             if (Messages.TryGetValue((type, message), out var m)) return m;
@@ -150,9 +148,6 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            EngineLoop.AddInvoke(this, methodName, time, repeatRate);
 
         public void CancelInvoke() => EngineLoop.CancelInvokes(this);
 

@@ -19,8 +19,6 @@ namespace UnityEngine
             set => _name = value ?? "";
         }
 
-        public int GetInstanceID() => _id;
-
         public override int GetHashCode() => _id;
 
         public override bool Equals(object other) => other is Object o && this == o;

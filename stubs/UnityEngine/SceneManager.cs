@@ -29,10 +29,6 @@ namespace UnityEngine.SceneManagement
 
         public bool IsValid() => name != null;
 
-        public bool isLoaded => name != null;
-
-        public int buildIndex => 0;
-
         public GameObject[] GetRootGameObjects() =>
             GameObject.sceneObjects.Where(g => !g.destroyed && g.transform.parent == null).ToArray();
     }
@@ -44,8 +40,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() => new Scene(ActiveSceneName);
-
-        public static int sceneCount => 1;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {

@@ -87,8 +87,6 @@ namespace YooAsset
 
         public bool IsValid => AssetObject != null;
 
-        public T GetAssetObject<T>() where T : UnityEngine.Object => AssetObject as T;
-
         public void Release()
         {
             AssetObject = null;

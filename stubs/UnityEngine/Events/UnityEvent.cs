@@ -20,8 +20,6 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => listeners.Clear();
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         protected void Call(params object[] args)
         {
             foreach (var l in listeners.ToArray()) l.DynamicInvoke(args);

@@ -26,12 +26,9 @@ namespace UnityEngine
 
         public static Color red => new Color(1f, 0f, 0f, 1f);
         public static Color green => new Color(0f, 1f, 0f, 1f);
-        public static Color blue => new Color(0f, 0f, 1f, 1f);
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
-        public static Color cyan => new Color(0f, 1f, 1f, 1f);
-        public static Color magenta => new Color(1f, 0f, 1f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
         public static Color grey => gray;
         public static Color clear => new Color(0f, 0f, 0f, 0f);
@@ -52,42 +49,10 @@ namespace UnityEngine
             }
         }
 
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
         public static Color LerpUnclamped(Color a, Color b, float t) =>
             new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-
-        public static void RGBToHSV(Color rgb, out float h, out float s, out float v)
-        {
-            float max = Mathf.Max(rgb.r, Mathf.Max(rgb.g, rgb.b));
-            float min = Mathf.Min(rgb.r, Mathf.Min(rgb.g, rgb.b));
-            float d = max - min;
-            v = max;
-            s = max <= 0 ? 0 : d / max;
-            if (d <= 0) h = 0;
-            else if (max == rgb.r) h = ((rgb.g - rgb.b) / d + (rgb.g < rgb.b ? 6 : 0)) / 6f;
-            else if (max == rgb.g) h = ((rgb.b - rgb.r) / d + 2) / 6f;
-            else h = ((rgb.r - rgb.g) / d + 4) / 6f;
-        }
-
-        public static Color HSVToRGB(float h, float s, float v)
-        {
-            h = Mathf.Repeat(h, 1f) * 6f;
-            int i = Mathf.FloorToInt(h) % 6;
-            float f = h - Mathf.Floor(h);
-            float p = v * (1 - s), q = v * (1 - f * s), t = v * (1 - (1 - f) * s);
-            return i switch
-            {
-                0 => new Color(v, t, p),
-                1 => new Color(q, v, p),
-                2 => new Color(p, v, t),
-                3 => new Color(p, q, v),
-                4 => new Color(t, p, v),
-                _ => new Color(v, p, q)
-            };
-        }
 
         public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
         public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
@@ -133,52 +98,11 @@ namespace UnityEngine
 
     public static class ColorUtility
     {
-        /// <summary>Reads #RGB, #RGBA, #RRGGBB, #RRGGBBAA or a colour name.</summary>
-        public static bool TryParseHtmlString(string htmlString, out Color color)
-        {
-            color = Color.clear;
-            if (string.IsNullOrEmpty(htmlString)) return false;
-            if (!htmlString.StartsWith("#"))
-            {
-                switch (htmlString.ToLowerInvariant())
-                {
-                    case "red": color = Color.red; return true;
-                    case "green": color = Color.green; return true;
-                    case "blue": color = Color.blue; return true;
-                    case "white": color = Color.white; return true;
-                    case "black": color = Color.black; return true;
-                    case "yellow": color = Color.yellow; return true;
-                    case "cyan": color = Color.cyan; return true;
-                    case "magenta": color = Color.magenta; return true;
-                    case "grey":
-                    case "gray": color = Color.gray; return true;
-                    default: return false;
-                }
-            }
-            var hex = htmlString.Substring(1);
-            if (hex.Length == 3 || hex.Length == 4)
-            {
-                var longHex = "";
-                foreach (var ch in hex) longHex += new string(ch, 2);
-                hex = longHex;
-            }
-            if (hex.Length != 6 && hex.Length != 8) return false;
-            if (!uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v)) return false;
-            if (hex.Length == 6) v = (v << 8) | 0xFF;
-            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
-            return true;
-        }
-
         public static string ToHtmlStringRGB(Color color)
         {
             Color32 c = color;
             return $"{c.r:X2}{c.g:X2}{c.b:X2}";
         }
 
-        public static string ToHtmlStringRGBA(Color color)
-        {
-            Color32 c = color;
-            return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}";
-        }
     }
 }

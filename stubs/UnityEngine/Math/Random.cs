@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random();
 
-        public static void InitState(int seed) => _random = new System.Random(seed);
-
         public static float value => (float)_random.NextDouble();
 
         /// <summary>A float in [min, max], both ends included.</summary>
@@ -27,28 +25,7 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                var v = onUnitSphere;
-                return v * Mathf.Pow(value, 1f / 3f);
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = Range(0f, Mathf.PI * 2f);
-                float r = Mathf.Sqrt(1 - z * z);
-                return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-            }
-        }
-
         public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
 
-        public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
     }
 }
