@@ -16,14 +16,6 @@ namespace TMPro
             get => m_text;
             set => m_text = value ?? "";
         }
-
-        public float fontSize
-        {
-            get => m_fontSize;
-            set => m_fontSize = value;
-        }
-
-        public void SetText(string sourceText) => text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text

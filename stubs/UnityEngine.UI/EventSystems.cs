@@ -1,6 +1,4 @@
 // Stand-in for Unity's event system: there is no pointer, so nothing is ever under it.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
@@ -8,25 +6,9 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public interface IEventSystemHandler
+    public class PointerEventData
     {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -53,9 +35,6 @@ namespace UnityEngine.EventSystems
             set => _current = value;
         }
 
-        public bool IsPointerOverGameObject() => false;
-
         public bool IsPointerOverGameObject(int pointerId) => false;
-
     }
 }

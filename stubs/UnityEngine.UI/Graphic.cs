@@ -26,8 +26,6 @@ namespace UnityEngine.UI
 
         public virtual Material defaultMaterial => defaultGraphicMaterial;
 
-        public virtual Texture mainTexture => null;
-
         public bool raycastTarget
         {
             get => m_RaycastTarget;
@@ -35,8 +33,6 @@ namespace UnityEngine.UI
         }
 
         public RectTransform rectTransform => (RectTransform)transform;
-
-        public Canvas canvas => GetComponentInParent<Canvas>();
 
         public virtual void SetNativeSize()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Selectable, Button, Toggle and Slider: the state and events that the game's code uses.
+// Stand-in for Unity UI's Selectable, Button and Slider: the state and events that the game's code uses.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -51,34 +51,6 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || !IsInteractable()) return;
             m_OnClick.Invoke();
-        }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        [SerializeField] private bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn
-        {
-            get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
         }
     }
 

@@ -1,10 +1,6 @@
-// Stand-in for Unity UI's Mask and GraphicRaycaster: plain components.
+// Stand-in for Unity UI's GraphicRaycaster: the raycast targets under a screen point.
 namespace UnityEngine.UI
 {
-    public class Mask : EventSystems.UIBehaviour
-    {
-    }
-
     public class GraphicRaycaster : EventSystems.UIBehaviour
     {
         /// <summary>The raycast targets of this canvas under the pointer, the one drawn last first.</summary>
