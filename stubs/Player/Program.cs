@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Framework.UI;
@@ -83,7 +82,6 @@ namespace Player
             {
                 var cam = new GameObject(type + "Camera", typeof(Camera));
                 cam.transform.SetParent(cameraGroup.transform, false);
-                if (type == Framework.Utils.CameraType.Main) cam.tag = "MainCamera";
                 cameras.Add(new CameraNode { Type = type, Camera = cam.GetComponent<Camera>() });
             }
             // the scene's serialized list, as the engine fills it before Awake

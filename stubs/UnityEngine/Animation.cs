@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animation and Animator: clips by name with a length, and the state last played; nothing is animated.
+// Stand-in for Unity's Animation and Animator: clips by name with a length, and the Animator's state last played; nothing is animated.
 using System;
 using System.Collections.Generic;
 
@@ -21,16 +21,10 @@ namespace UnityEngine
         /// <summary>The clips of the component, as the prefab lists them.</summary>
         [SerializeField] private List<AnimationClip> m_Clips = new List<AnimationClip>();
 
-        public string playing { get; private set; }
-
         public AnimationClip GetClip(string name) => m_Clips.Find(c => c.name == name);
 
-        public bool Play(string animation)
-        {
-            if (GetClip(animation) == null) return false;
-            playing = animation;
-            return true;
-        }
+        /// <summary>False when the component has no clip of that name.</summary>
+        public bool Play(string animation) => GetClip(animation) != null;
     }
 
     public sealed class Animator : Behaviour

@@ -4,27 +4,12 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
-        public static event Action<bool> focusChanged;
 
         private static string _persistentDataPath;
         private static string _assetsPath;
@@ -68,19 +53,9 @@ namespace UnityEngine
 
         public static string version => ProjectSettings.Get("bundleVersion", "0.0.0");
         public static string identifier => ProjectSettings.Get("applicationIdentifier", "");
-        public static string productName => ProjectSettings.Get("productName", "");
-        public static string companyName => ProjectSettings.Get("companyName", "");
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void Quit()
-        {
-            quitting?.Invoke();
-            EngineLoop.Quit();
-        }
-
-        public static void Quit(int exitCode) => Quit();
+        public static void Quit() => EngineLoop.Quit();
 
         public static void OpenURL(string url) => Debug.Log($"[Application.OpenURL] {url}");
 
@@ -89,7 +64,5 @@ namespace UnityEngine
             logMessageReceived?.Invoke(condition, stackTrace ?? "", type);
             logMessageReceivedThreaded?.Invoke(condition, stackTrace ?? "", type);
         }
-
-        internal static void CallFocus(bool focus) => focusChanged?.Invoke(focus);
     }
 }

@@ -16,9 +16,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> Cache = new Dictionary<string, Object>();
         private static Dictionary<string, Type> _types;
 
-        /// <summary>A value of Assets/Settings/ProjectSettings.asset (the player and build settings).</summary>
-        public static string Setting(string key, string fallback) => ProjectSettings.Get(key, fallback);
-
         /// <summary>The file of an asset path ("Assets/..."); a path without extension matches the file with that stem.</summary>
         public static string Resolve(string assetPath)
         {
@@ -265,13 +262,7 @@ namespace UnityEngine
             _bytes = bytes;
         }
 
-        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         public byte[] bytes => (byte[])_bytes.Clone();
-
-        public string text => System.Text.Encoding.UTF8.GetString(_bytes);
     }
 
     /// <summary>A sound; the placeholders are silent.</summary>
@@ -282,11 +273,7 @@ namespace UnityEngine
 
     public sealed class Resources
     {
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-
-        public static Object Load(string path) => Load(path, typeof(Object));
-
-        public static Object Load(string path, Type type) => AssetFiles.Load("Assets/Resources/" + path, type);
+        public static T Load<T>(string path) where T : Object => (T)AssetFiles.Load("Assets/Resources/" + path, typeof(T));
 
         public static T[] LoadAll<T>(string path) where T : Object =>
             AssetFiles.LoadAll("Assets/Resources/" + path, typeof(T)).Cast<T>().ToArray();

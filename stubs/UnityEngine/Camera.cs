@@ -3,11 +3,7 @@ namespace UnityEngine
 {
     public enum CameraType
     {
-        Game = 1,
-        SceneView = 2,
-        Preview = 4,
-        VR = 8,
-        Reflection = 16
+        Game = 1
     }
 
     public sealed class Camera : Behaviour
@@ -15,13 +11,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float depth;
-
-        public static Camera main => Object.FindObjectsOfType<Camera>() is { Length: > 0 } all
-            ? System.Array.Find(all, c => c.CompareTag("MainCamera")) ?? all[0]
-            : null;
-
-        public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>World units per pixel at the given depth in front of the camera.</summary>
         private float UnitsPerPixel(float distance)

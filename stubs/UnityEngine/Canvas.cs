@@ -1,13 +1,10 @@
-// Stand-in for Unity's Canvas and CanvasGroup: sorting and group alpha/interactable values; nothing is drawn.
+// Stand-in for Unity's Canvas and CanvasGroup: the canvas camera and group alpha/interactable values; nothing is drawn.
 namespace UnityEngine
 {
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines and yield instructions: null, WaitForSeconds, WaitForEndOfFrame, nested enumerators, AsyncOperation.
+// Stand-in for Unity's coroutines and yield instructions: null, another coroutine, nested enumerators, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,15 +15,10 @@ namespace UnityEngine
         private readonly MonoBehaviour _owner;
         private Func<bool> _until;
         private int _resumeFrame;
-        internal readonly IEnumerator root;
-        internal string methodName;
-        internal bool atEndOfFrame;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            root = routine;
-            methodName = method;
             _stack.Push(routine);
         }
 
@@ -43,7 +38,6 @@ namespace UnityEngine
         internal void Advance()
         {
             _until = null;
-            atEndOfFrame = false;
             while (!IsDone)
             {
                 var top = _stack.Peek();
@@ -73,20 +67,6 @@ namespace UnityEngine
                 _resumeFrame = Time.frameCount + 1;
                 switch (current)
                 {
-                    case WaitForSeconds w:
-                        float until = Time.time + w.seconds;
-                        _resumeFrame = Time.frameCount;
-                        _until = () => Time.time >= until;
-                        break;
-                    case WaitForSecondsRealtime r:
-                        float untilReal = Time.realtimeSinceStartup + r.waitTime;
-                        _resumeFrame = Time.frameCount;
-                        _until = () => Time.realtimeSinceStartup >= untilReal;
-                        break;
-                    case WaitForEndOfFrame _:
-                        atEndOfFrame = true;
-                        _resumeFrame = Time.frameCount;
-                        break;
                     case Coroutine other:
                         _until = () => other.IsDone;
                         break;
@@ -103,93 +83,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-
-        public bool MoveNext() => keepWaiting;
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        private float _until = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0) _until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < _until) return true;
-                _until = -1;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => !_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => _predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         private Action<AsyncOperation> _completed;
         private bool _isDone;
 
         public bool isDone => _isDone;
-
-        public float progress { get; protected set; }
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {
@@ -206,7 +105,6 @@ namespace UnityEngine
         {
             if (_isDone) return;
             _isDone = true;
-            progress = 1;
             var c = _completed;
             _completed = null;
             c?.Invoke(this);

@@ -1,7 +1,6 @@
 // Stand-in for Unity's player loop: steps frames of 1/30 s of game time for the Player and the tests.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -12,10 +11,9 @@ namespace UnityEngine
 
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<(Object obj, float at)> DestroyQueue = new List<(Object, float)>();
+        private static readonly List<Object> DestroyQueue = new List<Object>();
         private static readonly List<Invocation> Invocations = new List<Invocation>();
         private static readonly List<Action> UpdateHooks = new List<Action>();
-        private static readonly List<Action> LateUpdateHooks = new List<Action>();
         private static readonly List<Action> MainThreadQueue = new List<Action>();
 
         private class Invocation
@@ -23,7 +21,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float at;
-            public float repeat;
         }
 
         /// <summary>True once Application.Quit was called.</summary>
@@ -85,7 +82,7 @@ namespace UnityEngine
             }
             foreach (var c in coroutines.ToArray())
             {
-                if (!c.atEndOfFrame && c.Ready) c.Advance();
+                if (c.Ready) c.Advance();
             }
             RunInvokes();
             foreach (var hook in UpdateHooks.ToArray()) Guard(hook);
@@ -93,11 +90,6 @@ namespace UnityEngine
             foreach (var mb in behaviours.ToArray())
             {
                 if (mb.started && Live(mb)) mb.Send("LateUpdate");
-            }
-            foreach (var hook in LateUpdateHooks.ToArray()) Guard(hook);
-            foreach (var c in coroutines.ToArray())
-            {
-                if (c.atEndOfFrame && c.Ready) c.Advance();
             }
             RunDestroys();
         }
@@ -152,41 +144,31 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float delay)
-        {
-            DestroyQueue.Add((obj, Time.time + delay));
-        }
+        internal static void ScheduleDestroy(Object obj) => DestroyQueue.Add(obj);
 
         private static void RunDestroys()
         {
-            foreach (var item in DestroyQueue.ToArray())
+            var due = DestroyQueue.ToArray();
+            DestroyQueue.Clear();
+            foreach (var obj in due)
             {
-                if (item.at > Time.time + 1e-4f) continue;
-                DestroyQueue.Remove(item);
-                if (item.obj != null) item.obj.DestroyNow();
+                if (obj != null) obj.DestroyNow();
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            Invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            Invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method = null)
-        {
-            Invocations.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            Invocations.Any(i => i.owner == (object)owner && (method == null || i.method == method));
+        internal static void CancelInvokes(MonoBehaviour owner) => Invocations.RemoveAll(i => i.owner == (object)owner);
 
         private static void RunInvokes()
         {
             foreach (var inv in Invocations.ToArray())
             {
                 if (inv.at > Time.time + 1e-4f) continue;
-                if (inv.repeat > 0) inv.at += inv.repeat;
-                else Invocations.Remove(inv);
+                Invocations.Remove(inv);
                 if (inv.owner == null || !inv.owner.gameObject.activeInHierarchy) continue;
                 var m = inv.owner.GetType().GetMethod(inv.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 Guard(() => m?.Invoke(inv.owner, null));

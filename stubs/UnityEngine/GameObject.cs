@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -14,16 +13,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfField = true;
         internal bool inScene;
-        internal bool dontDestroy;
         private bool _activeInHierarchy;
         private Transform _transform;
-
-        public int layer;
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, typeof(Transform), true)
         {
@@ -57,10 +48,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfField;
 
         public bool activeInHierarchy => _activeInHierarchy && !destroyed;
-
-        public Scene scene => new Scene(inScene ? SceneManager.ActiveSceneName : null);
-
-        public bool CompareTag(string t) => tag == t;
 
         internal void AddToScene()
         {
@@ -124,10 +111,7 @@ namespace UnityEngine
             components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             if (c is MonoBehaviour mb && activeInHierarchy) mb.Activate();
             return c;
@@ -146,27 +130,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => _transform.GetComponent(type);
 
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
-        public T[] GetComponents<T>() => _transform.GetComponents<T>();
-
         public T GetComponentInChildren<T>() => _transform.GetComponentInChildren<T>();
 
-        public T GetComponentInChildren<T>(bool includeInactive) => _transform.GetComponentInChildren<T>(includeInactive);
-
         public T[] GetComponentsInChildren<T>() => _transform.GetComponentsInChildren<T>();
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => _transform.GetComponentsInChildren<T>(includeInactive);
-
-        public T GetComponentInParent<T>() => _transform.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName) => _transform.SendMessage(methodName);
 
         /// <summary>An active object of the scene by name, or by a path of names from a root.</summary>
         public static GameObject Find(string name)

@@ -24,14 +24,6 @@ namespace UnityEngine
         public int anisoLevel { get; set; } = 1;
     }
 
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
     public sealed class Texture2D : Texture
     {
         private Color[] _pixels;
@@ -41,10 +33,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
             _pixels = new Color[Math.Max(0, width * height)];
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
-        {
         }
 
         public Color GetPixel(int x, int y) =>
@@ -58,23 +46,7 @@ namespace UnityEngine
 
         public Color[] GetPixels() => (Color[])_pixels.Clone();
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            for (int i = 0; i < blockWidth; i++)
-                result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
-        }
-
         public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-            for (int i = 0; i < blockWidth; i++)
-                SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
 
         public void Apply()
         {
@@ -86,7 +58,6 @@ namespace UnityEngine
         [SerializeField] private Texture2D m_Texture;
         [SerializeField] private Rect m_Rect;
         [SerializeField] private Vector2 m_Pivot;
-        [SerializeField] private float m_PixelsPerUnit = 100f;
 
         public Texture2D texture => m_Texture;
 
@@ -95,41 +66,17 @@ namespace UnityEngine
         /// <summary>The pivot in pixels from the rect's corner.</summary>
         public Vector2 pivot => m_Pivot;
 
-        public float pixelsPerUnit => m_PixelsPerUnit;
-
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0));
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-
         /// <summary>A sprite over the texture's rect; the pivot is given as a fraction of the rect.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite
             {
                 name = texture != null ? texture.name : "",
                 m_Texture = texture,
                 m_Rect = rect,
-                m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                m_PixelsPerUnit = pixelsPerUnit
+                m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height)
             };
         }
-    }
-
-    [Serializable]
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 
     public sealed class Shader : Object
@@ -149,7 +96,6 @@ namespace UnityEngine
     {
         [SerializeField] private Shader m_Shader;
         private readonly Dictionary<int, object> _values = new Dictionary<int, object>();
-        private readonly HashSet<string> _keywords = new HashSet<string>();
 
         public Material(Shader shader)
         {
@@ -162,25 +108,6 @@ namespace UnityEngine
             m_Shader = source.m_Shader;
             name = source.name;
             foreach (var pair in source._values) _values[pair.Key] = pair.Value;
-            _keywords.UnionWith(source._keywords);
-        }
-
-        public Shader shader
-        {
-            get => m_Shader;
-            set => m_Shader = value;
-        }
-
-        public Color color
-        {
-            get => GetColor("_Color");
-            set => SetColor("_Color", value);
-        }
-
-        public Texture mainTexture
-        {
-            get => GetTexture("_MainTex");
-            set => SetTexture("_MainTex", value);
         }
 
         private T Get<T>(int id) => _values.TryGetValue(id, out var v) && v is T t ? t : default;
@@ -189,23 +116,11 @@ namespace UnityEngine
 
         public void SetFloat(int id, float value) => _values[id] = value;
 
-        public float GetFloat(string name) => Get<float>(Shader.PropertyToID(name));
-
-        public float GetFloat(int id) => Get<float>(id);
-
-        public void SetInt(string name, int value) => SetFloat(name, value);
-
-        public void SetInt(int id, int value) => SetFloat(id, value);
-
-        public void SetColor(string name, Color value) => _values[Shader.PropertyToID(name)] = value;
-
         public void SetColor(int id, Color value) => _values[id] = value;
 
         public Color GetColor(string name) => Get<Color>(Shader.PropertyToID(name));
 
         public Color GetColor(int id) => Get<Color>(id);
-
-        public void SetVector(string name, Vector4 value) => _values[Shader.PropertyToID(name)] = value;
 
         public void SetVector(int id, Vector4 value) => _values[id] = value;
 
@@ -213,27 +128,11 @@ namespace UnityEngine
 
         public void SetTexture(int id, Texture value) => _values[id] = value;
 
-        public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name));
-
-        public Texture GetTexture(int id) => Get<Texture>(id);
-
-        public bool HasProperty(string name) => _values.ContainsKey(Shader.PropertyToID(name));
-
-        public bool HasProperty(int id) => _values.ContainsKey(id);
-
     }
 
     public class Renderer : Component
     {
         [SerializeField] private Material m_Material;
-        [SerializeField] private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
-
         /// <summary>The renderer's own copy of its material, made on first use.</summary>
         public Material material
         {
@@ -254,9 +153,6 @@ namespace UnityEngine
         }
 
         [NonSerialized] private bool _ownMaterial;
-
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
     }
 
     public class SpriteRenderer : Renderer

@@ -38,12 +38,10 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, this);
+                Debug.LogException(e.InnerException ?? e);
             }
             return null;
         }
-
-        internal bool Has(string message) => FindMessage(GetType(), message) != null;
 
         internal void Activate()
         {
@@ -108,38 +106,10 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, null);
+            var c = new Coroutine(this, routine);
             coroutines.Add(c);
             c.Advance();
             return c;
-        }
-
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = GetType().GetMethod(methodName, Flags);
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            var c = StartCoroutine(routine);
-            if (c != null) c.methodName = methodName;
-            return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            routine?.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in coroutines.ToArray())
-                if (c.root == routine) c.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in coroutines.ToArray())
-                if (c.methodName == methodName) c.Stop();
         }
 
         public void StopAllCoroutines()
@@ -147,15 +117,7 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray()) c.Stop();
         }
 
-        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1);
-
-        public void CancelInvoke() => EngineLoop.CancelInvokes(this);
-
-        public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
-
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
+        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
 
         public static void print(object message) => Debug.Log(message);
     }

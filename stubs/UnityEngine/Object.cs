@@ -37,24 +37,11 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o != null;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Clone(original, parent, worldPositionStays, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Clone(original, null, false, (position, rotation));
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Clone(original, parent, false, (position, rotation));
-
-        public static Object Instantiate(Object original) => Clone(original, null, false, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null);
-
-        private static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        private static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
@@ -69,31 +56,17 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             GameObject clone = ObjectCopier.CopyTree(source, map);
             clone.name = source.name + "(Clone)";
-            if (parent != null)
-            {
-                clone.transform.AttachTo(parent);
-                if (worldStays)
-                {
-                    clone.transform.position = source.transform.position;
-                    clone.transform.rotation = source.transform.rotation;
-                }
-            }
-            if (pose.HasValue)
-            {
-                clone.transform.position = pose.Value.Item1;
-                clone.transform.rotation = pose.Value.Item2;
-            }
+            if (parent != null) clone.transform.AttachTo(parent);
             if (parent == null || parent.gameObject.inScene) clone.AddToScene();
             clone.RefreshActive();
             return original is GameObject ? clone : (Object)map[original];
         }
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t)
+        /// <summary>Destroys the object at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (obj == null) return;
-            EngineLoop.ScheduleDestroy(obj, t);
+            EngineLoop.ScheduleDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
@@ -109,32 +82,22 @@ namespace UnityEngine
             destroyed = true;
         }
 
+        /// <summary>Scene loads only switch the scene's name and destroy nothing, so every object already stays.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target is GameObject g ? g : (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object =>
-            (T)FindObjectsOfType(typeof(T), includeInactive).FirstOrDefault();
-
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
-            FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        /// <summary>The active objects and components of the scene that are of the type.</summary>
+        public static Object[] FindObjectsOfType(Type type)
         {
             var result = new List<Object>();
             foreach (var go in GameObject.sceneObjects.ToArray())
             {
-                if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
+                if (go.destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) result.Add(go);
                 foreach (var c in go.components)
                     if (type.IsInstanceOfType(c)) result.Add(c);
@@ -145,14 +108,6 @@ namespace UnityEngine
 
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 }

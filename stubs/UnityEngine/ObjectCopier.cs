@@ -26,8 +26,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name, source.transform.GetType(), false);
             go.activeSelfField = source.activeSelf;
-            go.layer = source.layer;
-            go.tag = source.tag;
             map[source] = go;
             map[source.transform] = go.transform;
             if (parent != null) go.transform.AttachTo(parent);
@@ -52,7 +50,7 @@ namespace UnityEngine
             if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) return false;
             if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
             if (f.IsPublic && !f.IsInitOnly) return true;
-            if (f.GetCustomAttribute<SerializeField>() != null || f.GetCustomAttribute<SerializeReference>() != null) return true;
+            if (f.GetCustomAttribute<SerializeField>() != null) return true;
             // the stand-ins keep their state in plain private fields
             return f.DeclaringType.Assembly == typeof(ObjectCopier).Assembly && !f.Name.Contains("k__BackingField");
         }

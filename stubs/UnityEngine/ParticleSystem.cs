@@ -7,15 +7,7 @@ namespace UnityEngine
 
         public void Play() => isPlaying = true;
 
-        public void Play(bool withChildren) => isPlaying = true;
-
         public void Stop() => isPlaying = false;
-
-        public void Stop(bool withChildren) => isPlaying = false;
-
-        public void Clear()
-        {
-        }
 
         /// <summary>Leaves the system paused at time t, as Unity does.</summary>
         public void Simulate(float t, bool withChildren, bool restart) => isPlaying = false;

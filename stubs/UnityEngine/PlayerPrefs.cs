@@ -31,14 +31,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetInt(string key, int value) => Put(key, value);
-
-        public static void SetFloat(string key, float value) => Put(key, value);
-
         public static void SetString(string key, string value) => Put(key, value);
-
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
 
         public static string GetString(string key, string defaultValue = "") =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;

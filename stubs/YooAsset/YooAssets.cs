@@ -1,7 +1,6 @@
 // Stand-in for the YooAsset package: a file database over Assets/ with load handles, and scene loads that only switch the active scene's name.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -20,7 +19,7 @@ namespace YooAsset
 
         public static ResourcePackage CreatePackage(string packageName)
         {
-            if (!Packages.TryGetValue(packageName, out var package)) Packages[packageName] = package = new ResourcePackage(packageName);
+            if (!Packages.TryGetValue(packageName, out var package)) Packages[packageName] = package = new ResourcePackage();
             return package;
         }
 
@@ -30,20 +29,13 @@ namespace YooAsset
 
         /// <summary>With activateOnLoad false the load stops at 0.9 until ActivateScene.</summary>
         public static SceneHandle LoadSceneAsync(string location, LoadSceneMode sceneMode, LocalPhysicsMode physicsMode, bool activateOnLoad) =>
-            new SceneHandle(location, sceneMode, activateOnLoad);
+            new SceneHandle(location, activateOnLoad);
     }
 
     public class ResourcePackage
     {
-        public ResourcePackage(string packageName)
-        {
-            PackageName = packageName;
-        }
-
-        public string PackageName { get; }
-
         /// <summary>The version written in the project settings when the assets were built.</summary>
-        public string GetPackageVersion() => AssetFiles.Setting("packageVersion", "0");
+        public string GetPackageVersion() => ProjectSettings.Get("packageVersion", "0");
 
         public AssetHandle LoadAssetSync<T>(string location) where T : UnityEngine.Object => LoadAssetSync(location, typeof(T));
 
@@ -83,10 +75,6 @@ namespace YooAsset
 
         public UnityEngine.Object AssetObject { get; private set; }
 
-        public bool IsDone => true;
-
-        public bool IsValid => AssetObject != null;
-
         public void Release()
         {
             AssetObject = null;
@@ -108,25 +96,21 @@ namespace YooAsset
     public sealed class SceneHandle
     {
         private readonly string _sceneName;
-        private readonly LoadSceneMode _mode;
         private bool _activated;
 
-        internal SceneHandle(string location, LoadSceneMode mode, bool activateOnLoad)
+        internal SceneHandle(string location, bool activateOnLoad)
         {
             _sceneName = System.IO.Path.GetFileNameWithoutExtension(location);
-            _mode = mode;
             if (activateOnLoad) ActivateScene();
         }
 
         public float Progress => _activated ? 1f : 0.9f;
 
-        public bool IsDone => _activated;
-
         public bool ActivateScene()
         {
             if (_activated) return false;
             _activated = true;
-            SceneManager.LoadScene(_sceneName, _mode);
+            SceneManager.LoadScene(_sceneName);
             return true;
         }
 

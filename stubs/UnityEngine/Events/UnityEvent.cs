@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -19,11 +17,6 @@ namespace UnityEngine.Events
         [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners() => listeners.Clear();
-
-        protected void Call(params object[] args)
-        {
-            foreach (var l in listeners.ToArray()) l.DynamicInvoke(args);
-        }
 
         /// <summary>Runs before the runtime listeners, as Unity does.</summary>
         protected void CallPersistent(params object[] args)
@@ -63,8 +56,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
         public void Invoke()
         {
             CallPersistent();
@@ -77,26 +68,10 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-
         public void Invoke(T0 arg0)
         {
             CallPersistent(arg0);
             foreach (var l in listeners.ToArray()) ((UnityAction<T0>)l)(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            CallPersistent(arg0, arg1);
-            foreach (var l in listeners.ToArray()) ((UnityAction<T0, T1>)l)(arg0, arg1);
         }
     }
 }

@@ -42,10 +42,6 @@ namespace UnityEngine
         {
         }
 
-        public int length => keys.Length;
-
-        public Keyframe this[int index] => keys[index];
-
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0;
