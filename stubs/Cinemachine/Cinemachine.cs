@@ -39,19 +39,12 @@ namespace Cinemachine
     {
         public enum ImpulseTypes
         {
-            Uniform,
-            Dissipating,
-            Propagating,
-            Legacy
+            Uniform
         }
 
         public enum ImpulseShapes
         {
-            Custom,
-            Recoil,
-            Bump,
-            Explosion,
-            Rumble
+            Bump
         }
 
         public float m_ImpulseDuration = 0.2f;
@@ -101,7 +94,6 @@ namespace Cinemachine
         {
             public enum DissipationMode
             {
-                LinearDecay,
                 SoftDecay,
                 ExponentialDecay
             }

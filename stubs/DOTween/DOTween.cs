@@ -32,11 +32,9 @@ namespace DG.Tweening
             return tween;
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static void Kill(object target)
         {
-            var found = Tweens.FindAll(t => ReferenceEquals(t.target, target));
-            foreach (var t in found) t.Kill(complete);
-            return found.Count;
+            foreach (var t in Tweens.FindAll(t => ReferenceEquals(t.target, target))) t.Kill();
         }
 
         private static void Update()
@@ -67,13 +65,13 @@ namespace DG.Tweening
             // a tween whose target was destroyed is killed, as DOTween's safe mode does
             if (target is UnityEngine.Object o && o == null)
             {
-                Kill(false);
+                Kill();
                 return;
             }
             _elapsed += deltaTime;
             bool finished = _elapsed >= duration - 1e-4f;
             Apply(Evaluate(finished ? 1f : _elapsed / duration));
-            if (finished) Kill(false);
+            if (finished) Kill();
         }
 
         private float Evaluate(float t) => ease switch
@@ -83,11 +81,10 @@ namespace DG.Tweening
             _ => 1f - (1f - t) * (1f - t)
         };
 
-        /// <summary>Stops the tween; with complete it jumps to its end value first.</summary>
-        public void Kill(bool complete = false)
+        /// <summary>Stops the tween where it is.</summary>
+        internal void Kill()
         {
             if (!active) return;
-            if (complete) Apply(1f);
             active = false;
             _done?.TrySetResult(true);
         }
@@ -114,11 +111,8 @@ namespace DG.Tweening
         internal override void Apply(float t) => _apply(t);
     }
 
-    public sealed class Sequence : Tween
+    public sealed class Sequence
     {
-        internal override void Apply(float t)
-        {
-        }
     }
 
     public static class TweenSettingsExtensions
@@ -139,8 +133,8 @@ namespace DG.Tweening
             return DOTween.Add(new Tweener(target, duration, t => target.localScale = Vector3.Lerp(from, to, t)));
         }
 
-        /// <summary>Kills the tweens of this target; returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        /// <summary>Kills the tweens of this target.</summary>
+        public static void DOKill(this Component target) => DOTween.Kill(target);
     }
 
     public static class DOTweenModuleUI

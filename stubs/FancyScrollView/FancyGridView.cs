@@ -7,18 +7,7 @@ using UnityEngine;
 
 namespace FancyScrollView
 {
-    public interface IFancyGridViewContext : IFancyScrollRectContext
-    {
-        GameObject CellTemplate { get; set; }
-
-        Func<int> GetGroupCount { get; set; }
-
-        Func<float> GetStartAxisSpacing { get; set; }
-
-        Func<float> GetCellSize { get; set; }
-    }
-
-    public class FancyGridViewContext : FancyScrollRectContext, IFancyGridViewContext
+    public class FancyGridViewContext : FancyScrollRectContext
     {
         public GameObject CellTemplate { get; set; }
 
@@ -30,7 +19,7 @@ namespace FancyScrollView
     }
 
     public abstract class FancyGridView<TItemData, TContext, TGroup> : FancyScrollRect<TItemData[], TContext, TGroup>
-        where TContext : class, IFancyGridViewContext, new() where TGroup : FancyCell<TItemData[], TContext>
+        where TContext : FancyGridViewContext, new() where TGroup : FancyCell<TItemData[], TContext>
     {
         /// <summary>Spacing between the cells of a row.</summary>
         [SerializeField] protected float startAxisSpacing;
@@ -82,7 +71,7 @@ namespace FancyScrollView
 
     /// <summary>A row of a grid: its cells get the items of the row.</summary>
     public abstract class FancyCellGroup<TItemData, TContext, TCell> : FancyCell<TItemData[], TContext>
-        where TContext : class, IFancyGridViewContext, new() where TCell : FancyGridViewCell<TItemData, TContext>
+        where TContext : FancyGridViewContext, new() where TCell : FancyGridViewCell<TItemData, TContext>
     {
         [NonSerialized] protected TCell[] Cells;
 
@@ -124,7 +113,7 @@ namespace FancyScrollView
     }
 
     public abstract class FancyGridViewCell<TItemData, TContext> : FancyScrollRectCell<TItemData, TContext>
-        where TContext : class, IFancyGridViewContext, new()
+        where TContext : FancyGridViewContext, new()
     {
         [NonSerialized] private int _column;
 

@@ -12,23 +12,16 @@ namespace FancyScrollView
         Horizontal
     }
 
-    public interface IFancyScrollRectContext
-    {
-        ScrollDirection ScrollDirection { get; set; }
-
-        /// <summary>The length of the scroll area along the scroll axis.</summary>
-        Func<float> CalculateScrollSize { get; set; }
-    }
-
-    public class FancyScrollRectContext : IFancyScrollRectContext
+    public class FancyScrollRectContext
     {
         public ScrollDirection ScrollDirection { get; set; }
 
+        /// <summary>The length of the scroll area along the scroll axis.</summary>
         public Func<float> CalculateScrollSize { get; set; }
     }
 
     public abstract class FancyScrollRect<TItemData, TContext, TCell> : FancyScrollView<TItemData, TContext, TCell>
-        where TContext : class, IFancyScrollRectContext, new() where TCell : FancyCell<TItemData, TContext>
+        where TContext : FancyScrollRectContext, new() where TCell : FancyCell<TItemData, TContext>
     {
         [SerializeField] protected float paddingHead;
         [SerializeField] protected float paddingTail;
@@ -96,7 +89,7 @@ namespace FancyScrollView
     }
 
     public abstract class FancyScrollRectCell<TItemData, TContext> : FancyCell<TItemData, TContext>
-        where TContext : class, IFancyScrollRectContext, new()
+        where TContext : FancyScrollRectContext, new()
     {
         public override void UpdatePosition(float position)
         {

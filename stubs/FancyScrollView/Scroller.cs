@@ -1,4 +1,4 @@
-// Stand-in for FancyScrollView's Scroller: the scroll position, jumps and eased scrolls over frames, selection and value callbacks; no dragging.
+// Stand-in for FancyScrollView's Scroller: the scroll position, jumps and scrolls over frames, selection and value callbacks; no dragging.
 using System;
 using EasingCore;
 using UnityEngine;
@@ -14,7 +14,6 @@ namespace FancyScrollView
         [NonSerialized] private int _totalCount;
         [NonSerialized] private bool _autoScrolling;
         [NonSerialized] private float _from, _to, _startTime, _duration;
-        private EasingFunction _easing;
         private Action _onComplete;
         private Action<float> _onValueChanged;
         private Action<int> _onSelectionChanged;
@@ -57,7 +56,7 @@ namespace FancyScrollView
                 onComplete?.Invoke();
                 return;
             }
-            (_from, _to, _startTime, _duration, _easing, _onComplete) = (_position, position, Time.unscaledTime, duration, Easing.Get(easing), onComplete);
+            (_from, _to, _startTime, _duration, _onComplete) = (_position, position, Time.unscaledTime, duration, onComplete);
             _autoScrolling = true;
         }
 
@@ -65,7 +64,7 @@ namespace FancyScrollView
         {
             if (!_autoScrolling) return;
             var t = Mathf.Clamp01((Time.unscaledTime - _startTime) / _duration);
-            UpdatePosition(Mathf.LerpUnclamped(_from, _to, _easing(t)));
+            UpdatePosition(Mathf.Lerp(_from, _to, t));
             if (t < 1f) return;
             _autoScrolling = false;
             var done = _onComplete;

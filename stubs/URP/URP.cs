@@ -1,6 +1,5 @@
 // Stand-in for the Universal Render Pipeline and SRP core: the pipeline asset read from Assets/Settings/UniversalRP.asset with its renderer data and features, and volume profiles; nothing is drawn.
 using System.Collections.Generic;
-using UnityEngine.Rendering.Universal;
 
 namespace UnityEngine.Rendering
 {

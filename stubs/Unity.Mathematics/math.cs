@@ -9,8 +9,6 @@ namespace Unity.Mathematics
         public static long max(long a, long b) => Math.Max(a, b);
         public static float max(float a, float b) => Math.Max(a, b);
         public static int min(int a, int b) => Math.Min(a, b);
-        public static long min(long a, long b) => Math.Min(a, b);
-        public static float min(float a, float b) => Math.Min(a, b);
         public static double min(double a, double b) => Math.Min(a, b);
         public static float lerp(float a, float b, float t) => a + (b - a) * t;
         public static float3 lerp(float3 a, float3 b, float t) => new float3(lerp(a.x, b.x, t), lerp(a.y, b.y, t), lerp(a.z, b.z, t));

@@ -54,8 +54,6 @@ namespace UnityEngine
             return Default<T>(methodName);
         }
 
-        public T Get<T>(string fieldName) => GetStatic<T>(fieldName);
-
         public T GetStatic<T>(string fieldName)
         {
             Log(fieldName, null);

@@ -39,8 +39,6 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(Uri uri) => new UnityWebRequest(HttpMethod.Get, uri, null);
 
-        public static UnityWebRequest Get(string uri) => Get(new Uri(uri));
-
         public static UnityWebRequest Post(Uri uri, WWWForm formData) => new UnityWebRequest(HttpMethod.Post, uri, formData);
 
         public UnityWebRequestAsyncOperation SendWebRequest()
