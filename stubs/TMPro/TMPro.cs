@@ -32,11 +32,7 @@ namespace TMPro
         [SerializeField] private string m_Text = "";
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public OnChangeEvent onValueChanged => m_OnValueChanged;
 
         /// <summary>Setting a different text raises onValueChanged.</summary>
         public string text

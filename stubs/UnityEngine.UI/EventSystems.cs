@@ -17,7 +17,6 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
     }
 
     public class EventSystem : UIBehaviour
@@ -32,7 +31,6 @@ namespace UnityEngine.EventSystems
                 if (_current == null) _current = FindObjectOfType<EventSystem>() ?? new GameObject("EventSystem").AddComponent<EventSystem>();
                 return _current;
             }
-            set => _current = value;
         }
 
         public bool IsPointerOverGameObject(int pointerId) => false;

@@ -40,11 +40,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
 
         /// <summary>A click: the listeners run when the button is active and interactable.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -63,15 +59,10 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         public float minValue
         {
@@ -79,7 +70,7 @@ namespace UnityEngine.UI
             set
             {
                 m_MinValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
@@ -89,24 +80,23 @@ namespace UnityEngine.UI
             set
             {
                 m_MaxValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
-        public virtual float value
+        public float value
         {
-            get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
-            set => Set(value, true);
+            get => m_Value;
+            set => Set(value);
         }
 
         /// <summary>Clamps to the range and, when the value changes, raises onValueChanged.</summary>
-        protected virtual void Set(float input, bool sendCallback)
+        private void Set(float input)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
-            if (sendCallback) m_OnValueChanged.Invoke(v);
+            m_OnValueChanged.Invoke(v);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine.UI
             {
                 var g = graphics[i];
                 if (g.raycastTarget && g.isActiveAndEnabled && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam))
-                    resultAppendList.Add(new EventSystems.RaycastResult { gameObject = g.gameObject });
+                    resultAppendList.Add(new EventSystems.RaycastResult());
             }
         }
     }

@@ -9,11 +9,7 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Length;
 
-        public float length
-        {
-            get => m_Length;
-            set => m_Length = value;
-        }
+        public float length => m_Length;
     }
 
     public sealed class Animation : Behaviour

@@ -268,7 +268,7 @@ namespace UnityEngine
     /// <summary>A sound; the placeholders are silent.</summary>
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; }
+        public float length { get; }
     }
 
     public sealed class Resources

@@ -26,10 +26,6 @@ namespace UnityEngine
             set => m_Interactable = value;
         }
 
-        public bool ignoreParentGroups
-        {
-            get => m_IgnoreParentGroups;
-            set => m_IgnoreParentGroups = value;
-        }
+        public bool ignoreParentGroups => m_IgnoreParentGroups;
     }
 }

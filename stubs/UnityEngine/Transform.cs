@@ -17,11 +17,7 @@ namespace UnityEngine
         {
         }
 
-        public Transform parent
-        {
-            get => parentField;
-            set => SetParent(value, true);
-        }
+        public Transform parent => parentField;
 
         public int childCount => children.Count;
 
