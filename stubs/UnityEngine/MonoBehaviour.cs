@@ -66,12 +66,8 @@ namespace UnityEngine
                 _onEnableSent = false;
                 Send("OnDisable");
             }
-            if (!destroying)
-            {
-                StopAllCoroutines();
-                return;
-            }
             StopAllCoroutines();
+            if (!destroying) return;
             EngineLoop.CancelInvokes(this);
             if (awoken)
             {
