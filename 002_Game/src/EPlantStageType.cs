@@ -3,8 +3,4 @@
 /// </summary>
 public enum EPlantStageType
 {
-    Seed,
-    Seedling,
-    Growing,
-    Mature
 }

@@ -4,6 +4,5 @@
 public enum FruitGenerateMode
 {
     OnGrowthPoint, // 长在生长点上
-    OnRoot, // 长在根上
     ReplaceRoot // 取代根图
 }

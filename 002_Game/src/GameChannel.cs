@@ -3,6 +3,5 @@
 /// </summary>
 public enum GameChannel
 {
-    Official,
-    TapTap
+    Official
 }

@@ -3,12 +3,4 @@
 /// </summary>
 public enum PartType
 {
-    Empty,
-    Seed,
-    Root,
-    Stem,
-    Branch,
-    Leaf,
-    Flower,
-    Fruit
 }
