@@ -33,15 +33,10 @@ namespace MintAnimation.Core
             _getChannel = getChannel;
         }
 
-        public void Start()
-        {
-            Start(0);
-        }
-
         /// <summary>
         /// 从指定时间（秒）开始播放
         /// </summary>
-        public void Start(float time)
+        public void Start(float time = 0)
         {
             Refresh();
             _loop = 0;

@@ -1,4 +1,5 @@
 using System.Collections;
+using MintAnimation.Core;
 using UnityEngine;
 
 namespace Game.Component
@@ -24,7 +25,7 @@ namespace Game.Component
             for (float time = 0; ; time += Time.deltaTime)
             {
                 float t = duration > 0 ? Mathf.Clamp01(time / duration) : 1;
-                float eased = 1 - (1 - t) * (1 - t) * (1 - t);
+                float eased = MintEaseAction.GetEaseAction(MintEaseMethod.OutCubic, t);
                 target.anchoredPosition3D = Vector3.Lerp(from.anchoredPosition, to.anchoredPosition, eased);
                 target.rotation = Quaternion.Slerp(fromRot, toRot, eased);
                 if (t >= 1) yield break;
