@@ -5,7 +5,7 @@ namespace GameEvent.UIEvent
     /// </summary>
     public enum FVisitItemEvent
     {
-        RefreshNews = 2001,
+        RefreshNews = EventCode.GAME_OnCreateNews,
         RefreshMoney = 100001
     }
 }
