@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FJson.Core;
 
 namespace Framework.Utils
@@ -61,25 +62,10 @@ namespace Framework.Utils
 
         private int ECode(T value, string code)
         {
-            // The hash must be the same in every process, so that a hash loaded from saved data
-            // still matches.
-            return StableHash(string.Format("{0}{1}{2}{3}{4}", value, code, value.GetHashCode(), value, value));
-        }
-
-        /// <summary>
-        /// FNV-1a over the characters, unlike string.GetHashCode the same in every process
-        /// </summary>
-        private static int StableHash(string text)
-        {
-            unchecked
-            {
-                var hash = (int)2166136261;
-                foreach (var c in text)
-                {
-                    hash = (hash ^ c) * 16777619;
-                }
-                return hash;
-            }
+            // The hash (FNV-1a over the characters) must be the same in every process, so that a
+            // hash loaded from saved data still matches.
+            return (string.Format("{0}{1}{2}{3}{4}", value, code, value.GetHashCode(), value, value))
+                   .Aggregate(-2128831035, (hash, c) => unchecked((hash ^ c) * 16777619));
         }
     }
 }
