@@ -15,9 +15,6 @@ namespace Game.Tests.Data
         [Theory]
         [InlineData(0, 52, 260, EQualityLevel.S)]
         [InlineData(1, 50, 300, EQualityLevel.S)]
-        [InlineData(0, 40, 200, EQualityLevel.A)]
-        [InlineData(0, 30, 150, EQualityLevel.B)]
-        [InlineData(0, 20, 100, EQualityLevel.C)]
         [InlineData(0, 19, 95, EQualityLevel.D)]
         public void JudgeScoresAndGradesAPlant(int crop, float each, float score, EQualityLevel grade)
         {

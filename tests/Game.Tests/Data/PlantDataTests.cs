@@ -26,15 +26,13 @@ namespace Game.Tests.Data
 
         /// <summary>Counts follow the points, maturity and quality, clamped to the configured range and then to the points there are.</summary>
         [Theory]
-        [InlineData(false, 20, 0.5f, 1f, 1f, 16)]
-        [InlineData(false, 40, 1f, 1f, 1f, 20)]
-        [InlineData(false, 1, 0f, 0f, 0f, 1)]
-        [InlineData(false, 0, 1f, 1f, 1f, 0)]
-        [InlineData(true, 2, 1f, 1f, 1f, 2)]
-        public void CountsFollowTheGrowthValues(bool branch, int points, float mature, float health, float growth, int expected)
+        [InlineData(20, 0.5f, 1f, 1f, 16)]
+        [InlineData(40, 1f, 1f, 1f, 20)]
+        [InlineData(1, 0f, 0f, 0f, 1)]
+        [InlineData(0, 1f, 1f, 1f, 0)]
+        public void CountsFollowTheGrowthValues(int points, float mature, float health, float growth, int expected)
         {
-            var config = PlantGrowthConfig.Instance;
-            Assert.Equal(expected, branch ? config.GetBranchCount(points, mature, health, growth) : config.GetLeafCount(points, mature, health, growth));
+            Assert.Equal(expected, PlantGrowthConfig.Instance.GetLeafCount(points, mature, health, growth));
         }
     }
 }

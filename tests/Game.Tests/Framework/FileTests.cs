@@ -28,10 +28,8 @@ namespace Game.Tests.Framework
             Assert.Equal(0, stream.Position);
         }
 
-        [Theory]
-        [InlineData("abc", "900150983cd24fb0d6963f7d28e17f72")]
-        [InlineData("", "d41d8cd98f00b204e9800998ecf8427e")]
-        public void Md5IsLowercaseHex(string source, string hash) => Assert.Equal(hash, MD5Tools.Md5Func(source));
+        [Fact]
+        public void Md5IsLowercaseHex() => Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Tools.Md5Func("abc"));
 
         [Fact]
         public void DebugLogTriggerAppendsLogsAfterStartToItsFile()

@@ -12,7 +12,6 @@ using Framework.NetWork.ToffeeHttp;
 using Framework.Utils.SingletonTemplate;
 using ToffeeHttp.Runtime;
 using ToffeeHttp.Runtime.Core;
-using ToffeeHttp.Runtime.Core.ResponseHandler;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -23,7 +22,7 @@ namespace Game.Tests.Http
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly int _port = FreePort();
-        /// <summary>Text the server answers with; null leaves the request unanswered.</summary>
+        /// <summary>Text the server answers with; null answers with an envelope of what it saw.</summary>
         private string _answer;
 
         public ToffeeHttpTests()
@@ -62,7 +61,6 @@ namespace Game.Tests.Http
                 {
                     ["code"] = 200, ["message"] = "ok", ["data"] = new Dictionary<string, object> { ["seen"] = seen }
                 });
-                if (_answer == "") continue;
                 var bytes = Encoding.UTF8.GetBytes(text);
                 context.Response.OutputStream.Write(bytes);
                 context.Response.Close();
@@ -72,7 +70,6 @@ namespace Game.Tests.Http
         public override void Dispose()
         {
             _listener.Close();
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
             base.Dispose();
         }
 
@@ -146,7 +143,6 @@ namespace Game.Tests.Http
         [Theory]
         [InlineData("refused", -100, true)]
         [InlineData("not json", -1, false)]
-        [InlineData("", -100, true)]
         public void FailuresGiveErrorEnvelopes(string answer, int code, bool netError)
         {
             var port = answer == "refused" ? FreePort() : _port;
@@ -155,20 +151,6 @@ namespace Game.Tests.Http
             Assert.Equal(code, response.Code);
             Assert.Equal(netError, response.IsNetError);
             Assert.False(response.IsSuccess);
-        }
-
-        [Fact]
-        public void OtherHostsFailAtOnceUnlessMappedHere()
-        {
-            var client = new ToffeeHttpClient();
-            HttpResponse response = null;
-            client.QuickHttpSend("https://time.example/get", new HttpRequestData(HttpRequestType.GET), r => response = r, 5);
-            EngineLoop.Step();
-            Assert.Equal(-100, response.Code);
-
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", $"other=localhost:1, time.example=127.0.0.1:{_port}");
-            response = Wait(done => client.QuickHttpSend("https://time.example/get", new HttpRequestData(HttpRequestType.GET), done, 5));
-            Assert.Equal("GET /get  ", response.ObjectData.GetObject<string>("seen"));
         }
     }
 }

@@ -5,15 +5,28 @@ using Coffee.UIEffects;
 using Coffee.UIExtensions;
 using Framework.Utils.UITools.CommonScroll;
 using Framework.Utils.UITools.CommonScroll.GridScrollView;
-using Game.Tests.Views;
 using Game.Component;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests.LibraryCalls
 {
+    /// <summary>A grid cell that shows its text and reports its click.</summary>
+    public class ProbeCell : ScrollCellLogic
+    {
+        public Text Label;
+        public Button Button;
+
+        public override void OnInit(IScrollContext context) => Button.onClick.AddListener(() => context.CellClickedAction(this));
+
+        public override void OnUpdateData(object data, int index) => Label.text = (string)data;
+
+        public override void OnRefresh(object data)
+        {
+        }
+    }
+
     /// <summary>Library parts the game does not use: the grid view and the device components (shake and tilt listeners, two-sided card, image cropper, material cache).</summary>
     public class LibraryCallTests : EngineTest
     {
@@ -43,7 +56,7 @@ namespace Game.Tests.LibraryCalls
              ""fields"":{""cellPrefab"":""#Cell"",""startAxisCellCount"":3,""startAxisSpacing"":10,""cellSize"":[100,100]}}],
           ""children"":[{""name"":""Cell"",""components"":[{""type"":""UnityEngine.RectTransform"",""fields"":{""sizeDelta"":[100,100]}},
             {""type"":""UnityEngine.UI.Text""},{""type"":""UnityEngine.UI.Button""},
-            {""type"":""Game.Tests.Views.ProbeCell"",""fields"":{""Label"":""#Cell"",""Button"":""#Cell""}},
+            {""type"":""Game.Tests.LibraryCalls.ProbeCell"",""fields"":{""Label"":""#Cell"",""Button"":""#Cell""}},
             {""type"":""Framework.Utils.UITools.CommonScroll.GridScrollView.CommonGridCell"",""fields"":{""cellLogic"":""#Cell""}}]}]}";
 
         public LibraryCallTests()

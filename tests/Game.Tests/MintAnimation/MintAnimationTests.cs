@@ -320,31 +320,23 @@ namespace Game.Tests.MintAnimation
             foreach (MintEaseMethod m in Enum.GetValues(typeof(MintEaseMethod))) yield return new object[] { m };
         }
 
+        /// <summary>Values at half time of some eases.</summary>
+        private static readonly Dictionary<MintEaseMethod, float> Middle = new Dictionary<MintEaseMethod, float>
+        {
+            [MintEaseMethod.Linear] = 0.5f, [MintEaseMethod.InQuad] = 0.25f, [MintEaseMethod.OutCubic] = 0.875f,
+            [MintEaseMethod.InOutQuart] = 0.5f, [MintEaseMethod.InQuint] = 0.03125f, [MintEaseMethod.OutSine] = 0.7071f,
+            [MintEaseMethod.InExpo] = 0.03125f, [MintEaseMethod.InCirc] = 0.1340f, [MintEaseMethod.OutBounce] = 0.765625f,
+            [MintEaseMethod.InBounce] = 0.234375f, [MintEaseMethod.InOutBack] = 0.5f, [MintEaseMethod.InOutElastic] = 0.5f,
+            [MintEaseMethod.InBack] = -0.0877f,
+        };
+
         [Theory]
         [MemberData(nameof(AllEases))]
         public void EaseStartsAtZeroAndEndsAtOne(MintEaseMethod method)
         {
             Assert.Equal(0, MintEaseAction.GetEaseAction(method, 0), 0.001f);
+            if (Middle.TryGetValue(method, out var middle)) Assert.Equal(middle, MintEaseAction.GetEaseAction(method, 0.5f), 0.001f);
             Assert.Equal(1, MintEaseAction.GetEaseAction(method, 1), 0.001f);
-        }
-
-        [Theory]
-        [InlineData(MintEaseMethod.Linear, 0.5f)]
-        [InlineData(MintEaseMethod.InQuad, 0.25f)]
-        [InlineData(MintEaseMethod.OutCubic, 0.875f)]
-        [InlineData(MintEaseMethod.InOutQuart, 0.5f)]
-        [InlineData(MintEaseMethod.InQuint, 0.03125f)]
-        [InlineData(MintEaseMethod.OutSine, 0.7071f)]
-        [InlineData(MintEaseMethod.InExpo, 0.03125f)]
-        [InlineData(MintEaseMethod.InCirc, 0.1340f)]
-        [InlineData(MintEaseMethod.OutBounce, 0.765625f)]
-        [InlineData(MintEaseMethod.InBounce, 0.234375f)]
-        [InlineData(MintEaseMethod.InOutBack, 0.5f)]
-        [InlineData(MintEaseMethod.InOutElastic, 0.5f)]
-        [InlineData(MintEaseMethod.InBack, -0.0877f)]
-        public void EaseMiddleValues(MintEaseMethod method, float expected)
-        {
-            Assert.Equal(expected, MintEaseAction.GetEaseAction(method, 0.5f), 0.001f);
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Framework.UI;
 using Framework.UI.SystemUI.Script;
-using Framework.Utils.SingletonTemplate;
 using IcecreamView;
 using MintAnimation.Runtime.Components;
 using TMPro;
@@ -22,10 +20,6 @@ namespace Game.Tests.Views
 
         public TipTests()
         {
-            foreach (var singleton in new[] { typeof(SingletonBase<IC_Controller, UIManager>), typeof(SingletonBase<IC_UIEventManager, EventManager>), typeof(SingletonBase<IC_Controller, SystemUIMgr>) })
-            {
-                singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             _canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasNode)).transform;
             _canvas.SetParent(new GameObject("CanvasGroup").transform);
         }

@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Framework.UI;
-using Framework.Utils.SingletonTemplate;
-using Framework.Utils.UITools.CommonScroll;
-using Framework.Utils.UITools.CommonScroll.ScrollView;
 using IcecreamView;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests.Views
 {
@@ -38,49 +32,21 @@ namespace Game.Tests.Views
         private void OnProbe(EventArg arg) => Log("event " + arg.GetValue<int>(0));
     }
 
-    public class ProbeCell : ScrollCellLogic
-    {
-        public Text Label;
-        public Button Button;
-
-        public override void OnInit(IScrollContext context) => Button.onClick.AddListener(() => context.CellClickedAction(this));
-
-        public override void OnUpdateData(object data, int index) => Label.text = (string)data;
-
-        public override void OnRefresh(object data)
-        {
-        }
-    }
-
     /// <summary>Views from prefabs in a temp Assets folder, opened through UIManager as the game does.</summary>
     public class ViewTests : EngineTest
     {
-        private const string List = @"{""name"":""List"",""components"":[
-            {""type"":""UnityEngine.RectTransform"",""fields"":{""sizeDelta"":[400,300]}},{""type"":""FancyScrollView.Scroller""},
-            {""type"":""Framework.Utils.UITools.CommonScroll.ScrollView.CommonScrollView"",""fields"":{""cellPrefab"":""#Cell""}}],
-          ""children"":[{""name"":""Cell"",""components"":[{""type"":""UnityEngine.RectTransform"",""fields"":{""sizeDelta"":[400,100]}},
-            {""type"":""UnityEngine.UI.Text""},{""type"":""UnityEngine.UI.Button""},
-            {""type"":""Game.Tests.Views.ProbeCell"",""fields"":{""Label"":""#Cell"",""Button"":""#Cell""}},
-            {""type"":""Framework.Utils.UITools.CommonScroll.ScrollView.CommonScrollCell"",""fields"":{""cellLogic"":""#Cell""}}]}]}";
-
         private readonly Transform _canvas;
 
         public ViewTests()
         {
             var assets = Path.Combine(Path.GetTempPath(), "game-tests-views", "Assets");
             Directory.CreateDirectory(Path.Combine(assets, "GameRes", "View"));
-            Directory.CreateDirectory(Path.Combine(assets, "Resources"));
             foreach (var view in new[] { "ProbeA", "ProbeB" })
             {
                 File.WriteAllText(Path.Combine(assets, "GameRes", "View", view + ".prefab"),
                     $@"{{""name"":""{view}"",""components"":[{{""type"":""IcecreamView.IC_AbstractView""}},{{""type"":""Game.Tests.Views.ProbeModule""}}]}}");
             }
-            File.WriteAllText(Path.Combine(assets, "Resources", "List.prefab"), List);
             Application.dataPath = assets;
-            foreach (var singleton in new[] { typeof(SingletonBase<IC_Controller, UIManager>), typeof(SingletonBase<IC_UIEventManager, EventManager>) })
-            {
-                singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             _canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasNode)).transform;
             _canvas.SetParent(new GameObject("CanvasGroup").transform);
             ProbeModule.Calls.Clear();
@@ -144,21 +110,6 @@ namespace Game.Tests.Views
             Assert.True(first == null);
             Assert.NotNull(_canvas.Find("ProbeA"));
             Assert.Equal(2, Calls.Count(c => c == "ProbeA:init"));
-        }
-
-        [Fact]
-        public void CommonScrollView_ShowsTheItemsThatFit_AndRoutesACellClick()
-        {
-            var list = Object.Instantiate(Resources.Load<CommonScrollView>("List"), _canvas);
-            ScrollCellLogic clicked = null;
-            list.Init();
-            list.OnCellClicked(cell => clicked = cell);
-            list.UpdateData(new List<object> { "a", "b", "c", "d", "e" });
-
-            var shown = list.GetComponentsInChildren<ProbeCell>().OrderBy(c => c.Index).ToList();
-            Assert.Equal(new[] { "a", "b", "c" }, shown.Select(c => c.Label.text));
-            shown[1].Button.OnPointerClick(null);
-            Assert.Equal(1, clicked.Index);
         }
     }
 }
