@@ -184,11 +184,9 @@ public class HomePanel : IC_AbstractModule
             {
                 UIManagerExtend.OpenTip(UIManager.Instance, "提示", "当前植物已经培养完成，是否送往科研中心评定？！", () =>
                 {
+                    Account.Instance.AccountGameData.CultivateData.plantBaseData *= StringUtils.DecodeRangeNumList(RofManagerConfig.Instance.RofCropsTable.GetDataByID(Account.Instance.AccountGameData.CultivateData.CurrCropId).ExtOffset);
                     UIManager.Instance.OpenView("AssessmentLoadingPanel");
                 });
-                // Runs immediately, not in the dialog callback, so the stats are multiplied on
-                // every click even if the player cancels.
-                Account.Instance.AccountGameData.CultivateData.plantBaseData *= StringUtils.DecodeRangeNumList(RofManagerConfig.Instance.RofCropsTable.GetDataByID(Account.Instance.AccountGameData.CultivateData.CurrCropId).ExtOffset);
             }
             else
             {

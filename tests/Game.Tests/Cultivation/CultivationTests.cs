@@ -195,12 +195,28 @@ namespace Game.Tests.Cultivation
             Assert.Contains(Logs, l => l.Contains("[CultivatePanel] 打开失败"));
         }
 
+        /// <summary>Plants the starter and grows it through its three stages, three option picks a stage.</summary>
+        private static void GrowStarter(params int[] picks)
+        {
+            PlantStarter();
+            for (int stage = 0; stage < 3; stage++)
+            {
+                Click("ArchiveBtn");
+                Run(0.5f);
+                for (int i = 0; i < 3; i++) Click("Option(Clone)", picks[stage * 3 + i]);
+                Click("NextBtn");
+                Run(7f);
+            }
+        }
+
+        private static readonly int[] Picks = { 1, 3, 8, 0, 4, 8, 2, 4, 6 };
+
         [Fact]
-        public void FinishedPlant_GoesThroughTheAssessmentLoadingToTheEvaluationView()
+        public void FinishedPlant_IsAssessedAndEvaluated_ThenSettledBackHomeWithTheRunEndedAndTheScorePaid()
         {
             StartGame();
-            PlantStarter();
-            Data.CultivateData.CurrentStageIndex = 3; // past the last of the crop's three stages
+            GrowStarter(Picks);
+            Assert.True(Data.CultivateData.HasFinalStage());
             Click("SeedBtn");
             Assert.Equal("当前植物已经培养完成，是否送往科研中心评定？！", Text("CommonTipPanel/Bg/Content"));
             Click("ConfirmBtn");
@@ -213,9 +229,64 @@ namespace Game.Tests.Cultivation
             Run(1.4f);
             Assert.Equal(1f, fill.fillAmount);
             Assert.StartsWith("植物已经安全的到达评定中心", Text("CommonTipPanel/Bg/Content"));
+            long gold = Data.GoldCurrency;
             Click("ConfirmBtn");
-            Assert.True(IsOpen("EvaluationPendingPanel"));
             Assert.False(IsOpen("AssessmentLoadingPanel"));
+            Assert.Equal(("B", "173"), (Text("EvaluationPendingPanel/Grade"), Text("EvaluationPendingPanel/Score")));
+            Assert.Equal(new[] { "美食家 147\n还不错，有进步空间。", "设计师 165\n中规中矩。", "营养师 138\n营养一般。" },
+                new[] { 1, 2, 3 }.Select(i => Text($"EvaluationPendingPanel/Judges/Judge{i}/Text")));
+            Assert.Equal(gold + 173, Data.GoldCurrency);
+            Assert.Null(Data.CultivateData);
+            Assert.Contains("\"getMoney\":173", SavedGame);
+            Run(0.1f);
+            Assert.Equal(0, View("HomePanel/PlantRoot").childCount);
+
+            Click("NextBtn");
+            Assert.Equal((false, true), (IsOpen("EvaluationPendingPanel"), IsOpen("SettlementPanel")));
+            Click("GetBtn");
+            Assert.False(IsOpen("SettlementPanel"));
+            Click("SeedBtn");
+            Run(0.5f);
+            Click("SelectBtn", 0);
+            Assert.Equal(("1", "B", "460", "173"), (Cells[0].times.text, Text("ArchivePanel/Body/Info/Level"), Text("ArchivePanel/Body/Info/Cost"), Text("ArchivePanel/Body/Info/Agv")));
+        }
+
+        [Fact]
+        public void EvaluatedRuns_FlagOneBestGradeAndOneLeastCostRecordOfTheCrop_TheEarlierOnATie()
+        {
+            StartGame();
+            foreach (var lastPicks in new[] { new[] { 2, 4, 6 }, new[] { 0, 4, 7 } }) // both grade B; the second costs 20 less
+            {
+                GrowStarter(Picks.Take(6).Concat(lastPicks).ToArray());
+                Click("SeedBtn");
+                Click("ConfirmBtn");
+                Run(3f);
+                Click("ConfirmBtn");
+                Click("NextBtn");
+                Click("GetBtn");
+            }
+            Assert.Equal(new[] { (EQualityLevel.B, 460, 173, 1, true, false), (EQualityLevel.B, 440, 183, 2, false, true) },
+                Data.PlantHistoryDataDict["0"].Select(h => (h.qualityLevel, h.lostMoney, h.getMoney, h.exploreCount, h.isMaxQuality, h.isMinLostMoney)));
+        }
+
+        [Fact]
+        public void ArchiveButton_AppliesTheCropsExtOffsetOnlyWhenTheAssessmentIsConfirmed()
+        {
+            StartGame();
+            Click("SeedBtn");
+            Run(0.5f);
+            Click("UnlockBtn");
+            Click("ConfirmBtn");
+            Click("SelectBtn", 1);
+            Click("SubBtn");
+            Run(0.5f);
+            Data.CultivateData.CurrentStageIndex = 3; // past the last stage of the lettuce, whose ExtOffset doubles the quality
+            float quality = Data.CultivateData.plantBaseData.Quality;
+            Click("ArchiveBtn");
+            Assert.Equal(quality, Data.CultivateData.plantBaseData.Quality);
+            Click("ConfirmBtn");
+            Assert.Equal(quality * 2, Data.CultivateData.plantBaseData.Quality);
+            Assert.True(IsOpen("AssessmentLoadingPanel"));
         }
     }
 }
