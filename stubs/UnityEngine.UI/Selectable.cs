@@ -90,13 +90,15 @@ namespace UnityEngine.UI
             set => Set(value);
         }
 
-        /// <summary>Clamps to the range and, when the value changes, raises onValueChanged.</summary>
-        private void Set(float input)
+        public void SetValueWithoutNotify(float input) => Set(input, false);
+
+        /// <summary>Clamps to the range and, when the value changes, raises onValueChanged unless told not to.</summary>
+        private void Set(float input, bool sendCallback = true)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_Value == v) return;
             m_Value = v;
-            m_OnValueChanged.Invoke(v);
+            if (sendCallback) m_OnValueChanged.Invoke(v);
         }
     }
 }

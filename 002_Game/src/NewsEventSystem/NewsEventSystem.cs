@@ -18,7 +18,7 @@ namespace NewsEventSystem
         private static PlayerNewsData NewsData => Account.Instance.AccountGameData.PlayerNewsData;
 
         /// <summary>
-        /// 新增 count 条新闻（表中的新闻都出过之前不重复已有的新闻）
+        /// 新增 count 条新闻（表中的新闻都出过之前不重复已有的新闻；再次抽到的新闻重新变为未读）
         /// </summary>
         public void CreateNews(int count)
         {
@@ -31,7 +31,9 @@ namespace NewsEventSystem
             for (int i = 0; i < count; i++)
             {
                 var used = NewsData.NewsIds.Distinct().Count() < table.RowNum ? NewsData.NewsIds : null;
-                NewsData.NewsIds.AddRange(pool.RandomNodes(1, used));
+                var drawn = pool.RandomNodes(1, used);
+                NewsData.ReadIds.RemoveAll(drawn.Contains);
+                NewsData.NewsIds.AddRange(drawn);
             }
             OnChanged();
         }

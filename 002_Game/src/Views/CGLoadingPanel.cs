@@ -52,8 +52,12 @@ namespace Views
             targetImg.StartAnim();
             
         }
+        /// <summary>
+        /// Turns the old-film effect off at once, stopping its ramp if it is still running.
+        /// </summary>
         public override void OnCloseView()
         {
+            CameraEffectUtils.Instance.SetOldFilmIntensityAnim(0, 0);
         }
     }
 }

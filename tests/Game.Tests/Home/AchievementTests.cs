@@ -23,22 +23,27 @@ namespace Game.Tests.Home
             StartGame();
             Run(3); // the start's own completion (1000 gold) has shown and gone
             Assert.False(UIManager.Instance.IsOpenedView("AchievementTip"));
-            EventManager.Instance.SendEvent(10004, 9000); // TotalCoin reaches 10000
-            AchievementMgr.Instance.Push(AchievementCode.WatchAd);
+            Account.Instance.AccountSystemData.CompleteGuideTable.Add("HangUpGuide");
+            UIManager.Instance.OpenView("OfflineAwardPanel");
+            Click("UpLevelBtn"); // the hang-up panel's rewarded ad, counted through the game's global ad hook
             Run(1);
-            Assert.Equal(("家财万贯", "普通成就", "Show"), (TipName, Tip.Find("Kind").GetComponent<Text>().text, Tip.GetComponent<Animator>().state));
+            EventManager.Instance.SendEvent(10004, 9000); // TotalCoin reaches 10000
+            Run(1);
+            Assert.Equal(("赞助商的朋友", "普通成就", "Show"), (TipName, Tip.Find("Kind").GetComponent<Text>().text, Tip.GetComponent<Animator>().state));
             Run(0.5f); // 0.35 s in plus 1 s (half the wait, another is queued)
             Assert.Equal("Hide", Tip.GetComponent<Animator>().state);
             Run(0.5f);
-            Assert.Equal("赞助商的朋友", TipName);
+            Assert.Equal("家财万贯", TipName);
             Run(1.5f); // the last one takes the whole wait
             Assert.Equal("Show", Tip.GetComponent<Animator>().state);
             Run(1);
             Assert.False(UIManager.Instance.IsOpenedView("AchievementTip"));
 
-            AchievementMgr.Instance.Push(AchievementCode.WatchAd); // each row completes once
+            Click("UpLevelBtn"); // each row completes once
+            Run(1.5f);
             Assert.False(UIManager.Instance.IsOpenedView("AchievementTip"));
-            Assert.Equal(new[] { 1, 2, 3 }, Account.Instance.AccountGameData.AchievementData.AchieveIDs);
+            Assert.Equal(new[] { 1, 3, 2 }, Account.Instance.AccountGameData.AchievementData.AchieveIDs);
+            Assert.Equal(2, Account.Instance.AccountGameData.AchievementData.GetCodeInfo(AchievementCode.WatchAd).Count);
         }
 
         [Fact]
@@ -49,15 +54,15 @@ namespace Game.Tests.Home
             string[] Rows() => GameObject.Find("List").GetComponentsInChildren<AchievementItem>().OrderBy(c => c.Index)
                 .Select(c => c.Name.text + " " + c.State.text).ToArray();
             UIManager.Instance.OpenView("AchievementPanel");
-            Assert.Equal("1 / 6", GameObject.Find("Count").GetComponent<Text>().text);
-            Assert.Equal(new[] { "小有积蓄 完成", "家财万贯 1000/10000", "赞助商的朋友 0/1", "新品种 0/1", "毕业了 0/1" }, Rows());
+            Assert.Equal("1 / 5", GameObject.Find("Count").GetComponent<Text>().text);
+            Assert.Equal(new[] { "小有积蓄 完成", "家财万贯 1000/10000", "赞助商的朋友 0/1", "新品种 0/1" }, Rows());
             Click("CloseBtn");
 
             Click("SettingBtn");
             Click("AboutBtn"); // completes the hidden one
             Assert.Equal(("好奇心", "隐藏成就"), (TipName, Tip.Find("Kind").GetComponent<Text>().text));
             UIManager.Instance.OpenView("AchievementPanel");
-            Assert.Equal("2 / 6", GameObject.Find("Count").GetComponent<Text>().text);
+            Assert.Equal("2 / 5", GameObject.Find("Count").GetComponent<Text>().text);
             Assert.Equal(new[] { "好奇心 完成", "小有积蓄 完成", "家财万贯 1000/10000" }, Rows().Take(3));
         }
     }

@@ -8,6 +8,7 @@ using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
 using Framework.RenderFeature;
+using Framework.UI;
 
 namespace Game.Tests.Home
 {
@@ -21,7 +22,7 @@ namespace Game.Tests.Home
         private static long TotalCoin => Account.Instance.AccountGameData.AchievementData.GetCodeInfo(AchievementCode.TotalCoin).Count;
 
         [Fact]
-        public void CGButton_FliesTheBookIn_TurnsItsPages_ThenFadesTheTargetIn()
+        public void CGButton_FliesTheBookIn_TurnsItsPages_FadesTheTargetIn_AndAPressOnItReturnsHome()
         {
             StartGame();
             Click("CGBtn"); // a persistent call of the prefab's button: HomePanel.OnClick_ToCG
@@ -40,7 +41,11 @@ namespace Game.Tests.Home
             Assert.False(panel.Find("Book/Cover").gameObject.activeSelf);
             Assert.Equal(1, panel.Find("Target").GetComponent<CanvasGroup>().alpha);
             var features = CameraEffectUtils.GetRenderData((UniversalRenderPipelineAsset)GraphicsSettings.currentRenderPipeline)[1].rendererFeatures;
-            Assert.Equal(1, ((CGRenderFeature)features.Find(f => f is CGRenderFeature)).settings.globalIntensity);
+            var oldFilm = ((CGRenderFeature)features.Find(f => f is CGRenderFeature)).settings;
+            Assert.Equal((true, 1f), (oldFilm.enable, oldFilm.globalIntensity));
+            Click("Target"); // a persistent call of the prefab's image button: the view's CloseView
+            Assert.False(UIManager.Instance.IsOpenedView("CGLoadingPanel"));
+            Assert.Equal((false, 0f), (oldFilm.enable, oldFilm.globalIntensity));
         }
 
         [Fact]

@@ -42,14 +42,20 @@ namespace Game.Tests.Home
         }
 
         [Fact]
-        public void CreateNews_DrawsEveryNewsOnce_ThenRepeats_WhenTheTableIsUsedUp()
+        public void CreateNews_DrawsEveryNewsOnce_ThenRepeats_WhenTheTableIsUsedUp_ARepeatUnreadAgain()
         {
             StartGame(); // home creates the first news
             int rows = RofManagerConfig.Instance.RofNewsEventTable.RowNum;
-            NewsEventSystem.NewsEventSystem.Instance.CreateNews(rows + 1);
-            var ids = Account.Instance.AccountGameData.PlayerNewsData.NewsIds;
-            Assert.Equal(rows + 2, ids.Count);
-            Assert.Equal(rows, ids.Take(rows).Distinct().Count());
+            var news = Account.Instance.AccountGameData.PlayerNewsData;
+            NewsEventSystem.NewsEventSystem.Instance.CreateNews(rows - 1);
+            Assert.Equal(rows, news.NewsIds.Distinct().Count());
+            var marker = GameObject.Find("IsReadNew");
+            news.NewsIds.ForEach(NewsEventSystem.NewsEventSystem.Instance.ReadNews);
+            Assert.False(marker.activeSelf);
+            NewsEventSystem.NewsEventSystem.Instance.CreateNews(1);
+            Assert.Equal(rows + 1, news.NewsIds.Count);
+            Assert.True(marker.activeSelf);
+            Assert.Equal(rows - 1, news.ReadIds.Count);
             Assert.DoesNotContain(Logs, l => l.StartsWith("Error"));
         }
     }

@@ -48,15 +48,19 @@ namespace Game.Tests.Home
         }
 
         [Fact]
-        public void QuitButton_SavesAndQuits()
+        public void QuitButton_PressedWhileTheSlidersMoveToTheSavedValues_SavesThemUnchangedAndQuits()
         {
             StartGame();
-            OpenSettings();
-            Slider("ShakeSlider").value = 20;
+            Click("SettingBtn");
+            Run(0.1f);
+            Assert.InRange(Slider("BgmSlider").value, 1, 49);
             Click("QuitBtn");
             Assert.True(EngineLoop.QuitRequested);
             Assert.Equal(System.StateSystem.GameState.GameExit, StateSystem.GameStateManager.Instance.CurrentState);
-            Assert.Contains("\"ShakeValue\":0.19", SystemSave);
+            Assert.Contains("\"BGMValue\":0.5,", SystemSave);
+            Assert.Contains("\"ShakeValue\":0.5", SystemSave);
+            Assert.Equal(0.5f, AudioManager.Instance.MusicValue);
+            Assert.DoesNotContain(Logs, l => l.Contains("Vibration"));
         }
     }
 }

@@ -41,8 +41,10 @@ namespace Game.Tests.Offline
             Click(Panel + "Bg/UpLevelBtn");
             Assert.Equal(9, Data.CurHangUpLevelCount.Read); // spent before the ad plays
             Assert.Contains("Log: ad playing: Rewarded HangUplevel", Logs);
+            Assert.True(UIManager.Instance.IsOpenedView("MaskPanel")); // the game's global ad hook
             Run(1.1f);
             Assert.Contains("Log: ad watched: Rewarded HangUplevel", Logs);
+            Assert.False(UIManager.Instance.IsOpenedView("MaskPanel"));
             int level = Data.HangLevel;
             Assert.InRange(level, 1, 4);
             Assert.NotNull(Find(Panel + "Mask")); // the slider runs under the mask

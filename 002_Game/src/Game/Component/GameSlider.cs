@@ -20,13 +20,18 @@ namespace Game.Component
         }
 
         /// <summary>
-        /// 在 seconds 秒内渐变到 target
+        /// 在 seconds 秒内渐变到 target，不触发 OnValueChange（文本照常跟随）
         /// </summary>
         public void ToValue(float target, float seconds)
         {
             _timer?.Kill();
             float from = Value;
-            _timer = GameUpdateMgr.Instance.CreateTimer(seconds, null, p => Value = Mathf.Lerp(from, target, p));
+            _timer = GameUpdateMgr.Instance.CreateTimer(seconds, null, p =>
+            {
+                Slider.SetValueWithoutNotify(Mathf.Lerp(from, target, p));
+                _curValue = Slider.value;
+                SetText();
+            });
         }
     }
 }

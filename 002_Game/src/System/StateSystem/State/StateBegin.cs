@@ -5,6 +5,7 @@ using Framework.FSMLite;
 using Framework.UI;
 using Framework.UI.SystemUI.Script;
 using IcecreamView;
+using Runtime.ADAggregator;
 
 namespace System.StateSystem.State
 {
@@ -36,6 +37,7 @@ namespace System.StateSystem.State
             BeginStaticPanel.ShowMessage("加载完成", 1f);
             GameManager.Instance.ScriptRegist();
             GameManager.Instance.Inited();
+            ADManager.Instance.SetGlobalListeners(GameManager.Instance.OnAdMask, GameManager.Instance.OnGlobalVideoAdComplete);
             SystemUIMgr.Instance.OpenView(SystemUIMgr.GameAdvicePanel, new IC_ViewData((Action)OnAdviceDone));
         }
 
