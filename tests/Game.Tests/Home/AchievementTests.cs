@@ -20,11 +20,9 @@ namespace Game.Tests.Home
         [Fact]
         public void TwoCompletions_PopUpInTurn_TheFirstCutShortWhileTheSecondWaits()
         {
-            StartGame();
-            Run(3); // the start's own completion (1000 gold) has shown and gone
+            Offline.HangUpTests.OpenPanel();
+            Run(2); // the start's own completion (1000 gold) has shown and gone
             Assert.False(UIManager.Instance.IsOpenedView("AchievementTip"));
-            Account.Instance.AccountSystemData.CompleteGuideTable.Add("HangUpGuide");
-            UIManager.Instance.OpenView("OfflineAwardPanel");
             Click("UpLevelBtn"); // the hang-up panel's rewarded ad, counted through the game's global ad hook
             Run(1);
             EventManager.Instance.SendEvent(10004, 9000); // TotalCoin reaches 10000

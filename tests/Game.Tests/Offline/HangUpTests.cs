@@ -23,7 +23,7 @@ namespace Game.Tests.Offline
         private static void Click(string path) => Find(path).GetComponent<Button>().OnPointerClick(null);
 
         /// <summary>The home screen, then the hang-up panel opened by name, its guide already done.</summary>
-        private static void OpenPanel()
+        internal static void OpenPanel()
         {
             StartGame();
             Account.Instance.AccountSystemData.CompleteGuideTable.Add("HangUpGuide");
