@@ -57,14 +57,13 @@ public static class TransformExtendUI
 
     /// <summary>
     /// The RectTransform overload shadows the Transform one for UI objects and drives the anchored
-    /// position through MintPlayerAnchoredPos, yet StartValue is read from localPosition or
-    /// position.
+    /// position through MintPlayerAnchoredPos, so StartValue is the current anchoredPosition.
     /// </summary>
     public static MintTween MoveTo(this RectTransform transform, Vector3 endPos, MintTweenOptions tweenOptions,bool isLocal = false, Action callback = null )
     {
         MintPlayerAnchoredPos player = new MintPlayerAnchoredPos
         {
-            StartValue = isLocal?transform.localPosition:transform.position,
+            StartValue = transform.anchoredPosition,
             EndValue = endPos,
             TweenOptions = tweenOptions,
             IsLocal = isLocal,

@@ -253,6 +253,22 @@ namespace Game.Tests.MintAnimation
         }
 
         [Fact]
+        public void AnimatorStartedAgainMidSequenceRunsTheWholeSequenceOnce()
+        {
+            var animator = Animator(out var t);
+            int done = 0;
+            animator.OnComplete = () => done++;
+            animator.StartAnim();
+            Run(1.5f); // the last step is halfway
+            animator.StartAnim();
+            Run(1.5f);
+            Assert.Equal(45, t.localEulerAngles.z, 2f);
+            Assert.Equal(0, done);
+            Run(0.6f);
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
         public void AnimatorLoopStartsAgainWithoutCompleting()
         {
             var animator = Animator(out var t);
@@ -289,6 +305,9 @@ namespace Game.Tests.MintAnimation
             var t = new GameObject("t").transform;
             var rt = (RectTransform)new GameObject("rt", typeof(RectTransform)).transform;
             var ui = (RectTransform)new GameObject("ui", typeof(RectTransform)).transform;
+            ui.SetParent(new GameObject("parent", typeof(RectTransform)).transform);
+            ui.anchorMin = ui.anchorMax = Vector2.zero;
+            ui.anchoredPosition = new Vector2(0, 20); // anchored at the parent's corner: localPosition is (-50, -30)
             var plain = new GameObject("p").transform;
             plain.position = new Vector3(2, 0, 0);
             int done = 0;
@@ -304,7 +323,7 @@ namespace Game.Tests.MintAnimation
             Assert.Equal(2, t.localScale.x, 0.05f);
             Assert.Equal(4, rt.anchoredPosition.y, 0.1f);
             Assert.Equal(7, plain.position.x, 0.2f);
-            Assert.Equal(3, ui.anchoredPosition.y, 0.1f);
+            Assert.Equal(13, ui.anchoredPosition.y, 0.1f);
             Assert.Equal(0, done);
             Run(0.6f);
             Assert.Equal(5, done);

@@ -115,13 +115,20 @@ namespace MintAnimation.Runtime.Components
         /// </summary>
         public void StartAnim()
         {
-            // Init is idempotent, so calling it on every start is harmless. A failed init leaves
-            // nothing to play.
+            // Init is idempotent, so calling it on every start is harmless. A failed init or an
+            // empty step list leaves nothing to play.
             Init();
-            if (!_isInit) return;
+            if (!_isInit || _anims.Count == 0) return;
 
             _curIndex = 0;
             _curPlayingCount = 0;
+            // Steps still playing from an earlier start are halted, so their ends cannot count
+            // against the new run.
+            foreach (var p in _curPlayingAnims)
+            {
+                p.Player.Tween.Pause();
+            }
+            _curPlayingAnims.Clear();
             // Each step is rewound before the first step starts, so nothing is left in its end
             // pose.
             ResetAnimState();
@@ -162,6 +169,7 @@ namespace MintAnimation.Runtime.Components
             // overwrite it.
             if (!_isInit)
                 Init();
+            if (!_isInit) return;
             var cp = _anims;
             List<MintPlayerType> ts = new List<MintPlayerType>();
             foreach (var item in cp)
