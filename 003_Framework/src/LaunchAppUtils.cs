@@ -87,8 +87,10 @@ public class LaunchAppUtils
             {
                 activityContext = jcls.GetStatic<AndroidJavaObject>("currentActivity");
             }
-            // Assigned inside the null check, so setting LaunchClass alone is overwritten on the
-            // first call while activityContext is still null.
+        }
+        // Checked on its own, so a caller that set activityContext first still gets the class.
+        if (LaunchClass == null)
+        {
             LaunchClass = new AndroidJavaClass("com.norribex.utils.LaunchAppUtils");
         }
     }

@@ -83,6 +83,8 @@ namespace Game.Tests.Framework
             Assert.Equal(new[] { true, false, false }, Shown(items));
             Click(items[0]);
             Assert.Equal(0, ctrl.ChooseSelectCount);
+            ctrl.OnSelect += _ => { };
+            Assert.Null(ctrl.ActiveChoose(7));
             ctrl.IsReadonlyHandler = true;
             Click(items[1]);
             Assert.Equal(0, ctrl.ChooseSelectCount);

@@ -92,6 +92,8 @@ namespace Game.Tests.LibraryCalls
 
             shown[4].Button.OnPointerClick(null);
             Assert.Equal((4, 1, 1), (clicked.Index, clicked.CellRowIndex, clicked.CellColIndex));
+            grid.UpdateSelection(4);
+            Assert.Same(shown[4], grid.GetCurSelectionCell()?.CellLogic);
         }
 
         /// <summary>Frames of x acceleration, e.g. "1 0*5 1" is a jolt, five still frames, a jolt.</summary>

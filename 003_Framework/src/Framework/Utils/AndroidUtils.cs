@@ -23,9 +23,11 @@ namespace Framework.Utils
             // runOnUiThread.
             RunOnUIThread(new AndroidJavaRunnable(() =>
             {
-                var toastClass = new AndroidJavaClass("android.widget.Toast");
-                var makeTextObject = toastClass.CallStatic<AndroidJavaObject>("makeText", GetActivity(), text, toastClass.GetStatic<int>("LENGTH_SHORT"));
-                makeTextObject.Call("show");
+                using (var toastClass = new AndroidJavaClass("android.widget.Toast"))
+                using (var makeTextObject = toastClass.CallStatic<AndroidJavaObject>("makeText", GetActivity(), text, toastClass.GetStatic<int>("LENGTH_SHORT")))
+                {
+                    makeTextObject.Call("show");
+                }
             }));
         }
 

@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.IO;
 using Framework.Utils.SingletonTemplate;
 using UnityEngine;
@@ -9,15 +9,15 @@ namespace Framework.Utils
     public class DebugLogTrigger : MgrMonoBase<DebugLogTrigger>
     {
         string LogName;
-        private Queue<string> tempLog;
+        private ConcurrentQueue<string> tempLog;
         private float _curTime;
         private bool _isLog;
         protected override void InitMgr()
         {
             ClearLog();
-            tempLog = new Queue<string>();
+            tempLog = new ConcurrentQueue<string>();
             // The threaded callback can run off the main thread while Update drains the same
-            // Queue.
+            // queue, so it is a concurrent one.
             Application.logMessageReceivedThreaded += LogMessage;
             var timeSpan = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
             // The file name is the UTC start time in milliseconds, so each session writes its own
@@ -81,9 +81,8 @@ namespace Framework.Utils
             {
                 try
                 {
-                    while (tempLog.Count > 0)
+                    while (tempLog.TryDequeue(out string log))
                     {
-                        string log = tempLog.Dequeue();
                         // Each write moves to the end of the stream so the log only ever appends.
                         fStream.Position = fStream.Length;
                         var b = FileHelper.StringToArrayByteUtf8(log);

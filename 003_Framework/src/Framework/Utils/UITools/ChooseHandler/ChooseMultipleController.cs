@@ -174,8 +174,8 @@ namespace Framework.Utils.UITools.ChooseHandler
         }
 
         /// <summary>
-        /// Single-choice mode ignores ChooseMaxCount and always returns true. An index that matches
-        /// no option turns every option off.
+        /// Single-choice mode ignores ChooseMaxCount. An index that matches no option turns every
+        /// option off and returns false.
         /// </summary>
         public bool SelectChoose(int index)
         {
@@ -202,7 +202,7 @@ namespace Framework.Utils.UITools.ChooseHandler
                     }
                 }
                 RefreshSelectList();
-                return true;
+                return mChooseDict.ContainsKey(index);
             }
             if (mChooseDict.Count > 0 && mChooseDict.TryGetValue(index, out var entity))
             {

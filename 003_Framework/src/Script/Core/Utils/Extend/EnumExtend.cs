@@ -5,14 +5,13 @@ namespace Script.Core.Utils.Extend
 {
     public static class EnumExtend
     {
-        /// <summary>
-        /// A new Random is seeded on every call, so calls made close together can return the same
-        /// value.
-        /// </summary>
+        // One generator for every call, so calls made close together do not share a seed.
+        private static readonly Random _random = new Random();
+
         public static T RandomEnum<T>()
         {
             Array arrDropType = Enum.GetValues(typeof(T));
-            var random = new Random();
+            var random = _random;
 
             return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
         }
@@ -20,7 +19,7 @@ namespace Script.Core.Utils.Extend
         public static T RandomEnum<T>(this T value) where T : Enum
         {
             Array arrDropType = Enum.GetValues(typeof(T));
-            var random = new Random();
+            var random = _random;
 
             return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
         }
@@ -31,7 +30,7 @@ namespace Script.Core.Utils.Extend
         public static T RandomEnum<T>(this Enum value, T excludeValue) where T : Enum
         {
             Array arrDropType = Enum.GetValues(typeof(T));
-            var random = new Random();
+            var random = _random;
             var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
 
             while (result.Equals(excludeValue))
@@ -48,7 +47,7 @@ namespace Script.Core.Utils.Extend
         public static T RandomEnum<T>(this Enum value, T[] excludeValues) where T : Enum
         {
             Array arrDropType = Enum.GetValues(typeof(T));
-            var random = new Random();
+            var random = _random;
             var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
 
             while (Array.IndexOf(excludeValues, result) != -1)
@@ -70,7 +69,7 @@ namespace Script.Core.Utils.Extend
             
             for (int i = 0; i < count; i++)
             {
-                var random = new Random();
+                var random = _random;
                 var t = (T) allEnum.GetValue(random.Next(allEnum.Length));
 
                 while (result.Contains(t))

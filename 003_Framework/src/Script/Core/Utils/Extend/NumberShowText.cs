@@ -74,8 +74,9 @@ public static class NumberShowText
         }
         else
         {
-          // A leading 1 in the tens place is dropped, so 12 reads 十二 and not 一十二.
-          if (!((value == 1) && (chnStr.EndsWith(nums[0]) | chnStr.Length == 0) && (i == length - 2)))//十二月
+          // A leading 1 in the tens place is dropped, so 12 reads 十二 and not 一十二; after 零 it
+          // stays, so 1010 reads 一千零一十.
+          if (!((value == 1) && chnStr.Length == 0 && (i == length - 2)))//十二月
           {
             chnStr += nums[value];
           }

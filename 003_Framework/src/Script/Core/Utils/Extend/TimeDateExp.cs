@@ -8,8 +8,7 @@ public static class TimeDateExp
   {
     // The epoch is taken in local time, so a DateTime passed in should be local.
     DateTime startTime = TimeZoneInfo.ConvertTime(DateTime.UnixEpoch, TimeZoneInfo.Local);
-    // Convert.ToInt32 throws when the timestamp overflows a 32-bit int.
-    return Convert.ToInt32((dateTime- startTime).TotalSeconds);
+    return Convert.ToInt64((dateTime- startTime).TotalSeconds);
   }
   public static long ToTimeStamp13(this DateTime dateTime)
   {

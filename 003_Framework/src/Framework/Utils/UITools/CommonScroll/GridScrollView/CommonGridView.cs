@@ -162,7 +162,8 @@ namespace Framework.Utils.UITools.CommonScroll.GridScrollView
             {
                 foreach (var group in pool)
                 {
-                    if (group.IsVisible && group.Index == Context.SelectedIndex)
+                    // A group is a row, so its index is the item's index over the row length.
+                    if (group.IsVisible && group.Index == Context.SelectedIndex / startAxisCellCount)
                     {
                         return group.GetCell(Context.SelectedIndex);
                     }
