@@ -18,8 +18,8 @@ namespace ToffeeHttp.Runtime.Core
                 // A leading "?" is added unless the string already starts with one, so "a=1"
                 // becomes "?a=1" appended to the path.
                 if (!string.IsNullOrEmpty(param) && param.IndexOf('?') != 0) param = "?" + param;
-                // The query is appended raw to OriginalString, so keys and values are not
-                // URL-escaped here.
+                // The query is appended to OriginalString as is; StringData has already URL-escaped
+                // its keys and values.
                 return UnityWebRequest.Get(new Uri(uri.OriginalString + param));
             }
             else

@@ -60,8 +60,8 @@ namespace ToffeeHttp.Runtime.Core
             {
                 foreach (var k in keys)
                 {
-                    // Keys and values go in unescaped; for two fields the result is "a=1&b=2".
-                    str += k + "=" + dic[k] + "&";
+                    // Keys and values are URL-escaped; for two fields the result is "a=1&b=2".
+                    str += Uri.EscapeDataString(k) + "=" + Uri.EscapeDataString(dic[k]) + "&";
                 }
 
                 // Drops the trailing "&"; with no fields the result stays empty.

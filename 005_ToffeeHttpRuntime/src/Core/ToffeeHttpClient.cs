@@ -150,8 +150,8 @@ namespace ToffeeHttp.Runtime.Core
 
         string HttpCheck(string url)
         {
-            if (url.IndexOf("http://", StringComparison.OrdinalIgnoreCase) == -1 &&
-                url.IndexOf("https://", StringComparison.OrdinalIgnoreCase) == -1)
+            if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) &&
+                !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 url = url.Insert(0, "http://");
             return url;
         }

@@ -107,6 +107,16 @@ namespace Game.Tests.Http
             Assert.Null(response.ArrayData);
         }
 
+        [Fact]
+        public void GetFieldsReachTheServerWhole()
+        {
+            var data = new HttpRequestData(HttpRequestType.GET);
+            data.AddField("q", "C# & F#");
+            data.AddField("n", "1=1");
+            var response = Wait(done => new ToffeeHttpClient().QuickHttpSend($"127.0.0.1:{_port}/find", data, done, 5));
+            Assert.Equal("GET /find ?q=C# & F#&n=1=1 ", response.ObjectData.GetObject<string>("seen"));
+        }
+
         private class Hooks : IRequestHeader, IResponseHandler
         {
             public readonly List<string> Calls = new List<string>();
@@ -131,7 +141,7 @@ namespace Game.Tests.Http
 
             var response = Wait(done => client.HttpSend("game", "/api/sign", Fields(HttpRequestType.POST), done));
             Assert.Equal("POST /api/sign  name=苗&n=3", response.ObjectData.GetObject<string>("seen"));
-            Assert.Equal(new[] { "header name=苗&n=3", "response 200" }, hooks.Calls);
+            Assert.Equal(new[] { "header name=%E8%8B%97&n=3", "response 200" }, hooks.Calls);
 
             hooks.Accept = false;
             _answer = "{\"code\":7,\"data\":[1,2]}";
