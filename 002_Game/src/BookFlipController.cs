@@ -62,6 +62,11 @@ public class BookFlipController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Destroy(_matInstance);
+    }
+
     public void PlayFlipAnimation()
     {
         StopAllCoroutines();
@@ -88,6 +93,8 @@ public class BookFlipController : MonoBehaviour
         }
 
         UpdateBookState(1f);
+        // Update redraws the manual progress while idle, so it is left at the finished state.
+        manualProgress = 1f;
         _isPlaying = false;
         OnAnimationComplete();
     }
@@ -153,7 +160,8 @@ public class BookFlipController : MonoBehaviour
         {
             mainTex = coverTex;
             backTex = blankPageTex;
-            underTex = blankPageTex;
+            // 只有一页时封面下面就是目标页
+            underTex = pageCount == 1 ? targetPageTex : blankPageTex;
         }
         // 倒数第二页->最后一页的切换
         else if (pageIndex == pageCount - 1)

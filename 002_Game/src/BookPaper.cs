@@ -65,4 +65,10 @@ public class BookPaper : MonoBehaviour
         // Does nothing before Init, because the material instance does not exist yet.
         _matInstance?.SetFloat(ProgressId, progress);
     }
+
+    void OnDestroy()
+    {
+        // 克隆的材质随纸张一起销毁
+        if (_matInstance != null) Destroy(_matInstance);
+    }
 }

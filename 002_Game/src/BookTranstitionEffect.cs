@@ -23,6 +23,7 @@ public class BookTranstitionEffect : MonoBehaviour
 
     private RectTransform _rectTransform;
     private bool _isPlaying = false;
+    private float _idleProgress = 0f; // 空闲时保持的进度：初始化后为 0，播放完为终点
     private List<Image> _pageImages = new List<Image>();
     private List<Material> _pageMaterials = new List<Material>();
 
@@ -48,6 +49,7 @@ public class BookTranstitionEffect : MonoBehaviour
             CreatePage($"FlipPage_{i}", bSprite, i);
         }
         
+        _idleProgress = 0f;
         UpdatePagesShader(0);
     }
 
@@ -100,9 +102,11 @@ public class BookTranstitionEffect : MonoBehaviour
     {
         _isPlaying = true;
         float progress = 0f;
+        // 最后一页落后 (pageCount - 1) * 0.12，总进度到这里时每一页都翻到 1
+        float endProgress = 1f + (pageCount - 1) * 0.12f;
         transform.localScale = Vector3.one * 0.8f; // 初始模拟缩小进场效果
 
-        while (progress < 1.8f)
+        while (progress < endProgress)
         {
             progress += Time.deltaTime * flipSpeed;
 
@@ -110,6 +114,10 @@ public class BookTranstitionEffect : MonoBehaviour
             if (progress < 0.5f)
             {
                 transform.localScale = Vector3.Lerp(transform.localScale, Vector3.one, Time.deltaTime * 5f);
+            }
+            else
+            {
+                transform.localScale = Vector3.one; // 进场段结束时落到 1 倍大小
             }
 
             UpdatePagesShader(progress);
@@ -130,11 +138,12 @@ public class BookTranstitionEffect : MonoBehaviour
             bookTilt = Vector2.Lerp(startTilt, Vector2.zero, recoverT);
             
             // 强制再次刷新Shader以体现回正
-            UpdatePagesShader(1.8f); 
+            UpdatePagesShader(endProgress);
             yield return null;
         }
 
         Debug.Log("翻页完成");
+        _idleProgress = endProgress;
         _isPlaying = false;
     }
 
@@ -150,7 +159,7 @@ public class BookTranstitionEffect : MonoBehaviour
             // 纸张间的物理相位差
             float staggerOffset = i * 0.12f; 
             // Each later page lags by 0.12. With pageCount 8, page 7 gets globalProgress minus
-            // 0.84, so at the loop's end of 1.8 it receives 0.96.
+            // 0.84, so at the loop's end of 1.84 it receives 1.
             float finalProgress = globalProgress - staggerOffset; 
 
             mat.SetFloat("_Progress", finalProgress);
@@ -174,12 +183,12 @@ public class BookTranstitionEffect : MonoBehaviour
 
     private void Update()
     {
-        // 当不在播放状态时，强制保持为起始状态（只在有材质时刷新）
+        // 当不在播放状态时，保持起始状态或播放完的状态（只在有材质时刷新）
         if (!_isPlaying && _pageMaterials.Count > 0)
         {
-            // While idle, every frame resets the pages to progress 0. Once a play ends, the stack
-            // snaps back to its starting state.
-            UpdatePagesShader(0f); 
+            // While idle, every frame redraws the pages at the held progress: 0 before a play,
+            // the end after one, so a finished flip stays open.
+            UpdatePagesShader(_idleProgress);
         }
     }
 }

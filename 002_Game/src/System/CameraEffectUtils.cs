@@ -83,7 +83,8 @@ namespace System
         /// <param name="isGray"></param>
         public void SetGameGray(bool isGray)
         {
-            if (_gameBlurAnim != null)
+            // Setting stays null until the first blur animation has played.
+            if (_gameBlurAnim?.Setting != null)
             {
                 _gameBlurAnim.Setting.isGray = isGray;
             }
@@ -196,6 +197,8 @@ namespace System
 
             public void PlayAnim(Action callback,CGRenderFeature feature, float target, float time)
             {
+                // A running animation is dropped, so its completion cannot cut the new one short.
+                _timeHandler?.Kill();
                 _feature = feature;
                 _setting = feature.settings;
                 _startValue = _setting.globalIntensity;
@@ -247,6 +250,8 @@ namespace System
 
             public void PlayAnim(Action callback,GaussBlurFeature feature, float target, float time)
             {
+                // A running animation is dropped, so its completion cannot cut the new one short.
+                _timeHandler?.Kill();
                 _feature = feature;
                 _setting = feature.setting;
                 _startValue = _setting.blurProgress;

@@ -33,6 +33,7 @@ namespace Views
         public TMP_Text Rank;
         
         private WebImgLoader _avatarLoader;
+        private Sprite _avatarSprite;
         public override void OnInit(IScrollContext context)
         {
             _avatarLoader = new WebImgLoader();
@@ -48,8 +49,9 @@ namespace Views
             _avatarLoader?.LoadTexture(rankingNode.Avatar,texture =>
             {
                 // A new Sprite is created on each load, with its pivot at the centre of the
-                // texture.
-                Avatar.sprite = Sprite.Create(texture, new Rect(0,0,texture.width,texture.height),new Vector2(0.5f, 0.5f));
+                // texture. The row's previous one is destroyed; the texture stays in the cache.
+                if (_avatarSprite != null) Destroy(_avatarSprite);
+                Avatar.sprite = _avatarSprite = Sprite.Create(texture, new Rect(0,0,texture.width,texture.height),new Vector2(0.5f, 0.5f));
             }, true);
         }
 
@@ -63,6 +65,11 @@ namespace Views
             // Pending avatar loads are cancelled when the row is disabled, so a late texture
             // cannot land on a recycled row.
             _avatarLoader?.Cancel();
+        }
+
+        private void OnDestroy()
+        {
+            if (_avatarSprite != null) Destroy(_avatarSprite);
         }
     }
 }

@@ -51,5 +51,11 @@ namespace Game.Tests.Data
             Assert.False(counts.ContainsKey(3));
             Assert.Equal(new[] { 1 }, pool.RandomNodes(1, new[] { 2, 3 }));
         }
+
+        [Fact]
+        public void RandomPoolBuiltFromIdsAndWeightsDrawsThem()
+        {
+            Assert.Equal(2, new WeightRandomPool(new[] { 1, 2 }, new[] { 0, 5 }).RandomNode());
+        }
     }
 }

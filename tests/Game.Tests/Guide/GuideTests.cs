@@ -102,5 +102,17 @@ namespace Game.Tests.Guide
             ToTheButtonNode();
             Assert.NotNull(Find("GuidePanel/UpLevelBtn"));
         }
+
+        [Fact]
+        public void StoppingTheGuideAtTheScreenTouchNode_HidesItsScreenButton()
+        {
+            OpenPanel();
+            Click("CommonTipPanel/Bg/ConfirmBtn");
+            Run(0.1f);
+            Assert.NotNull(Find("OfflineAwardPanel/Guide/ScreenTouch"));
+            MgrBase<GuideMgr>.Instance.StopGuide("HangUpGuide");
+            Assert.Null(Find("OfflineAwardPanel/Guide/ScreenTouch"));
+            Assert.False(UIManager.Instance.IsOpenedView("GuidePanel"));
+        }
     }
 }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Utils;
 using Coffee.UIEffects;
 using Coffee.UIExtensions;
@@ -27,7 +29,7 @@ namespace Game.Tests.LibraryCalls
         }
     }
 
-    /// <summary>Library parts the game does not use: the grid view and the device components (shake and tilt listeners, two-sided card, image cropper, material cache).</summary>
+    /// <summary>Library parts the game does not use: the grid view and the device components (shake and tilt listeners, two-sided card, image cropper, colour group, material cache, book page flips).</summary>
     public class LibraryCallTests : EngineTest
     {
         private const string Card = @"{""name"":""Card"",""components"":[{""type"":""Game.Component.CardEffectShower"",""fields"":{""_entity"":""#Entity"",
@@ -157,7 +159,7 @@ namespace Game.Tests.LibraryCalls
             Assert.Equal((false, true, false), (Part("Entity/Fore").activeSelf, Part("Entity/Back").activeSelf, Part("Frame").activeSelf));
 
             card.ClickOpen(() => opened++);
-            Assert.Equal(glow, Part("Glow/Fx").activeSelf);
+            Assert.Equal((glow, glow), (Part("Glow/Fx").activeSelf, Part("Glow/Fx").GetComponent<ParticleSystem>().isPlaying));
             Run(0.3f); // a fifth into the turn
             Assert.Equal((false, true), (Part("Entity/Fore").activeSelf, Part("Entity/Back").activeSelf));
             Run(0.3f); // past the edge
@@ -180,6 +182,8 @@ namespace Game.Tests.LibraryCalls
         [InlineData(200, 100, 4, 2, 0, 1)] // wider than the picture: full width, the middle rows
         [InlineData(100, 200, 2, 4, 1, 0)] // taller: full height, the middle columns
         [InlineData(0, 100, 0, 0, 0, 0)] // no size: nothing cropped
+        [InlineData(17, 10, 4, 3, 0, 0)] // wider, its width rounding a hair past the picture's: full width, 3 rows
+        [InlineData(10, 17, 3, 4, 0, 0)] // taller, its height rounding a hair past: full height, 3 columns
         public void ImageAdaptiveCropper_ShowsTheCentredPartOfThePictureWithTheFramesShape(int w, int h, int cropW, int cropH, int fromX, int fromY)
         {
             var picture = new Texture2D(4, 4);
@@ -220,6 +224,52 @@ namespace Game.Tests.LibraryCalls
             Assert.True(first != null);
             MaterialCache.Unregister(hash);
             Assert.True(first == null);
+        }
+
+        [Fact]
+        public void MultiGraphicControl_ResetsTheDefaultColours_PastATargetWithNoGraphic()
+        {
+            var frame = new GameObject("Frame", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            frame.color = Color.green;
+            var control = frame.gameObject.AddComponent<MultiGraphicControl>();
+            control._targets = new List<ColorTarget> { new ColorTarget(), new ColorTarget { _graphic = frame } };
+            control.SetColor(Color.red);
+            control.ResetDefaultColor();
+            Assert.Equal(Color.green, frame.color);
+        }
+
+        /// <summary>A value the code set on a material (the stand-in keeps them by property id).</summary>
+        private static object MaterialValue(Material material, string name) =>
+            ((Dictionary<int, object>)typeof(Material).GetField("_values", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(material))[Shader.PropertyToID(name)];
+
+        [Fact]
+        public void BookFlip_PlayedToTheEnd_StaysOpenOnTheTargetPage()
+        {
+            var book = new GameObject("Book", typeof(RectTransform), typeof(Image)).AddComponent<BookFlipController>();
+            book.targetPageTex = new Texture2D(1, 1);
+            book.duration = 0.5f;
+            book.PlayFlipAnimation();
+            Run(1);
+            var material = book.GetComponent<Image>().material;
+            Assert.Equal((1f, (object)book.targetPageTex), ((float)MaterialValue(material, "_Amount"), MaterialValue(material, "_UnderTex")));
+        }
+
+        [Fact]
+        public void BookTransition_TurnsEveryPageFully_AndTheBookStaysOpen()
+        {
+            var go = new GameObject("Transition", typeof(RectTransform));
+            go.SetActive(false);
+            var effect = go.AddComponent<BookTranstitionEffect>();
+            effect.flipMaterialSource = new Material(Shader.Find("UI/Default"));
+            effect.blankPageSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            effect.playOnStart = true;
+            go.SetActive(true);
+            float Progress(int page) => (float)MaterialValue(go.transform.Find($"FlipPage_{page}").GetComponent<Image>().material, "_Progress");
+
+            Run(1.35f); // the pages are turned (1.84 at 1.5 a second), the tilt is still levelling
+            Assert.Equal(1f, Progress(7), 4); // the last page lags 7 x 0.12
+            Run(1);
+            Assert.Equal(1f, Progress(7), 4); // idle: the turned pages stay turned
         }
     }
 }

@@ -161,6 +161,24 @@ namespace Game.Tests.OtherViews
             Assert.Equal((0f, false), (Blur.setting.blurProgress, Blur.isActive));
         }
 
+        [Fact]
+        public void CameraEffects_GrayBeforeAnyBlur_AndANewBlurTakesOverTheRunningOne()
+        {
+            CameraEffectUtils.Instance.SetGameGray(true); // before the start: no blur has played yet
+            Assert.True(Blur.setting.isGray);
+
+            StartGame();
+            int firstDone = 0, secondDone = 0;
+            CameraEffectUtils.Instance.SetGameCamBlur(1, 0.5f, () => firstDone++);
+            Run(0.3f);
+            CameraEffectUtils.Instance.SetGameCamBlur(0, 0.5f, () => secondDone++);
+            Run(0.3f); // past the end of the first one
+            Assert.Equal((0, 0), (firstDone, secondDone));
+            Assert.InRange(Blur.setting.blurProgress, 0.1f, 0.5f);
+            Run(0.3f);
+            Assert.Equal((0, 1, 0f), (firstDone, secondDone, Blur.setting.blurProgress));
+        }
+
         [Theory]
         [InlineData("SeedPanel", "CloseBtn")]
         [InlineData("SettlementPanel", "GetBtn")]

@@ -99,9 +99,10 @@ namespace Game.Component
                 else
                 {
                     Effect.Stop();
-                    // Simulating to time 0 with restart rewinds the particle system; playback
-                    // relies on the system's own settings.
+                    // Simulating to time 0 with restart rewinds the particle system, which leaves
+                    // it paused, so Play starts it again.
                     Effect.Simulate(0, false, true);
+                    Effect.Play();
                 }
             }
             else

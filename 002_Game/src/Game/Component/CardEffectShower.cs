@@ -65,6 +65,8 @@ namespace Game.Component
         {
             _callback = action;
             // Skips the delay and StartShow effects; flips instantly, then shows the Opened state.
+            // A pending click-open timer is dropped so it does not open the card a second time.
+            _timeHandler?.Kill();
             ToFore(0, ShowCardComplete);
         }
         

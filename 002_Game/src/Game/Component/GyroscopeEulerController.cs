@@ -18,11 +18,11 @@ namespace Game.Component
         Vector3 _baseGravity;
         private void OnEnable()
         {
-            // The pose and gravity at enable become the neutral point, and tilt is measured from
-            // them after each re-enable.
+            // Registering first switches the sensor on. The pose and gravity at enable become the
+            // neutral point, and tilt is measured from them after each re-enable.
+            GyroscopeMgr.Instance.AddUpdater(DoUpdate);
             _baseRotation = transform.localEulerAngles;
             _baseGravity = GyroscopeMgr.Instance.Gyroscope.gravity;
-            GyroscopeMgr.Instance.AddUpdater(DoUpdate);
         }
 
         private void DoUpdate(Vector3 gravity)

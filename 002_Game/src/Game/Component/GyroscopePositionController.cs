@@ -25,6 +25,8 @@ namespace Game.Component
 
         private void OnEnable()
         {
+            // Registering first switches the sensor on, so the base gravity reads a live value.
+            GyroscopeMgr.Instance.AddUpdater(DoUpdate);
             if(_isDelay)
             {
                 _isUnlock = false;
@@ -33,7 +35,6 @@ namespace Game.Component
                 Invoke(nameof(RefreshBasePosition), _delayTime);
             }
             else RefreshBasePosition();
-            GyroscopeMgr.Instance.AddUpdater(DoUpdate);
         }
 
         void RefreshBasePosition()

@@ -75,9 +75,14 @@ namespace System.Guide
 
         private void ResetData()
         {
-            // Lets the current node close its own view before the reference is dropped.
+            // Lets the current node disarm its trigger and close its own view before the reference
+            // is dropped.
             if (_curGuideNode != null)
             {
+                if (_curGuideNode._guideTrigger != null)
+                {
+                    _curGuideNode._guideTrigger.OnNodeDeActive(_curGuideNode);
+                }
                 _curGuideNode.OnGuidedLogic();
             }
 

@@ -134,12 +134,14 @@ namespace System.RandomPool
         private class WeightCommonRandomPool : CommonRandomPool<WeightNode>
         {
             /// <summary>
-            /// Builds a single group for CardQuality.N with mask -1, and level weights containing
+            /// Keeps the N group the base built from the given entries; for a config without one it
+            /// builds an empty group for CardQuality.N with mask -1, and level weights containing
             /// only N, so every draw lands in that group.
             /// </summary>
             public WeightCommonRandomPool(CommonPoolConfig<WeightNode> config, int poolId, int seedId)
                 : base(config, poolId, seedId)
             {
+                if (_randomGroups.ContainsKey(CardQuality.N)) return;
                 config.poolContents = new Dictionary<CardQuality, List<RandomNode<WeightNode>>>();
                 config.poolContents[CardQuality.N] = new List<RandomNode<WeightNode>>();
                 config.poolLevelWeight = new Dictionary<CardQuality, int>();

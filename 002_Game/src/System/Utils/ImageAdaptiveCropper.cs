@@ -72,7 +72,7 @@ namespace System.Utils
                 {
                     float bl = newWidth / oWidth;
                     newWidth = oWidth;
-                    newHeight *= (1 - bl);
+                    newHeight /= bl;
                 }
             }
             else
@@ -87,7 +87,7 @@ namespace System.Utils
                 {
                     float bl = newHeight / oHeight;
                     newHeight = oHeight;
-                    newWidth *= (1 - bl);
+                    newWidth /= bl;
                 }
             }
 
@@ -97,6 +97,15 @@ namespace System.Utils
             int offsetY = Mathf.FloorToInt((oHeight - newHeight) * .5f);
 
             var newTexture2D = TextureCutOut(texture, offsetX, offsetY, newWidth, newHeight);
+            // The last crop's texture and sprite are freed before the new ones replace them.
+            if (_texture2D != null)
+            {
+                if (Image.sprite != null && Image.sprite.texture == _texture2D)
+                {
+                    Destroy(Image.sprite);
+                }
+                Destroy(_texture2D);
+            }
             _texture2D = newTexture2D;
             // The sprite covers the whole new texture with a centre pivot.
             Image.sprite = Sprite.Create(_texture2D, new Rect(0, 0, _texture2D.width, _texture2D.height), new Vector2(0.5f, 0.5f));

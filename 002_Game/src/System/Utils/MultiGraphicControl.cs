@@ -65,7 +65,10 @@ namespace System.Utils
         {
             for (int i = 0; i < _targets.Count; i++)
             {
-                _targets[i]._graphic.color = DefaultColor(i);
+                if (_targets[i]._graphic != null)
+                {
+                    _targets[i]._graphic.color = DefaultColor(i);
+                }
             }
         }
     }
