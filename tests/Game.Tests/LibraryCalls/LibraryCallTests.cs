@@ -271,5 +271,17 @@ namespace Game.Tests.LibraryCalls
             Run(1);
             Assert.Equal(1f, Progress(7), 4); // idle: the turned pages stay turned
         }
+
+        [Fact]
+        public void Card_ClosedDuringTheOpenDelay_StaysClosed()
+        {
+            var card = Object.Instantiate(Resources.Load<CardEffectShower>("Card"));
+            var opened = 0;
+            card.Init(CardQuality.N, new GameObject("Camera").transform);
+            card.ClickOpen(() => opened++);
+            card.ClickClose();
+            Run(1);
+            Assert.Equal((0, false), (opened, card.IsOpen));
+        }
     }
 }

@@ -72,6 +72,8 @@ namespace Game.Component
         
         public void ClickClose()
         {
+            // A pending click-open timer is dropped so it does not open the closed card.
+            _timeHandler?.Kill();
             ResetNode();
             ToBreak(0);
         }
