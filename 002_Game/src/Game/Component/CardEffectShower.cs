@@ -65,11 +65,15 @@ namespace Game.Component
         {
             _callback = action;
             // Skips the delay and StartShow effects; flips instantly, then shows the Opened state.
+            // A pending click-open timer is dropped so it does not open the card a second time.
+            _timeHandler?.Kill();
             ToFore(0, ShowCardComplete);
         }
         
         public void ClickClose()
         {
+            // A pending click-open timer is dropped so it does not open the closed card.
+            _timeHandler?.Kill();
             ResetNode();
             ToBreak(0);
         }
