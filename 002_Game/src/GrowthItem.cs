@@ -30,6 +30,7 @@ public class GrowthItem : ScrollCellLogic
     /// unlock button is clicked.
     /// </summary>
     bool isClock;
+    Sprite _iconSprite;
     public override void OnInit(IScrollContext context)
     {
         Select.onClick.AddListener(OnSelectSeedClick);
@@ -46,8 +47,10 @@ public class GrowthItem : ScrollCellLogic
         Texture2D _tex = AssetManager.Instance.LoadAlwaysAsset<Texture2D>(_data.rofCropsTable.Icon);
         if (_tex != null)
         {
-            // A new sprite is created on every update, with its pivot at the bottom-left corner.
-            icon.sprite = Sprite.Create(_tex, new Rect(0, 0, _tex.width, _tex.height), Vector2.zero);
+            // A new sprite is created on every update, with its pivot at the bottom-left corner;
+            // the one made by the previous update is destroyed, the texture stays loaded.
+            if (_iconSprite != null) Destroy(_iconSprite);
+            icon.sprite = _iconSprite = Sprite.Create(_tex, new Rect(0, 0, _tex.width, _tex.height), Vector2.zero);
         }
         else
             Debug.LogError("[GrowthItem] 找不到图片: " + _data.rofCropsTable.Icon);

@@ -231,7 +231,8 @@ public class GrowthOptionConfig : SingleScriptableObject<GrowthOptionConfig>
 
     /// <summary>
     /// Expands the range text with FJson, then keeps every comma-separated token that parses as a
-    /// float and silently drops the rest.
+    /// float (with a point as the decimal mark, whatever the device's culture) and silently drops
+    /// the rest.
     /// </summary>
     private static List<float> DecodeRangeSignNumList(string value)
     {
@@ -245,7 +246,7 @@ public class GrowthOptionConfig : SingleScriptableObject<GrowthOptionConfig>
         var splitValues = decodedValue.Split(',');
         foreach (var raw in splitValues)
         {
-            if (float.TryParse(raw, out float parsed))
+            if (float.TryParse(raw, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float parsed))
             {
                 result.Add(parsed);
             }

@@ -31,9 +31,10 @@ public class PlantNodeData
     {
         if (node == null) return;
 
-        // A node without an ID gets a new GUID, so saved records always have a NodeID for ParentID
-        // links to point to.
-        NodeID = !string.IsNullOrEmpty(node.NodeID) ? node.NodeID : Guid.NewGuid().ToString();
+        // A node without an ID gets a new GUID, kept on the node too, so its children's ParentID
+        // links point to the NodeID saved here.
+        if (string.IsNullOrEmpty(node.NodeID)) node.NodeID = Guid.NewGuid().ToString();
+        NodeID = node.NodeID;
         DisplayName = node.DisplayName;
         NodeType = nodeType;
         IsGrowthAnchor = node.IsGrowthAnchor;

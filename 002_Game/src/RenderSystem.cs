@@ -137,8 +137,9 @@ public class RenderSystem : MgrMonoBase<RenderSystem>
                 }
             }
 
-            // 初始化 PlantNode 组件
-            var node = plantNodeObj.GetComponent<PlantNode>() ?? plantNodeObj.AddComponent<PlantNode>();
+            // 初始化 PlantNode 组件（Unity 的 == 才把缺失的组件当作 null，?? 不会）
+            var node = plantNodeObj.GetComponent<PlantNode>();
+            if (node == null) node = plantNodeObj.AddComponent<PlantNode>();
             node.InitFromData(data);
 
             // 先应用局部编辑 Transform（之后层级改变，坐标会变，但属性保留）
@@ -152,8 +153,9 @@ public class RenderSystem : MgrMonoBase<RenderSystem>
         // 3. 第二次遍历：构建层级 (Reparenting)
         foreach (var data in allNodeData)
         {
-            // A node whose parent ID is not in the map stays directly under plantRoot.
-            if (!string.IsNullOrEmpty(data.ParentID) && nodeMap.TryGetValue(data.NodeID, out var node) && nodeMap.TryGetValue(data.ParentID, out var parent))
+            // A node whose parent ID is not in the map stays directly under plantRoot. Entries the
+            // first pass skipped are skipped here too.
+            if (data != null && !string.IsNullOrEmpty(data.NodeID) && !string.IsNullOrEmpty(data.ParentID) && nodeMap.TryGetValue(data.NodeID, out var node) && nodeMap.TryGetValue(data.ParentID, out var parent))
             {
                 // 修改层级 (这会保持 localX/Y/Rot 不变，但世界位置变了)
                 node.transform.SetParent(parent.transform, false);
@@ -169,8 +171,8 @@ public class RenderSystem : MgrMonoBase<RenderSystem>
         // 原理：子节点移入锚点后，会继承锚点的 (X,Y,Scale,Rotation)，然后加上自身的微调值
         foreach (var data in allNodeData)
         {
-            // 只处理有父级的节点 (跳过 Root)
-            if (data.IsGrowthAnchor || string.IsNullOrEmpty(data.ParentID))
+            // 只处理有父级的节点 (跳过 Root 和第一次遍历跳过的节点)
+            if (data == null || string.IsNullOrEmpty(data.NodeID) || data.IsGrowthAnchor || string.IsNullOrEmpty(data.ParentID))
             {
                 continue;
             }

@@ -178,8 +178,8 @@ public class UserCultivateData
             DevelopmentStage();
         }
 
-        //阶段2：生长中
-        if (maturity < (stagesForCrop - 1) / (float)stagesForCrop && maturity > 1f / (float)stagesForCrop)
+        //阶段2：生长中（含成熟前的最后一档，例如 5 个阶段时的 0.8）
+        if (maturity <= (stagesForCrop - 1) / (float)stagesForCrop && maturity > 1f / (float)stagesForCrop)
         {
             GrowthingStage();
         }
@@ -383,9 +383,9 @@ public class UserCultivateData
             return null;
 
         // 随机选一个索引
-        System.Random rnd = new System.Random();
-        // Next takes an exclusive upper bound, so the index always falls in [0, spriteCount).
-        index = rnd.Next(0, sprites.Length);
+        // The shared generator is used, so picks in the same frame differ. Range with int bounds
+        // excludes the upper one, so the index always falls in [0, spriteCount).
+        index = Random.Range(0, sprites.Length);
     
         // 返回对应的 sprite
         return sprites[index];
@@ -657,7 +657,8 @@ public class UserCultivateData
             }
 
             // 使用 PlantNode 的扩展 Init 方法
-            var newRootNode = rootObj.GetComponent<PlantNode>() ?? rootObj.AddComponent<PlantNode>();
+            var newRootNode = rootObj.GetComponent<PlantNode>();
+            if (newRootNode == null) newRootNode = rootObj.AddComponent<PlantNode>();
             newRootNode.InitRuntime(
                 parentNode: null,
                 nodeType: PlantNodeType.Root,
@@ -1597,8 +1598,9 @@ public class UserCultivateData
         // ① 根节点上的 Flower 生长点
         foreach (var rootNode in allNodes)
         {
-            // Flower candidates do not check whether an anchor already holds a flower. Repeated
-            // calls can add further flowers under the same FlowerPoint anchor.
+            // As with leaves, a point whose anchor (found by the name GetOrCreateGrowthAnchor gives
+            // it) already holds a flower from an earlier stage is not a candidate, so flowers never
+            // stack under one FlowerPoint anchor.
             if (rootNode.NodeType != PlantNodeType.Root)
                 continue;
 
@@ -1612,6 +1614,8 @@ public class UserCultivateData
             {
                 var p = config.rootGrowthPoints[i];
                 if (p.pointType != GrowthPointType.Flower) continue;
+                var anchor = rootRTLocal.Find($"FlowerPoint_{i}");
+                if (anchor != null && anchor.GetComponentsInChildren<PlantNode>(true).Any(n => n != null && n.NodeType == PlantNodeType.Flower)) continue;
 
                 flowerCandidates.Add((rootNode, rootRTLocal, p, i, flowerCandidateCounter));
                 flowerCandidateCounter++;
@@ -1640,6 +1644,8 @@ public class UserCultivateData
                 {
                     var p = variant.growthPoints[i];
                     if (p.pointType != GrowthPointType.Flower) continue;
+                    var anchor = branchRTLocal.Find($"FlowerPoint_{i}");
+                    if (anchor != null && anchor.GetComponentsInChildren<PlantNode>(true).Any(n => n != null && n.NodeType == PlantNodeType.Flower)) continue;
 
                     flowerCandidates.Add((branchNode, branchRTLocal, p, i, flowerCandidateCounter));
                     flowerCandidateCounter++;
@@ -1653,7 +1659,7 @@ public class UserCultivateData
             return;
         }
 
-        // 类似 Root/Branch 以生长点总数为依据
+        // 类似 Root/Branch 以生长点总数为依据（只算还空着的花生长点）
         int totalFlowerPoints = flowerCandidates.Count;
 
         // 使用 PlantGrowthConfig 计算本阶段应有的花朵数量
@@ -2122,7 +2128,7 @@ public class UserCultivateData
                     config.growthMode,
                     E_GrowthStage.Maturity,
                     0,
-                    0,
+                    chosenAtlasIndex,
                     flower.InChildrenIndex,
                     false,
                     fruitObj.name

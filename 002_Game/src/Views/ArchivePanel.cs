@@ -148,7 +148,7 @@ public class ArchivePanel : IC_AbstractModule
             count += data.Count;
         }
         // This shows the total number of history entries plus one; for example, 2 and 3 entries
-        // across two crops show 5.
+        // across two crops show 6.
         RecordTimes.text = (count+1).ToString();
     }
 

@@ -159,7 +159,7 @@ namespace Views
         
         private async UniTask PlayEnterAnimation()
         {
-            EnterAnimation(StartPos, EndPos);
+            EnterAnimation(StartPos, EndPos, enterDuration);
             
             await UniTask.Delay(TimeSpan.FromSeconds(enterDuration),
                 cancellationToken: CancellationToken.None);
@@ -167,7 +167,7 @@ namespace Views
         
         private async UniTask PlayExitAnimation()
         {
-            EnterAnimation(EndPos, StartPos);
+            EnterAnimation(EndPos, StartPos, exitDuration);
             // The trails run three times faster while the root flies back out.
             xian1.trailSpeed *= 3;
             xian2.trailSpeed *= 3;
@@ -204,15 +204,15 @@ namespace Views
 
 
         /// <summary>
-        /// Flies the root between two anchors over enterDuration. The exit reuses it with the ends
-        /// swapped.
+        /// Flies the root between two anchors over the given duration (enterDuration, or
+        /// exitDuration for the exit, which reuses it with the ends swapped).
         /// </summary>
-        Coroutine EnterAnimation(RectTransform StartPos, RectTransform EndPos)
+        Coroutine EnterAnimation(RectTransform StartPos, RectTransform EndPos, float duration)
         {
             // --- 封装：第一阶段: 进入动画 ---
             var startPosData = (anchoredPosition: StartPos.anchoredPosition, eulerAngle: StartPos.eulerAngles);
             var endPosData = (anchoredPosition: EndPos.anchoredPosition, eulerAngle: EndPos.eulerAngles);
-            return  MatrixAnimator.FlyWithMatrix(movableRoot, startPosData, endPosData, enterDuration, this);
+            return  MatrixAnimator.FlyWithMatrix(movableRoot, startPosData, endPosData, duration, this);
         }
     }
 }

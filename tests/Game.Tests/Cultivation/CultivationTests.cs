@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Framework.Asset;
 using Framework.UI;
+using Framework.Utils.SingletonTemplate;
 using Game.Data;
 using TMPro;
 using UnityEngine;
@@ -287,6 +289,74 @@ namespace Game.Tests.Cultivation
             Click("ConfirmBtn");
             Assert.Equal(quality * 2, Data.CultivateData.plantBaseData.Quality);
             Assert.True(IsOpen("AssessmentLoadingPanel"));
+        }
+
+        /// <summary>A banner set up again with nothing picked keeps its markers, and the next pick puts them under the chosen option.</summary>
+        [Fact]
+        public void ABannerSetUpAgainWithoutASelection_KeepsItsMarkersForTheNextPick()
+        {
+            StartGame();
+            PlantStarter();
+            Click("ArchiveBtn");
+            Run(0.5f);
+            var banner = View("CultivatePanel").GetComponentsInChildren<ActiveBanner>()[0];
+            Click("Option(Clone)", 1);
+            banner.Init(GrowthOptionConfig.Instance.CreateGrowthOptionData(0, 0, banner.MenuType));
+            Run(0.1f); // the old toggles are gone
+            Click("Option(Clone)", 0);
+            Assert.True(banner.ChoiceImage != null && banner.selectNutient != null);
+            Assert.Equal(banner.GetComponentsInChildren<ActiveBannerMenuToggle>()[0].transform, banner.ChoiceImage.parent);
+        }
+
+        /// <summary>The tomato grown stage by stage as a crop of more stages: every stage between the seedling and the fruit grows the plant, and no flower point takes a second flower.</summary>
+        [Theory]
+        [InlineData(5, 3)] // maturity 0.4, 0.6 and 0.8, the step before the fruit
+        [InlineData(10, 7)] // 0.2 to 0.8; 0.9 counts as ripe
+        public void EveryGrowthStageGrowsThePlant_WithOneFlowerAPointAtMost(int stages, int growthStages)
+        {
+            StartGame();
+            PlantStarter();
+            typeof(RofCropsRow).GetProperty(nameof(RofCropsRow.StageCount)).SetValue(RofManagerConfig.Instance.RofCropsTable.GetDataByID(0), stages);
+            for (int stage = 1; stage < stages; stage++)
+            {
+                Data.CultivateData.CurrentStageIndex = stage;
+                Data.CultivateData.GeneratePlantByMaturity();
+            }
+            Assert.Equal(growthStages, Logs.Count(l => l.Contains("[GrowthingStage] 进入")));
+            var flowerPoints = View("HomePanel/PlantRoot").GetComponentsInChildren<PlantNode>().Where(n => n.name.StartsWith("FlowerPoint")).ToList();
+            Assert.NotEmpty(flowerPoints);
+            Assert.All(flowerPoints, p => Assert.InRange(p.GetComponentsInChildren<PlantNode>().Count(n => n.NodeType == PlantNodeType.Flower), 0, 1));
+        }
+
+        /// <summary>Without fruit points the ripe tomato turns its flowers into fruit; each saves the atlas place of the fruit sprite it shows.</summary>
+        [Fact]
+        public void FruitInPlaceOfFlowers_SavesTheAtlasIndexOfItsSprite()
+        {
+            StartGame();
+            PlantStarter();
+            var config = MgrBase<PlantsDataManager>.Instance.GetPlantData(0);
+            try
+            {
+                config.rootGrowthPoints.RemoveAll(p => p.pointType == GrowthPointType.Fruit);
+                config.branchGrowthPointVariants.ForEach(v => v.growthPoints.RemoveAll(p => p.pointType == GrowthPointType.Fruit));
+                var fruits = new List<PlantNodeData>();
+                for (int run = 0; run < 10; run++) // two fruit sprites, picked at random
+                {
+                    for (int stage = 1; stage <= 3; stage++)
+                    {
+                        Data.CultivateData.CurrentStageIndex = stage;
+                        Data.CultivateData.GeneratePlantByMaturity();
+                    }
+                    Data.CultivateData.PlantSkinDataProcess();
+                    fruits.AddRange(Data.CultivateData.PlantSkinData.PlantNodeDataList.Where(n => n.NodeType == PlantNodeType.Fruit));
+                }
+                Assert.NotEmpty(fruits);
+                Assert.All(fruits, f => Assert.Equal($"tomato_fruit_{f.SpriteIndex}", f.SpriteName));
+            }
+            finally
+            {
+                MgrBase<AssetManager>.Instance.UnLoadAssets("Config/CropConfig"); // the next load reads the shipped config again
+            }
         }
     }
 }

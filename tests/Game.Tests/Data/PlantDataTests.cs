@@ -1,5 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Framework.Utils.SingletonTemplate;
+using Game.CropSystem;
+using Game.CropSystem.Components;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Data
@@ -33,6 +39,45 @@ namespace Game.Tests.Data
         public void CountsFollowTheGrowthValues(int points, float mature, float health, float growth, int expected)
         {
             Assert.Equal(expected, PlantGrowthConfig.Instance.GetLeafCount(points, mature, health, growth));
+        }
+
+        /// <summary>Nodes saved without IDs keep their parent links, and a broken entry in the save does not stop the rebuild.</summary>
+        [Fact]
+        public void ASavedPlantIsRebuiltWithItsHierarchy()
+        {
+            var root = new GameObject("Root", typeof(RectTransform)).AddComponent<PlantNode>();
+            root.NodeType = PlantNodeType.Root;
+            var anchor = new GameObject("BranchPoint_0", typeof(RectTransform)).AddComponent<PlantNode>();
+            anchor.transform.SetParent(root.transform, false);
+            (anchor.NodeType, anchor.IsGrowthAnchor, anchor.ParentNode) = (PlantNodeType.GrowthPoint, true, root);
+            var saved = new List<PlantNodeData>();
+            foreach (var node in new[] { root, anchor })
+            {
+                saved.Add(new PlantNodeData());
+                saved[^1].Init(node, node.NodeType);
+            }
+            saved.Add(null);
+            saved.Add(new PlantNodeData { ParentID = saved[0].NodeID }); // no NodeID of its own
+
+            RenderSystem.Instance.plantRoot = new GameObject("PlantRoot", typeof(RectTransform)).transform;
+            RenderSystem.Instance.RestorePlant(saved);
+
+            var rebuilt = RenderSystem.Instance.plantRoot.GetComponentsInChildren<PlantNode>();
+            Assert.Equal(2, rebuilt.Length);
+            Assert.Equal((saved[0].NodeID, PlantNodeType.Root), (rebuilt[0].NodeID, rebuilt[0].NodeType));
+            Assert.Equal(rebuilt[0], rebuilt[1].ParentNode);
+            Assert.Equal(rebuilt[0].transform, rebuilt[1].transform.parent);
+        }
+
+        /// <summary>A crop node shows the sprite its data names.</summary>
+        [Fact]
+        public void ACropNodeShowsTheSpriteItsDataNames()
+        {
+            var entity = new GameObject("Node", typeof(RectTransform), typeof(Image)).AddComponent<CropNodeEntity>();
+            foreach (var (field, value) in new (string, object)[] { ("Img", entity.GetComponent<Image>()), ("Rect", entity.transform) })
+                typeof(CropNodeEntity).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entity, value);
+            entity.RefreshSkin(new CropNodeData { EntityData = new CropNodeEntityData { SpriteName = "Texture/Plant/tomato_seed.png", Scale = Vector2.one } });
+            Assert.Equal("tomato_seed", entity.GetComponent<Image>().sprite?.name);
         }
     }
 }

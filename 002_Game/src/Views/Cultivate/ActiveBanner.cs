@@ -81,6 +81,10 @@ namespace Views.Cultivate
             }
 
             
+            // The markers go back under the banner first, so they aren't destroyed along with
+            // the toggle they were put under by an earlier selection.
+            selectNutient.SetParent(transform);
+            ChoiceImage.SetParent(transform);
             // Removes every clone from an earlier Init but keeps the template itself. The loop
             // walks backwards over the children.
             for (int i = togglePrefab.transform.parent.childCount - 1; i >= 0; i--)

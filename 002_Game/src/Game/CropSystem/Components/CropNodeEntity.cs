@@ -1,3 +1,4 @@
+using Framework.Asset;
 using Framework.GamePool;
 using Framework.Utils;
 using Framework.Utils.Extend;
@@ -38,10 +39,14 @@ namespace Game.CropSystem.Components
         /// </summary>
         private void UpdateImage(CropNodeData data)
         {
-            // Pivot is set before the transform values so position and rotation use the configured
-            // pivot; SetNativeSize sizes the rect from the sprite.
+            // The configured sprite is set first, so SetNativeSize sizes the rect from it; pivot is
+            // set before the transform values so position and rotation use the configured pivot.
             if (data.EntityData != null)
             {
+                if (!string.IsNullOrEmpty(data.EntityData.SpriteName))
+                {
+                    Img.sprite = MgrBase<AssetManager>.Instance.LoadAlwaysAsset<Sprite>(data.EntityData.SpriteName);
+                }
                 Rect.pivot = data.EntityData.ImgPivot;
                 Img.SetNativeSize();
                 Rect.transform.localRotation = Quaternion.Euler(0,0, data.EntityData.RotationEuler);
