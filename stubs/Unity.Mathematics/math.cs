@@ -8,6 +8,7 @@ namespace Unity.Mathematics
         public static int max(int a, int b) => Math.Max(a, b);
         public static long max(long a, long b) => Math.Max(a, b);
         public static float max(float a, float b) => Math.Max(a, b);
+        public static double max(double a, double b) => Math.Max(a, b);
         public static int min(int a, int b) => Math.Min(a, b);
         public static double min(double a, double b) => Math.Min(a, b);
         public static float lerp(float a, float b, float t) => a + (b - a) * t;

@@ -52,13 +52,13 @@ public class OfflineAwardPanel : IC_AbstractModule {
         _upLevelSlider.gameObject.SetActive(false);
         _mask.SetActive(false);
         // Registered here and removed in OnCloseView, so the live updater runs only while the
-        // panel is open.
+        // panel is open; removed first so that opening the open panel again does not add it twice.
+        GameUpdateMgr.Instance.RemoveUpdater(DoUpdate);
         GameUpdateMgr.Instance.AddUpdater(DoUpdate);
-        // The text currently in the labels is kept as format templates for string.Format.
-        // RefreshText overwrites that text, so the templates are captured again on every open from
-        // whatever the labels hold.
-        award1text = _award1Text.text;
-        award2text = _award2Text.text;
+        // The text in the labels at the first open is kept as format templates for string.Format;
+        // RefreshText overwrites that text, so a later open keeps the templates it has.
+        award1text ??= _award1Text.text;
+        award2text ??= _award2Text.text;
         RefreshText();
     }
 

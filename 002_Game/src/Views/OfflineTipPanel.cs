@@ -19,6 +19,7 @@ namespace Views {
 public class OfflineTipPanel : IC_AbstractModule {
     [SerializeField] private TMP_Text _content;
     [SerializeField] private Button _getBtn;
+    private string _contentText;
     public override void OnInitView() {
         _getBtn.onClick.AddListener(OnClick_GetAward, SeAudio.Btn_Click);
     }
@@ -28,11 +29,10 @@ public class OfflineTipPanel : IC_AbstractModule {
         double offlineSeconds = offlineTimeSpan.TotalSeconds;
         double offlineMinutes = offlineTimeSpan.TotalMinutes;
         double ofllineAwardTotal = Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes;
-        // math.min caps this at 1, so the amount shown here is either 0 or 1.
-        int awardWithAD = (int)math.min(ofllineAwardTotal * 0.1f, 1);
-        // The current text is used as the format template, so a second open formats text that has
-        // already been filled in.
-        _content.text = string.Format(_content.text, offlineSeconds.ShowSecondsTime(), awardWithAD.ShowText(),
+        // math.max gives at least 1 gold for any return that is tipped.
+        int awardWithAD = (int)math.max(ofllineAwardTotal * 0.1f, 1);
+        // The text the label holds at the first open is kept as the format template.
+        _content.text = string.Format(_contentText ??= _content.text, offlineSeconds.ShowSecondsTime(), awardWithAD.ShowText(),
             ofllineAwardTotal.ShowText(), NumberShowText.ShowSecondsTime(Account.Instance.AccountGameData.GetMaxOfflineDuration*60));
     }
 
@@ -40,9 +40,9 @@ public class OfflineTipPanel : IC_AbstractModule {
         // Marks the offline check as done before granting gold and closing.
         MgrMonoBase<GameManager>.Instance.HasCheckOffline = true;
         double offlineMinutes = MgrBase<OfflineMgr>.Instance.OfflineTimeSpan.TotalMinutes;
-        // This repeats the capped formula from OnOpenView, so the gold granted matches the amount
+        // This repeats the formula from OnOpenView, so the gold granted matches the amount
         // displayed.
-        int ofllineAwardTotal2 = (int)math.min(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
+        int ofllineAwardTotal2 = (int)math.max(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
         EventManager.Instance.SendEvent(UIEventId.AddGoldUI, ofllineAwardTotal2);
         AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
         ViewConnector.CloseView();

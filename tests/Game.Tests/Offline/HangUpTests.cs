@@ -82,6 +82,22 @@ namespace Game.Tests.Offline
         }
 
         [Fact]
+        public void OpeningTheOpenPanelAgain_KeepsItsLabelsUpdating_AndOneUpdater()
+        {
+            OpenPanel();
+            UIManager.Instance.OpenView("OfflineAwardPanel");
+            Click(Panel + "Bg/UpLevelBtn");
+            Run(2);
+            Assert.Equal($"在线收益：每分钟 0.0 金币，最多累计 {10 * Data.HangLevel + 10}分00秒", Text(Panel + "Bg/Award1"));
+            var onlineTime = Find(Panel + "Bg/OnlineTime").GetComponent<TMP_Text>();
+            Click(Panel + "Bg/CloseBtn");
+            Run(0.1f);
+            onlineTime.text = "";
+            Run(0.1f);
+            Assert.Equal("", onlineTime.text); // the closed panel's time no longer runs
+        }
+
+        [Fact]
         public void ClaimingTheOnlineAwardStartsTheOnlineTimeAfresh()
         {
             OpenPanel();
@@ -107,11 +123,12 @@ namespace Game.Tests.Offline
             ResetGame();
             StartGame();
             Assert.StartsWith("你离开了 2小时", Text("CanvasGroup/Canvas/OfflineTipPanel/Bg/Content"));
+            Assert.Contains("（看广告可再得 1）", Text("CanvasGroup/Canvas/OfflineTipPanel/Bg/Content"));
             Click("CanvasGroup/Canvas/OfflineTipPanel/Bg/GetBtn");
             Run(0.1f);
             Assert.False(UIManager.Instance.IsOpenedView("OfflineTipPanel"));
             Assert.True(GameManager.Instance.HasCheckOffline);
-            Assert.Equal(1000, Data.GoldCurrency);
+            Assert.Equal(1001, Data.GoldCurrency); // at least one gold
         }
     }
 }

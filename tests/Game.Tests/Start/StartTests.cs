@@ -79,6 +79,30 @@ namespace Game.Tests.Start
             Assert.True(UIManager.Instance.IsOpenedView("OfflineTipPanel"));
         }
 
+        [Fact]
+        public void ASessionOnTheLocalClockAfterOneOnServerTime_IsNotOffByTheTimeZone()
+        {
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai"); // a device at UTC+8
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                ServeTime(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+                StartGame();
+                _timeServer.Close();
+                Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
+                EngineLoop.Reset();
+                ResetGame();
+                StartGame(); // no time server: the local clock
+                Assert.InRange(OfflineMgr.Instance.OfflineTimeSpan.TotalMinutes, -1, 1); // not 8 hours
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
         [Theory]
         [InlineData("{broken")]
         [InlineData(null)]

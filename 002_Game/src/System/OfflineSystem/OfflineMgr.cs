@@ -286,12 +286,12 @@ namespace System.OfflineSystem
         }
 
         /// <summary>
-        /// Milliseconds since 1970-01-01. The DateTime is used as given, with no time-zone
-        /// conversion.
+        /// Milliseconds since 1970-01-01 UTC. The DateTime is read as local time, so these times
+        /// are on the same clock as the millisecond sources.
         /// </summary>
         private long ToTimestamp(DateTime dateTime)
         {
-            return Convert.ToInt64((dateTime - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalMilliseconds);
+            return dateTime.ToTimeStamp13();
         }
     }
 }
