@@ -49,8 +49,10 @@ namespace Game
                     break;
                 case GameState.ExitGame:
                     HasGaming = false;
-                    // Exiting both stops play and locks the room; only UnLock clears the lock.
+                    // Exiting stops play, locks the room (only UnLock clears the lock) and leaves it,
+                    // which removes the updater added on join.
                     Lock();
+                    OnExitGame();
                     break;
             }
 

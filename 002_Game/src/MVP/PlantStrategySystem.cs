@@ -182,6 +182,7 @@ namespace MVP
                 {
                     float currentValue = context.GetCurrentValue(selectedIndex);
                     float newValue = currentValue;
+                    bool isAdd = operationGroup.operation.type == OperationType.Add;
 
                     switch (operationGroup.operation.type)
                     {
@@ -194,7 +195,8 @@ namespace MVP
                         case OperationType.RandomAddOrMultiply:
                             // Each selected attribute flips its own coin, so one group can add to
                             // one attribute and multiply another.
-                            if (UnityEngine.Random.value < 0.5f)
+                            isAdd = UnityEngine.Random.value < 0.5f;
+                            if (isAdd)
                             {
                                 newValue = ApplyAddOperation(currentValue, operationGroup.operation, strategyConfig, scaleFactor, level);
                             }
@@ -241,10 +243,10 @@ namespace MVP
                     else
                     {
                         float change = newValue - currentValue;
-                        // For RandomAddOrMultiply the symbol is always ×, even when the add branch
-                        // ran; the number shown is the absolute change in both cases.
-                        string symbol = operationGroup.operation.type == OperationType.Add ? "+" : "×";
-                        resultBuilder.AppendLine($"{context.GetAttributeName(selectedIndex)} {symbol}{change:F1}");
+                        // The branch that ran picks the form: an addition shows its change, a
+                        // multiplication the factor applied (after clamping).
+                        string shown = isAdd ? $"+{change:F1}" : $"×{newValue / currentValue:F2}";
+                        resultBuilder.AppendLine($"{context.GetAttributeName(selectedIndex)} {shown}");
                     }
 
                     usedAttributesInGroup.Add(selectedIndex);
