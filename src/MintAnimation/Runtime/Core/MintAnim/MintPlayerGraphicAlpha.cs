@@ -13,7 +13,7 @@ namespace MintAnimation.Runtime.Core.MintAnim
         public float StartValue;
         public float EndValue =1;
         
-        private CanvasGroup _graphic;
+        private CanvasGroup _canvasGroup;
         
         protected override void SetMixData(MintPlayerMix playerMix)
         {
@@ -32,25 +32,25 @@ namespace MintAnimation.Runtime.Core.MintAnim
         /// </summary>
         public override bool Init(Transform transform)
         {
-            _graphic = transform.GetComponent<CanvasGroup>();
-            if (_graphic == null)
+            _canvasGroup = transform.GetComponent<CanvasGroup>();
+            if (_canvasGroup == null)
             {
                 Debug.LogError("缺少关键组件： CanvasGroup", transform);
                 return false;
             }
-            // The base Init is reached only after _graphic is set, because OnAutoStartValue and
+            // The base Init is reached only after _canvasGroup is set, because OnAutoStartValue and
             // OnUpdate both read it.
             return base.Init(transform);
         }
 
         private void OnUpdate(float obj)
         {
-            _graphic.alpha = obj;
+            _canvasGroup.alpha = obj;
         }
 
         public override void OnAutoStartValue()
         {
-            StartValue = _graphic.alpha;
+            StartValue = _canvasGroup.alpha;
         }
     }
 }

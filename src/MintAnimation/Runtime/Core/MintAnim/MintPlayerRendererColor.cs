@@ -18,7 +18,7 @@ namespace MintAnimation.Runtime.Core.MintAnim
         /// <summary>
         /// The property ID is cached once so that each frame does not look the name up again.
         /// </summary>
-        private static readonly int MinColor = Shader.PropertyToID("_Color");
+        private static readonly int ColorId = Shader.PropertyToID("_Color");
 
         protected override void SetMixData(MintPlayerMix playerMix)
         {
@@ -48,7 +48,7 @@ namespace MintAnimation.Runtime.Core.MintAnim
 
         private void OnUpdate(Color obj)
         {
-            _material.SetColor(MinColor, obj);
+            _material.SetColor(ColorId, obj);
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace MintAnimation.Runtime.Core.MintAnim
         /// </summary>
         public override void OnAutoStartValue()
         {
-            StartValue = _material.GetColor(MinColor);
+            StartValue = _material.GetColor(ColorId);
         }
     }
 }
