@@ -170,14 +170,13 @@ namespace MintAnimation.Runtime.Components
             if (!_isInit)
                 Init();
             if (!_isInit) return;
-            var cp = _anims;
-            List<MintPlayerType> ts = new List<MintPlayerType>();
-            foreach (var item in cp)
+            List<MintPlayerType> rewoundTypes = new List<MintPlayerType>();
+            foreach (var item in _anims)
             {
-                if (ts.Contains(item.PlayerType))
+                if (rewoundTypes.Contains(item.PlayerType))
                     continue;
                 item.Player.Tween.SetPlayTime(0);
-                ts.Add(item.PlayerType);
+                rewoundTypes.Add(item.PlayerType);
             }
         }
         /// <summary>
@@ -234,9 +233,9 @@ namespace MintAnimation.Runtime.Components
         private void OnCompleteAnim()
         {
             _curIndex = -1;
-            var tp = _onceOnComplete;
+            var callback = _onceOnComplete;
             _onceOnComplete = null;
-            tp?.Invoke();
+            callback?.Invoke();
             OnComplete?.Invoke();
         }
 
