@@ -18,12 +18,12 @@ namespace MintAnimation.Runtime.Components
         /// </summary>
         public List<MintPlayerMix> CreateAnims()
         {
-            List<MintPlayerMix> arrays = new List<MintPlayerMix>(Anims.Count);
+            List<MintPlayerMix> clones = new List<MintPlayerMix>(Anims.Count);
             for (int i = 0; i < Anims.Count; i++)
             {
-                arrays.Add(Anims[i].Clone());
+                clones.Add(Anims[i].Clone());
             }
-            return arrays;
+            return clones;
         }
     }
 }
