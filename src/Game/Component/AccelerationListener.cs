@@ -11,7 +11,7 @@ namespace Game.Component
     public class AccelerationListener : MonoBehaviour
     {
         public UnityAction AccelerationComplete;
-        public UnityAction SingeAcceleration;
+        public UnityAction SingleAcceleration;
 
         public bool isVibrator = true;
         public int ActiveCount = 1;
@@ -19,17 +19,17 @@ namespace Game.Component
         const float ACCELERATION_THRESHOLD = .75f;
 
         int CurActiveCount;
-        private float _listennerCD;
+        private float _listenerCD;
         private float _shakeCD;
 
 
         private void Update()
         {
             //监听冷却更新
-            if (_listennerCD > 0)
+            if (_listenerCD > 0)
             {
-                _listennerCD -= Time.deltaTime;
-                if (_listennerCD <= 0)
+                _listenerCD -= Time.deltaTime;
+                if (_listenerCD <= 0)
                 {
                     ResetData();
                 }
@@ -45,7 +45,7 @@ namespace Game.Component
             if ( _shakeCD <= 0 && temp - _lastAcceleration >= ACCELERATION_THRESHOLD)
             {
                 _shakeCD = .15f;
-                Acccelerating();
+                Accelerating();
             }
             // This updates every frame, even during cooldown, so the rise must happen within a
             // single frame.
@@ -54,20 +54,20 @@ namespace Game.Component
         
         void ResetData()
         {
-            _listennerCD = 0;
+            _listenerCD = 0;
             CurActiveCount = 0;
         }
 
-        void Acccelerating()
+        void Accelerating()
         {
             if (isVibrator)
                 VibratorImp.Instance.StartVibrator(100);
-            SingeAcceleration?.Invoke();
+            SingleAcceleration?.Invoke();
             //刷新计数，达到次数后重置
             CurActiveCount++;
             // Each shake re-arms a 0.5 s window, and if it expires the count resets; ActiveCount 3
             // needs three shakes, each within 0.5 s of the previous one.
-            _listennerCD = .5f;
+            _listenerCD = .5f;
             // An ActiveCount of 1 or less completes on every shake.
             if (CurActiveCount >= ActiveCount)
             {

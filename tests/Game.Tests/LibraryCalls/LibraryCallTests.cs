@@ -109,7 +109,7 @@ namespace Game.Tests.LibraryCalls
             var listener = new GameObject("Shake").AddComponent<AccelerationListener>();
             listener.ActiveCount = needed;
             int seenJolts = 0, seenCompletes = 0;
-            listener.SingeAcceleration += () => seenJolts++;
+            listener.SingleAcceleration += () => seenJolts++;
             listener.AccelerationComplete += () => seenCompletes++;
             foreach (var frame in frames.Split(' ').SelectMany(f => f.Split('*') is var p && p.Length == 2 ? Enumerable.Repeat(p[0], int.Parse(p[1])) : new[] { f }))
             {
