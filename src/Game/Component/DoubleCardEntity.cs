@@ -27,7 +27,7 @@ namespace Game.Component
         /// A dot product below zero means the entity's forward axis points back toward the camera;
         /// CheckCard then shows the Break side.
         /// </summary>
-        bool _hasFore => Vector3.Dot(_camera.forward, _entity.forward) < 0;
+        bool _showsBack => Vector3.Dot(_camera.forward, _entity.forward) < 0;
         /// <summary>
         /// Reports the target state, so this is true as soon as ToFore is called, before the flip
         /// finishes.
@@ -120,7 +120,7 @@ namespace Game.Component
 
         public void CheckCard()
         {
-            if (_hasFore)
+            if (_showsBack)
                 CurCardState = (int)E_DoubleCardState.Break;
             else CurCardState = (int)E_DoubleCardState.Fore;
         }
