@@ -159,12 +159,12 @@ namespace Game.Data
             this._item.Add(node);
         }
 
-        public void PullItem(int node)
+        public void PullItem(int key)
         {
             for (int i = 0; i < _item.Count; i++)
             {
                 RandomNode<T> randomNode = _item[i];
-                if (randomNode.key == node)
+                if (randomNode.key == key)
                 {
                     _item.RemoveAt(i);
                     _weightMax -= randomNode.weight;

@@ -42,7 +42,7 @@ namespace Game.Data
 		/// Missing positions in the decoded list default to 0, so a short list zeroes the trailing
 		/// attributes.
 		/// </summary>
-		public static PlantBaseData FormRofNewsBaseData(RofNewsEventRow newsBaseData)
+		public static PlantBaseData FromRofNewsEvent(RofNewsEventRow newsBaseData)
 		{
 			var decode = FJson.StringUtils.DecodeRangeNumList(newsBaseData.DimensionalWeight);
 			return new PlantBaseData()

@@ -49,14 +49,14 @@ namespace Game.OtherComponent
 
         public void SetValue(float value)
         {
-            _value = ValueMono(value);
+            _value = RoundAndClamp(value);
             RefreshSlider();
         }
 
         /// <summary>
         /// Rounds to nearest by adding 0.5 before truncation, then clamps into the min..max range.
         /// </summary>
-        private int ValueMono(float value)
+        private int RoundAndClamp(float value)
         {
             return (int)math.clamp(value + 0.5f, _minValue, _maxValue);
         }
