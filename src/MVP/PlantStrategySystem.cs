@@ -408,7 +408,7 @@ namespace MVP
 
             // The true flag is passed so the weighted pick yields count distinct entries; this
             // rests on the behavior of WeightRandomList.
-            return items.WeightRandomList(weights, count, true).ToList().ToArray();
+            return items.WeightRandomList(weights, count, true);
         }
 
         #endregion

@@ -142,9 +142,7 @@ namespace Game.CropSystem
         /// </summary>
         public CropNodeData CreateNodeData(GrowthValue growthValue)
         {
-            var data = CreateNodeData(ECropNodeType.Main, growthValue, Vector2.zero, 0);
-
-            return data;
+            return CreateNodeData(ECropNodeType.Main, growthValue, Vector2.zero, 0);
         }
         
         
@@ -344,7 +342,7 @@ namespace Game.CropSystem
                 selectedNode = nodes[0];
             }
 
-            var data = new CropNodeData
+            return new CropNodeData
             {
                 Type = type,
                 ConfigId = selectedNode.Id,
@@ -355,8 +353,6 @@ namespace Game.CropSystem
                     RotationEuler = rotation,
                 }
             };
-            
-            return data;
         }
     }
 }

@@ -32,13 +32,13 @@ namespace Game.OtherComponent
         /// Segment count depends only on _maxValue and RateUnit, e.g. max 95 with unit 10 gives 10
         /// segments.
         /// </summary>
-        private int ObjMaxValue => (int)math.ceil(_maxValue * 1f / RateUnit);
+        private int ObjMaxValue => (int)math.ceil(_maxValue / RateUnit);
 
         /// <summary>
         /// Rounding up lights a segment as soon as any part of it is reached, e.g. progress 0.41 of
         /// 10 segments lights 5.
         /// </summary>
-        private int ObjActiveValue => (int)math.ceil(Progress * 1f * ObjMaxValue);
+        private int ObjActiveValue => (int)math.ceil(Progress * ObjMaxValue);
 
         public void SetMinMax(float minValue, float maxValue, float value)
         {
