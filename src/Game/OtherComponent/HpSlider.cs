@@ -32,13 +32,13 @@ namespace Game.OtherComponent
         /// Segment count depends only on _maxValue and RateUnit, e.g. max 95 with unit 10 gives 10
         /// segments.
         /// </summary>
-        private int ObjMaxValue => (int)math.ceil(_maxValue / RateUnit);
+        private int SegmentCount => (int)math.ceil(_maxValue / RateUnit);
 
         /// <summary>
         /// Rounding up lights a segment as soon as any part of it is reached, e.g. progress 0.41 of
         /// 10 segments lights 5.
         /// </summary>
-        private int ObjActiveValue => (int)math.ceil(Progress * ObjMaxValue);
+        private int ActiveSegmentCount => (int)math.ceil(Progress * SegmentCount);
 
         public void SetMinMax(float minValue, float maxValue, float value)
         {
@@ -72,7 +72,7 @@ namespace Game.OtherComponent
 
             // Walks the larger of existing and needed counts so surplus images from a bigger
             // earlier max are hidden rather than destroyed.
-            for (int i = 1; i <= math.max(_images.Count, ObjMaxValue); i++)
+            for (int i = 1; i <= math.max(_images.Count, SegmentCount); i++)
             {
                 if (_images.Count < i)
                 {
@@ -81,8 +81,8 @@ namespace Game.OtherComponent
                 }
 
                 var objImg = _images[i - 1];
-                objImg.gameObject.SetActive(i <= ObjMaxValue);
-                objImg.sprite = i <= ObjActiveValue ? _activeImg : _unActiveImg;
+                objImg.gameObject.SetActive(i <= SegmentCount);
+                objImg.sprite = i <= ActiveSegmentCount ? _activeImg : _unActiveImg;
             }
         }
     }
