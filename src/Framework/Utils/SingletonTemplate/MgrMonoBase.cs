@@ -41,14 +41,14 @@ namespace Framework.Utils.SingletonTemplate
                 _instance = t;
 
                 DontDestroyOnLoad(go);
-                // InstanceHock is checked only on the creating access. Later accesses return the
+                // InstanceHook is checked only on the creating access. Later accesses return the
                 // instance at the early return.
-                return _instance.InstanceHock() ? _instance : null;
+                return _instance.InstanceHook() ? _instance : null;
             }
         }
 
 
-        protected virtual bool InstanceHock()
+        protected virtual bool InstanceHook()
         {
             return true;
         }
