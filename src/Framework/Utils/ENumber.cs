@@ -5,7 +5,7 @@ namespace Framework.Utils
     [FJson.Core.FSerializeBaseClass]
     public class ENumber : EData<int>
     {
-        public ENumber(ENumber enhanceDataEnhanceUnit) : base(enhanceDataEnhanceUnit)
+        public ENumber(ENumber other) : base(other)
         {
         }
 

@@ -8,7 +8,7 @@ namespace Framework.Utils
     [Serializable]
     public class ENumber64 : EData<long>
     {
-        public ENumber64(ENumber64 enhanceDataEnhanceUnit) : base(enhanceDataEnhanceUnit)
+        public ENumber64(ENumber64 other) : base(other)
         {
         }
 

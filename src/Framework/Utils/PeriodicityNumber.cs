@@ -45,10 +45,10 @@ namespace Framework.Utils
             if (!string.IsNullOrEmpty(_lastTimeStr))
             {
                 var lastTime = DateTime.Parse(_lastTimeStr);
-                var doebteTime = systemTime - lastTime;
+                var elapsed = systemTime - lastTime;
                 // The stored value is a date only, read as midnight, so any new calendar day
                 // counts as at least one day.
-                if (doebteTime.TotalDays >= 1) //一天已过
+                if (elapsed.TotalDays >= 1) //一天已过
                 {
                     // Parse and ToShortDateString both use the current culture, so the stored text
                     // can misparse if the culture changes.
@@ -73,13 +73,13 @@ namespace Framework.Utils
             if (!string.IsNullOrEmpty(_lastTimeStr))
             {
                 var lastTime = DateTime.Parse(_lastTimeStr);
-                var doebteTime = systemTime - lastTime;
-                if (doebteTime.TotalDays >= 1) //一天已过
+                var elapsed = systemTime - lastTime;
+                if (elapsed.TotalDays >= 1) //一天已过
                 {
                     _lastTimeStr = systemTime.ToShortDateString();
                     // Returns the whole days passed and moves the stored date forward. The first
                     // call returns 0.
-                    return (int)doebteTime.TotalDays;
+                    return (int)elapsed.TotalDays;
                 }
             }
             else

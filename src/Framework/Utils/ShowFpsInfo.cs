@@ -18,8 +18,8 @@ namespace Framework.Utils
             if (deltaTime >= showTime)
             {
                 // Averages over the window. For example, 60 frames in 1.0 second shows 60.
-                double nfps = count / deltaTime;
-                string str = string.Format(" FPS: {0:0.}", nfps);
+                double fps = count / deltaTime;
+                string str = string.Format(" FPS: {0:0.}", fps);
                 tvFpsInfo.text = str;
                 count = 0;
                 deltaTime = 0;
