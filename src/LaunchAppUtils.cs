@@ -16,7 +16,7 @@ public class LaunchAppUtils
     /// </summary>
     public static void ToTapTapTargetApp()
     {
-        CheckInti();
+        CheckInit();
         LaunchClass.CallStatic("launchAppDetail", activityContext, "com.taptap", "taptap://taptap.com/app?app_id=" + taptapAppID + "&source=outer|update", "未检测到Taptap平台");
     }
     /// <summary>
@@ -30,7 +30,7 @@ public class LaunchAppUtils
     /// </summary>
     public static void ToTapTapTargetApp(string url)
     {
-        CheckInti();
+        CheckInit();
         LaunchClass.CallStatic("launchAppDetail", activityContext, "com.taptap", url, "未检测到Taptap平台");
     }
     /// <summary>
@@ -38,7 +38,7 @@ public class LaunchAppUtils
     /// </summary>
     public static void ToCommonTargetApp()
     {
-        CheckInti();
+        CheckInit();
         // The Java side is handed this app's own package id, so the store page opened is for this
         // game.
         LaunchClass.CallStatic<bool>("launchSystemAppDetail", activityContext, Application.identifier.ToString());
@@ -48,7 +48,7 @@ public class LaunchAppUtils
     /// </summary>
     public static void ToKuaiBaoTargetApp(string url = "")
     {
-        CheckInti();
+        CheckInit();
         // Checks whether the package is installed before deep-linking; otherwise the given url is
         // opened instead.
         if (CheckTargetApp("com.xmcy.hykb"))
@@ -69,7 +69,7 @@ public class LaunchAppUtils
 
     public static bool CheckTargetApp(string packageName)
     {
-        CheckInti();
+        CheckInit();
         // Passes any package name to the Java method, so this is used for more than the TapTap
         // check its name suggests.
         return LaunchClass.CallStatic<bool>("isInstallTapTap", new object[] { activityContext, packageName });
@@ -79,7 +79,7 @@ public class LaunchAppUtils
     /// Resolves the activity and the Java helper class only once; every public entry calls this
     /// first, so they need no setup from callers.
     /// </summary>
-    static void CheckInti()
+    static void CheckInit()
     {
         if (activityContext == null)
         {

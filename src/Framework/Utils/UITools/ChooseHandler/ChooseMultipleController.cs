@@ -161,11 +161,11 @@ namespace Framework.Utils.UITools.ChooseHandler
         /// </summary>
         public void UnActiveAll()
         {
-            foreach (var VARIABLE in mChooseDict.Values)
+            foreach (var chooseEntity in mChooseDict.Values)
             {
-                if (VARIABLE.IsOn)
+                if (chooseEntity.IsOn)
                 {
-                    VARIABLE.ChangeState(false);
+                    chooseEntity.ChangeState(false);
                 }
             }
 
@@ -181,24 +181,24 @@ namespace Framework.Utils.UITools.ChooseHandler
         {
             if (IsSingleChoose)
             {
-                foreach (var VARIABLE in mChooseDict.Values)
+                foreach (var chooseEntity in mChooseDict.Values)
                 {
-                    if (VARIABLE.ChooseIndex == index)
+                    if (chooseEntity.ChooseIndex == index)
                     {
                         if (IsCanCancelSelect)
                         {
                             // 反转下选中
-                            VARIABLE.ChangeState(!VARIABLE.IsOn);
+                            chooseEntity.ChangeState(!chooseEntity.IsOn);
                         }
                         else
                         {
-                            VARIABLE.ChangeState(true);
+                            chooseEntity.ChangeState(true);
                         }
                        
                     }
                     else
                     {
-                        VARIABLE.ChangeState(false);
+                        chooseEntity.ChangeState(false);
                     }
                 }
                 RefreshSelectList();

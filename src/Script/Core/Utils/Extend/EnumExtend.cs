@@ -10,18 +10,18 @@ namespace Script.Core.Utils.Extend
 
         public static T RandomEnum<T>()
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
+            Array values = Enum.GetValues(typeof(T));
             var random = _random;
 
-            return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            return (T)values.GetValue(random.Next(values.Length));
         }
 
         public static T RandomEnum<T>(this T value) where T : Enum
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
+            Array values = Enum.GetValues(typeof(T));
             var random = _random;
 
-            return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            return (T)values.GetValue(random.Next(values.Length));
         }
 
         /// <summary>
@@ -29,13 +29,13 @@ namespace Script.Core.Utils.Extend
         /// </summary>
         public static T RandomEnum<T>(this Enum value, T excludeValue) where T : Enum
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
+            Array values = Enum.GetValues(typeof(T));
             var random = _random;
-            var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            var result = (T)values.GetValue(random.Next(values.Length));
 
             while (result.Equals(excludeValue))
             {
-                result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+                result = (T)values.GetValue(random.Next(values.Length));
             }
 
             return result;
@@ -46,13 +46,13 @@ namespace Script.Core.Utils.Extend
         /// </summary>
         public static T RandomEnum<T>(this Enum value, T[] excludeValues) where T : Enum
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
+            Array values = Enum.GetValues(typeof(T));
             var random = _random;
-            var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            var result = (T)values.GetValue(random.Next(values.Length));
 
             while (Array.IndexOf(excludeValues, result) != -1)
             {
-                result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+                result = (T)values.GetValue(random.Next(values.Length));
             }
 
             return result;

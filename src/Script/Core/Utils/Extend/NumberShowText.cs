@@ -57,17 +57,17 @@ public static class NumberShowText
         length = left4Begin;
       }
 
-      var chekO = num.Substring(unitPos, length);
+      var section = num.Substring(unitPos, length);
       // 四位一节
       for (int i = 0; i < length; i++)
       {
-        int value = Convert.ToInt32(chekO.Substring(i, 1));
+        int value = Convert.ToInt32(section.Substring(i, 1));
 
         if (value == 0)
         {
           // Writes one 零 only before a nonzero digit and never doubles it. For example, 1005 gives
           // 一千零五.
-          if (i < length - 1 && Convert.ToInt32(chekO.Substring(i + 1, 1)) > 0 && !chnStr.EndsWith(nums[value]))
+          if (i < length - 1 && Convert.ToInt32(section.Substring(i + 1, 1)) > 0 && !chnStr.EndsWith(nums[value]))
           {
             chnStr += nums[value];
           }
@@ -88,7 +88,7 @@ public static class NumberShowText
       // not 一亿万.
       if (sectionIndex < sectionLength)	// 不是最高位的一节
       {
-        if (Convert.ToInt32(chekO) != 0)
+        if (Convert.ToInt32(section) != 0)
         {
           chnStr += sections[sectionIndex - 1];
         }
