@@ -11,17 +11,13 @@ namespace Script.Core.Utils.Extend
         public static T RandomEnum<T>()
         {
             Array values = Enum.GetValues(typeof(T));
-            var random = _random;
-
-            return (T)values.GetValue(random.Next(values.Length));
+            return (T)values.GetValue(_random.Next(values.Length));
         }
 
         public static T RandomEnum<T>(this T value) where T : Enum
         {
             Array values = Enum.GetValues(typeof(T));
-            var random = _random;
-
-            return (T)values.GetValue(random.Next(values.Length));
+            return (T)values.GetValue(_random.Next(values.Length));
         }
 
         /// <summary>
@@ -30,12 +26,11 @@ namespace Script.Core.Utils.Extend
         public static T RandomEnum<T>(this Enum value, T excludeValue) where T : Enum
         {
             Array values = Enum.GetValues(typeof(T));
-            var random = _random;
-            var result = (T)values.GetValue(random.Next(values.Length));
+            var result = (T)values.GetValue(_random.Next(values.Length));
 
             while (result.Equals(excludeValue))
             {
-                result = (T)values.GetValue(random.Next(values.Length));
+                result = (T)values.GetValue(_random.Next(values.Length));
             }
 
             return result;
@@ -47,12 +42,11 @@ namespace Script.Core.Utils.Extend
         public static T RandomEnum<T>(this Enum value, T[] excludeValues) where T : Enum
         {
             Array values = Enum.GetValues(typeof(T));
-            var random = _random;
-            var result = (T)values.GetValue(random.Next(values.Length));
+            var result = (T)values.GetValue(_random.Next(values.Length));
 
             while (Array.IndexOf(excludeValues, result) != -1)
             {
-                result = (T)values.GetValue(random.Next(values.Length));
+                result = (T)values.GetValue(_random.Next(values.Length));
             }
 
             return result;
@@ -69,12 +63,11 @@ namespace Script.Core.Utils.Extend
             
             for (int i = 0; i < count; i++)
             {
-                var random = _random;
-                var t = (T) allEnum.GetValue(random.Next(allEnum.Length));
+                var t = (T) allEnum.GetValue(_random.Next(allEnum.Length));
 
                 while (result.Contains(t))
                 {
-                    t = (T) allEnum.GetValue(random.Next(allEnum.Length));
+                    t = (T) allEnum.GetValue(_random.Next(allEnum.Length));
                 }
 
                 result.Add(t);
