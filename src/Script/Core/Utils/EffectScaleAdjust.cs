@@ -38,7 +38,7 @@ namespace Script.Core.Utils
         public void Adjust()
         {
             var curScale = (float)Screen.width / Screen.height;
-            var designScale = (float)_designWidth / _designHeight;
+            var designScale = _designWidth / _designHeight;
 
             for (var i = 0; i < _scaleDataAry.Count; i++)
             {

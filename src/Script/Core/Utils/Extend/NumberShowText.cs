@@ -121,8 +121,6 @@ public static class NumberShowText
   /// <returns></returns>
   public static string ShowBigNum(decimal num)
   {
-    // 返回值
-    string result;
     // 正/负 符号标识
     string symbol = "";
     
@@ -150,24 +148,21 @@ public static class NumberShowText
       // Keeps four significant digits plus the point. For example, 123456 becomes 12.34万 and
       // 100000 becomes 10.00万.
       strNeed = strNeed.Substring(0, 5);
-      result = symbol + strNeed.TrimEnd('.') + "万";
-      return result;
+      return symbol + strNeed.TrimEnd('.') + "万";
     }
     // 除以1亿大于1
     if (num <= 999999999999)
     {
       strNeed = strNeed.Insert(strNeed.Length - 8, ".");
       strNeed = strNeed.Substring(0, 5);
-      result = symbol + strNeed.TrimEnd('.') + "亿";
-      return result;
+      return symbol + strNeed.TrimEnd('.') + "亿";
     }
     // 除以1兆大于1
     if (num <= 9999999999999999)
     {
       strNeed = strNeed.Insert(strNeed.Length - 12, ".");
       strNeed = strNeed.Substring(0, 5);
-      result = symbol + strNeed.TrimEnd('.') + "兆";
-      return result;
+      return symbol + strNeed.TrimEnd('.') + "兆";
     }
    
     // Values above 9999999999999999 become "very many", keeping any minus sign.
@@ -197,7 +192,7 @@ public static class NumberShowText
   /// <returns></returns>
   public static string ShowTimeDataSecond(double timeS)
   {
-    double timeM = (double)timeS / 60;
+    double timeM = timeS / 60;
     int time_S = (int)(timeS % 60);
     int time_H = (int)(timeM / 60);
     int time_M = (int)(timeM - time_H * 60);
@@ -209,7 +204,7 @@ public static class NumberShowText
   public static string ShowText(this int number) => ShowBigNum(number);
   public static string ShowText(this float number) => ShowBigNum((decimal)number);
   public static string ShowText(this double number) => ShowBigNum((decimal)number);
-  public static string ShowText(this long number) => ShowBigNum((decimal)number);
+  public static string ShowText(this long number) => ShowBigNum(number);
   public static string ShowText(this decimal number) => ShowBigNum(number);
 
   public static string ShowSecondsTime(this double seconds) => ShowTimeDataSecond(seconds);

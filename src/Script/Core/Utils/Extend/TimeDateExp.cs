@@ -19,13 +19,11 @@ public static class TimeDateExp
   public static DateTime GetDateTime13(this  long timestamp)
   {
     DateTime startTime = TimeZoneInfo.ConvertTime(DateTime.UnixEpoch, TimeZoneInfo.Local);
-    DateTime nowtime;
     // Appending "0000" multiplies by 10000, turning milliseconds into ticks. A negative value
     // still parses.
     var timestampNew = long.Parse(timestamp + "0000");
     var toNow = new TimeSpan(timestampNew);
-    nowtime = startTime.Add(toNow);
-    return nowtime;
+    return startTime.Add(toNow);
   }
 }
 }
