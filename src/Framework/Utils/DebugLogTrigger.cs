@@ -35,8 +35,7 @@ namespace Framework.Utils
         {
             // Nothing is queued until StartLog runs.
             if (!_isLog) return;
-            string str = string.Format("[ {0} {1}] : {2} \n    -【{3}】\n", type.ToString(), DateTime.Now, condition, stacktrace);
-            tempLog.Enqueue(str);
+            tempLog.Enqueue(string.Format("[ {0} {1}] : {2} \n    -【{3}】\n", type.ToString(), DateTime.Now, condition, stacktrace));
         }
 
         void OnQuit()

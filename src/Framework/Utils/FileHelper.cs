@@ -100,8 +100,7 @@ public static class FileHelper
     }
     public static Stream BytesToStream(byte[] bytes)
     {
-        Stream stream = new MemoryStream(bytes);
-        return stream;
+        return new MemoryStream(bytes);
     }
     public static void StreamToFile(Stream stream, string fileName)
     {
@@ -126,8 +125,7 @@ public static class FileHelper
         fileStream.Read(bytes, 0, bytes.Length);
         fileStream.Close();
         // 把 byte[] 转换成 Stream
-        Stream stream = new MemoryStream(bytes);
-        return stream;
+        return new MemoryStream(bytes);
     }
 }
 }

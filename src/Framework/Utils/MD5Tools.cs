@@ -19,8 +19,7 @@ namespace Framework.Utils
                 // Each byte becomes two lowercase hex digits, for 32 characters in total.
                 hashStr += System.Convert.ToString(md5Buffer[i], 16).PadLeft(2, '0');
             }
-            hashStr = hashStr.PadLeft(32, '0');
-            return hashStr;
+            return hashStr.PadLeft(32, '0');
 
         }
 

@@ -19,8 +19,7 @@ namespace Framework.Utils
             {
                 // Averages over the window. For example, 60 frames in 1.0 second shows 60.
                 double fps = count / deltaTime;
-                string str = string.Format(" FPS: {0:0.}", fps);
-                tvFpsInfo.text = str;
+                tvFpsInfo.text = string.Format(" FPS: {0:0.}", fps);
                 count = 0;
                 deltaTime = 0;
             }
