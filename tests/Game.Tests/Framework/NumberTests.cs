@@ -32,7 +32,7 @@ namespace Game.Tests.Framework
             Tamper(l, 1);
             Assert.Equal(0, l.Read);
 
-            var f = new ESingeNumber(1.5f);
+            var f = new ESingleNumber(1.5f);
             f.Add(0.25f);
             Assert.Equal(1.75f, f.Read);
             f.Add(-2f);

@@ -6,14 +6,14 @@ namespace Framework.Utils
 {
     [Serializable]
     [FSerializeBaseClass]
-    public class ESingeNumber : EData<float>
+    public class ESingleNumber : EData<float>
     {
 
-        public ESingeNumber() : base(0f)
+        public ESingleNumber() : base(0f)
         {
         }
 
-        public ESingeNumber(float value = 0) : base(value)
+        public ESingleNumber(float value = 0) : base(value)
         {
         }
 
