@@ -19,7 +19,7 @@ namespace Framework.Utils
             // The threaded callback can run off the main thread while Update drains the same
             // queue, so it is a concurrent one.
             Application.logMessageReceivedThreaded += LogMessage;
-            var timeSpan = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+            var timeSpan = DateTime.UtcNow - DateTime.UnixEpoch;
             // The file name is the UTC start time in milliseconds, so each session writes its own
             // file.
             LogName = Convert.ToInt64(timeSpan.TotalMilliseconds).ToString();
@@ -43,14 +43,14 @@ namespace Framework.Utils
             SaveLog();
         }
 
-        private float MaxUnit = 1;
+        private float SaveInterval = 1;
         /// <summary>
-        /// The queue is flushed to disk about once per MaxUnit second.
+        /// The queue is flushed to disk about once per SaveInterval seconds.
         /// </summary>
         void Update()
         {
             _curTime += Time.deltaTime;
-            if (_curTime >= MaxUnit)
+            if (_curTime >= SaveInterval)
             {
                 _curTime = 0;
                 SaveLog();
