@@ -71,16 +71,16 @@ public class VibratorImp
     {
         VibratorInstance.Call("StopVibrator");
     }
-    public void LoopStartVibrator(long[] longs, int i)
+    public void LoopStartVibrator(long[] timings, int i)
     {
-        int[] or = new int[longs.Length];
-        for (int i1 = 0; i1 < longs.Length; i1++)
+        int[] amplitudes = new int[timings.Length];
+        for (int i1 = 0; i1 < timings.Length; i1++)
         {
             // Alternates amplitudes 1,0,1,0... so even positions vibrate and odd positions pause;
             // the parameter i is not read.
-            or[i1] = (i1 + 1) % 2 == 0 ? 0 : 1;
+            amplitudes[i1] = (i1 + 1) % 2 == 0 ? 0 : 1;
         }
-        Vibrator_Wave(longs, or);
+        Vibrator_Wave(timings, amplitudes);
     }
     public bool HasCustomVibration()
     {

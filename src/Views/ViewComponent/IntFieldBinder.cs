@@ -41,9 +41,9 @@ namespace Views.ViewComponent
             OnUpdateValue(BindForm.text);
         }
 
-        private void OnUpdateValue(string arg0)
+        private void OnUpdateValue(string text)
         {
-            if (!int.TryParse(arg0, out var value)) return;
+            if (!int.TryParse(text, out var value)) return;
             _curValue = value;
             OnValueChange?.Invoke(_curValue);
         }

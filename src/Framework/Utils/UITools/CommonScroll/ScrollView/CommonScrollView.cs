@@ -176,10 +176,10 @@ namespace Framework.Utils.UITools.CommonScroll.ScrollView
         /// Unlike UpdateSelection, this does not Refresh. Cells pick up the new selected flag on
         /// their next content update.
         /// </summary>
-        private void OnSelectItem(int obj)
+        private void OnSelectItem(int index)
         {
-            Context.SelectedIndex = obj;
-            OnSelectCell?.Invoke(obj);
+            Context.SelectedIndex = index;
+            OnSelectCell?.Invoke(index);
         }
 
         
