@@ -18,9 +18,8 @@ namespace Framework.Utils
             if (deltaTime >= showTime)
             {
                 // Averages over the window. For example, 60 frames in 1.0 second shows 60.
-                double nfps = count / deltaTime;
-                string str = string.Format(" FPS: {0:0.}", nfps);
-                tvFpsInfo.text = str;
+                double fps = count / deltaTime;
+                tvFpsInfo.text = string.Format(" FPS: {0:0.}", fps);
                 count = 0;
                 deltaTime = 0;
             }

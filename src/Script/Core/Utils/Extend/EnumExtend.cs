@@ -10,18 +10,14 @@ namespace Script.Core.Utils.Extend
 
         public static T RandomEnum<T>()
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
-            var random = _random;
-
-            return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            Array values = Enum.GetValues(typeof(T));
+            return (T)values.GetValue(_random.Next(values.Length));
         }
 
         public static T RandomEnum<T>(this T value) where T : Enum
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
-            var random = _random;
-
-            return (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            Array values = Enum.GetValues(typeof(T));
+            return (T)values.GetValue(_random.Next(values.Length));
         }
 
         /// <summary>
@@ -29,13 +25,12 @@ namespace Script.Core.Utils.Extend
         /// </summary>
         public static T RandomEnum<T>(this Enum value, T excludeValue) where T : Enum
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
-            var random = _random;
-            var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            Array values = Enum.GetValues(typeof(T));
+            var result = (T)values.GetValue(_random.Next(values.Length));
 
             while (result.Equals(excludeValue))
             {
-                result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+                result = (T)values.GetValue(_random.Next(values.Length));
             }
 
             return result;
@@ -46,13 +41,12 @@ namespace Script.Core.Utils.Extend
         /// </summary>
         public static T RandomEnum<T>(this Enum value, T[] excludeValues) where T : Enum
         {
-            Array arrDropType = Enum.GetValues(typeof(T));
-            var random = _random;
-            var result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+            Array values = Enum.GetValues(typeof(T));
+            var result = (T)values.GetValue(_random.Next(values.Length));
 
             while (Array.IndexOf(excludeValues, result) != -1)
             {
-                result = (T)arrDropType.GetValue(random.Next(arrDropType.Length));
+                result = (T)values.GetValue(_random.Next(values.Length));
             }
 
             return result;
@@ -69,12 +63,11 @@ namespace Script.Core.Utils.Extend
             
             for (int i = 0; i < count; i++)
             {
-                var random = _random;
-                var t = (T) allEnum.GetValue(random.Next(allEnum.Length));
+                var t = (T) allEnum.GetValue(_random.Next(allEnum.Length));
 
                 while (result.Contains(t))
                 {
-                    t = (T) allEnum.GetValue(random.Next(allEnum.Length));
+                    t = (T) allEnum.GetValue(_random.Next(allEnum.Length));
                 }
 
                 result.Add(t);
