@@ -90,9 +90,9 @@ namespace ToffeeHttp.Runtime.Core
 
 
         public void QuickHttpSend(string uri,
-            HttpRequestData data, Action<HttpResponse> callback, IMsgChannel msgChannel,int outTime=3)
+            HttpRequestData data, Action<HttpResponse> callback, IMsgChannel msgChannel,int timeOut=3)
         {
-            QuickHttpSend(uri, data, callback, null, null, msgChannel, outTime);
+            QuickHttpSend(uri, data, callback, null, null, msgChannel, timeOut);
         }
 
         public void QuickHttpSend(string uri,
@@ -100,7 +100,7 @@ namespace ToffeeHttp.Runtime.Core
             , IResponseHandler responseHandler = null
             , IRequestHandler requestHandler = null
             , IMsgChannel msgChannel = null
-            ,int outTime = 20)
+            ,int timeOut = 20)
         {
             // Missing parts fall back to GET/POST building, text decoding and always-accept
             // responses.
@@ -110,7 +110,7 @@ namespace ToffeeHttp.Runtime.Core
 
             var request = new HttpRequest(responseHandler, requestHandler, msgChannel, new Uri(HttpCheck(uri)), data);
             // Timeout in seconds; the direct path skips any request header hook.
-            request.webRequest.timeout = outTime;
+            request.webRequest.timeout = timeOut;
             //开始HTTP请求发送
             request.Send(callback);
         }
