@@ -119,16 +119,16 @@ namespace ToffeeHttp.Runtime.Core
 
 
         public void HttpSend(string serverGroup,
-            string method,
+            string path,
             HttpRequestData data,
             Action<HttpResponse> callback)
         {
-            var request = CreateHttpRequest(method, data, serverGroup);
+            var request = CreateHttpRequest(path, data, serverGroup);
             //开始网络请求
             request.Send(callback);
         }
 
-        public HttpRequest CreateHttpRequest(string method,
+        public HttpRequest CreateHttpRequest(string path,
             HttpRequestData data,
             string serverGroup)
         {
@@ -139,7 +139,7 @@ namespace ToffeeHttp.Runtime.Core
             }
 
             HttpConfig config = _httpConfigs[serverGroup];
-            var uri = new Uri(config.ServerPath + ":" + config.Port + method);
+            var uri = new Uri(config.ServerPath + ":" + config.Port + path);
             var request = new HttpRequest(config.ResponseHandler, config.RequestHandler, config.MsgChannel, uri, data);
             request.webRequest.timeout = config.TimeOut;
             // Runs after the timeout is set and before sending, so the hook sees the final
