@@ -31,16 +31,16 @@ namespace ToffeeHttp.Runtime.Core
         /// <summary>
         /// Builds the request handler and channel with their parameterless constructors.
         /// </summary>
-        public void AppendServer<T, T1>(
+        public void AppendServer<TRequestHandler, TMsgChannel>(
             IRequestHeader requestHeader,
             IResponseHandler responseHandler,
             string serverPath,
             int port,
             int timeOut,
-            string serverGroup) where T : IRequestHandler, new() where T1 : IMsgChannel, new()
+            string serverGroup) where TRequestHandler : IRequestHandler, new() where TMsgChannel : IMsgChannel, new()
         {
-            var handler = new T();
-            var channel = new T1();
+            var handler = new TRequestHandler();
+            var channel = new TMsgChannel();
             AppendServer(handler, channel, requestHeader, responseHandler, serverPath, port, timeOut, serverGroup);
         }
 
