@@ -97,18 +97,17 @@ namespace ToffeeHttp.Runtime.Core
             var tempString = ValueStringData() + confuse;
             var tempBytes = System.Text.Encoding.UTF8.GetBytes(tempString);
             //开始加密
-            var dataStream = md5.ComputeHash(tempBytes, 0, tempBytes.Length);
+            var hash = md5.ComputeHash(tempBytes, 0, tempBytes.Length);
             md5.Clear();
             //拼接成字符串
-            var sBuilder = string.Empty;
-            for (int i = 0; i < dataStream.Length; i++)
+            var hex = string.Empty;
+            for (int i = 0; i < hash.Length; i++)
             {
                 // Each byte becomes two hex digits, e.g. 10 gives "0a", so 16 bytes give 32
                 // characters.
-                sBuilder += Convert.ToString(dataStream[i], 16).PadLeft(2, '0');
+                hex += Convert.ToString(hash[i], 16).PadLeft(2, '0');
             }
-            sBuilder = sBuilder.PadLeft(32, '0');
-            return sBuilder;
+            return hex.PadLeft(32, '0');
         }
     }
 }
