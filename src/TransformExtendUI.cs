@@ -10,10 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class TransformExtendUI
 {
-    /// <summary>
-    /// delay is used as the tween Duration, not as a wait before starting.
-    /// </summary>
-    public static MintTween MoveTo(this Transform transform, Vector3 startPos, Vector3 endPos, float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
+    public static MintTween MoveTo(this Transform transform, Vector3 startPos, Vector3 endPos, float duration, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
     {
         MintPlayerPosition player = new MintPlayerPosition
         {
@@ -21,7 +18,7 @@ public static class TransformExtendUI
             EndValue = endPos,
             TweenOptions = new MintTweenOptions(tweenType)
             {
-                Duration = delay,
+                Duration = duration,
                 EaseType = easeMethod,
             },
             IsLocal = isLocal,
@@ -76,7 +73,7 @@ public static class TransformExtendUI
         return player.Tween;
     }
 
-    public static MintTween RotateTo(this Transform transform, Vector3 startEuler, Vector3 endEuler, float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
+    public static MintTween RotateTo(this Transform transform, Vector3 startEuler, Vector3 endEuler, float duration, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
     {
         MintPlayerEuler player = new MintPlayerEuler
         {
@@ -84,7 +81,7 @@ public static class TransformExtendUI
             EndValue = endEuler,
             TweenOptions = new MintTweenOptions(tweenType)
             {
-                Duration = delay,
+                Duration = duration,
                 EaseType = easeMethod,
             },
             IsLocal = isLocal,
@@ -96,7 +93,7 @@ public static class TransformExtendUI
         return player.Tween;
     }
 
-    public static MintTween ScaleTo(this Transform transform,Vector3 startScale,Vector3 endScale,float delay,MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
+    public static MintTween ScaleTo(this Transform transform,Vector3 startScale,Vector3 endScale,float duration,MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null, TweenType tweenType = TweenType.Ui)
     {
         // isLocal is passed to the scale player as given.
         MintPlayerScale player = new MintPlayerScale()
@@ -105,7 +102,7 @@ public static class TransformExtendUI
             EndValue = endScale,
             TweenOptions = new MintTweenOptions(tweenType)
             {
-                Duration = delay,
+                Duration = duration,
                 EaseType = easeMethod,
             },
             IsLocal = isLocal,
@@ -117,7 +114,7 @@ public static class TransformExtendUI
         return player.Tween;
     }
 
-    public static MintTween MoveTo(this RectTransform transform, Vector3 startPos, Vector3 endPos,float delay, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null,TweenType tweenType = TweenType.Ui)
+    public static MintTween MoveTo(this RectTransform transform, Vector3 startPos, Vector3 endPos,float duration, MintEaseMethod easeMethod = default, bool isLocal = false, Action callback = null,TweenType tweenType = TweenType.Ui)
     {
         MintPlayerAnchoredPos player = new MintPlayerAnchoredPos
         {
@@ -125,7 +122,7 @@ public static class TransformExtendUI
             EndValue = endPos,
             TweenOptions = new MintTweenOptions(tweenType)
             {
-                Duration = delay,
+                Duration = duration,
                 EaseType = easeMethod,
             },
             IsLocal = isLocal,
