@@ -16,7 +16,7 @@ namespace Utils
         /// 点击的位置是否是UI,只会判断有射线的UI
         /// </summary>
         /// <returns></returns>
-        public static bool IsRayOutUI()
+        public static bool IsPointerOverUI()
         {
             // Reads touch 0; with no active touch Input.GetTouch throws, so call this only while a
             // finger is down.
@@ -32,7 +32,7 @@ namespace Utils
         /// </summary>
         /// <param name="screenPosition">屏幕点</param>
         /// <returns></returns>
-        public static bool IsRayOutUI(Vector2 screenPosition)
+        public static bool IsPointerOverUI(Vector2 screenPosition)
         {
 
             // Raycasts only against the UIManager canvas; graphics on other canvases are not
