@@ -31,16 +31,16 @@ namespace ToffeeHttp.Runtime.Core
         /// <summary>
         /// Builds the request handler and channel with their parameterless constructors.
         /// </summary>
-        public void AppendServer<T, T1>(
+        public void AppendServer<TRequestHandler, TMsgChannel>(
             IRequestHeader requestHeader,
             IResponseHandler responseHandler,
             string serverPath,
             int port,
             int timeOut,
-            string serverGroup) where T : IRequestHandler, new() where T1 : IMsgChannel, new()
+            string serverGroup) where TRequestHandler : IRequestHandler, new() where TMsgChannel : IMsgChannel, new()
         {
-            var handler = new T();
-            var channel = new T1();
+            var handler = new TRequestHandler();
+            var channel = new TMsgChannel();
             AppendServer(handler, channel, requestHeader, responseHandler, serverPath, port, timeOut, serverGroup);
         }
 
@@ -90,9 +90,9 @@ namespace ToffeeHttp.Runtime.Core
 
 
         public void QuickHttpSend(string uri,
-            HttpRequestData data, Action<HttpResponse> callback, IMsgChannel msgChannel,int outTime=3)
+            HttpRequestData data, Action<HttpResponse> callback, IMsgChannel msgChannel,int timeOut=3)
         {
-            QuickHttpSend(uri, data, callback, null, null, msgChannel, outTime);
+            QuickHttpSend(uri, data, callback, null, null, msgChannel, timeOut);
         }
 
         public void QuickHttpSend(string uri,
@@ -100,7 +100,7 @@ namespace ToffeeHttp.Runtime.Core
             , IResponseHandler responseHandler = null
             , IRequestHandler requestHandler = null
             , IMsgChannel msgChannel = null
-            ,int outTime = 20)
+            ,int timeOut = 20)
         {
             // Missing parts fall back to GET/POST building, text decoding and always-accept
             // responses.
@@ -110,7 +110,7 @@ namespace ToffeeHttp.Runtime.Core
 
             var request = new HttpRequest(responseHandler, requestHandler, msgChannel, new Uri(HttpCheck(uri)), data);
             // Timeout in seconds; the direct path skips any request header hook.
-            request.webRequest.timeout = outTime;
+            request.webRequest.timeout = timeOut;
             //开始HTTP请求发送
             request.Send(callback);
         }
@@ -119,16 +119,16 @@ namespace ToffeeHttp.Runtime.Core
 
 
         public void HttpSend(string serverGroup,
-            string method,
+            string path,
             HttpRequestData data,
             Action<HttpResponse> callback)
         {
-            var request = CreateHttpRequest(method, data, serverGroup);
+            var request = CreateHttpRequest(path, data, serverGroup);
             //开始网络请求
             request.Send(callback);
         }
 
-        public HttpRequest CreateHttpRequest(string method,
+        public HttpRequest CreateHttpRequest(string path,
             HttpRequestData data,
             string serverGroup)
         {
@@ -139,7 +139,7 @@ namespace ToffeeHttp.Runtime.Core
             }
 
             HttpConfig config = _httpConfigs[serverGroup];
-            var uri = new Uri(config.ServerPath + ":" + config.Port + method);
+            var uri = new Uri(config.ServerPath + ":" + config.Port + path);
             var request = new HttpRequest(config.ResponseHandler, config.RequestHandler, config.MsgChannel, uri, data);
             request.webRequest.timeout = config.TimeOut;
             // Runs after the timeout is set and before sending, so the hook sees the final
