@@ -45,7 +45,7 @@ public class ArchivePanel : IC_AbstractModule
         CloseBtn.onClick.AddListener(OnCloseBtnClick);
         
         //订阅事件
-        EventManager.Instance.BindEvent(1002, OnUpdateData);
+        EventManager.Instance.BindEvent((int)EventEnumID.UpdateGold, OnUpdateData);
 
         //初始化数据
         LoadData();
@@ -54,7 +54,7 @@ public class ArchivePanel : IC_AbstractModule
         OnUpdateData();
     }
     
-    [BindUIEvent(1001)]
+    [BindUIEvent((int)EventEnumID.SeedItemSelected)]
     private void OnSelectBtnClick(EventArg arg)
     {
         GrowthItemData growthItemData = arg.GetValue<GrowthItemData>(0);
@@ -107,8 +107,8 @@ public class ArchivePanel : IC_AbstractModule
             return;
         }
         // Event 10004 receives the negative cost, then event 1002 refreshes the money display.
-        EventManager.Instance.SendEvent(10004,-_selectedGrowthItem.rofCropsTable.BaseCost);
-        EventManager.Instance.SendEvent(1002);
+        EventManager.Instance.SendEvent((int)EventEnumID.CostGoldPos,-_selectedGrowthItem.rofCropsTable.BaseCost);
+        EventManager.Instance.SendEvent((int)EventEnumID.UpdateGold);
         // The id is read before CloseView, because closing the view sets _selectedGrowthItem to
         // null.
         int id = _selectedGrowthItem.rofCropsTable.ID;

@@ -58,7 +58,7 @@ namespace Views
             var record = new PlantHistoryData();
             record.Init(grade, plant.TotalCost, score, history.Count + 1, isMaxQuality, isMinLostMoney);
             history.Add(record);
-            EventManager.Instance.SendEvent(10004, score);
+            EventManager.Instance.SendEvent(UIEventId.AddGoldUI, score);
 
             // 结束培养，清空主页上的植物
             gameData.CultivateData = null;

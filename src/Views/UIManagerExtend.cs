@@ -67,7 +67,7 @@ public static class UIManagerExtend
             UIManager.Instance.OpenView("PropTipPanel");
         }
         // Event 10000 carries the text; OpenProp2Tip uses event 10003 for the same panel.
-        EventManager.Instance.SendEvent(10000, text);
+        EventManager.Instance.SendEvent(UIEventId.OpenPropTip, text);
     }
     
     public static void OpenProp2Tip(this IC_Controller controller, string text)
@@ -76,7 +76,7 @@ public static class UIManagerExtend
         {
             UIManager.Instance.OpenView("PropTipPanel");
         }
-        EventManager.Instance.SendEvent(10003, text);
+        EventManager.Instance.SendEvent(UIEventId.OpenPropTip2, text);
     }
 
     /// <summary>
