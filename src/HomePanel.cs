@@ -105,8 +105,8 @@ public class HomePanel : IC_AbstractModule
 
     private void RefreshNews(EventArg eventArg)
     {
-        // The marker is shown when isNewsRead is true, following the flag exactly as named.
-        if (Account.Instance.AccountGameData.PlayerNewsData.isNewsRead)
+        // The marker is shown when HasUnreadNews is true.
+        if (Account.Instance.AccountGameData.PlayerNewsData.HasUnreadNews)
         {
             IsReadNew.gameObject.SetActive(true);
         }
@@ -123,7 +123,7 @@ public class HomePanel : IC_AbstractModule
 
     public override void OnFocusActive()
     {
-        if (Account.Instance.AccountGameData.PlayerNewsData.isNewsRead)
+        if (Account.Instance.AccountGameData.PlayerNewsData.HasUnreadNews)
         {
             IsReadNew.gameObject.SetActive(true);
         }

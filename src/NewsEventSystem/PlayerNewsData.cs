@@ -22,7 +22,7 @@ namespace NewsEventSystem
         /// <summary>
         /// 是否有待读的新闻（主页据此显示新闻标记）
         /// </summary>
-        public bool isNewsRead => NewsIds.Exists(id => !ReadIds.Contains(id));
+        public bool HasUnreadNews => NewsIds.Exists(id => !ReadIds.Contains(id));
 
         public RofNewsEventRow GetNews(int id)
         {

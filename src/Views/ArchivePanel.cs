@@ -65,7 +65,7 @@ public class ArchivePanel : IC_AbstractModule
         ChoiceImage.anchoredPosition = Vector2.zero;
 
         _selectedGrowthItem = growthItemData;
-        ReshText();
+        RefreshText();
     }
     
     void OpenItemInfoPanel(GrowthItemData itemData)
@@ -180,7 +180,7 @@ public class ArchivePanel : IC_AbstractModule
         _selectedGrowthItem = rofLandData[0];
     }
 
-    private void ReshText()
+    private void RefreshText()
     {
         int id = _selectedGrowthItem.rofCropsTable.ID;
 

@@ -205,7 +205,7 @@ namespace Views
             // Rebuilds the menus from GrowthOptionLog, where keys are option types and values are
             // the stored selection indices. Each menu is created with -1 and then given the stored
             // index. Both the account's menus and this panel's menus receive the same objects.
-            UpdateWuwei(data.plantBaseData);
+            UpdateBaseStats(data.plantBaseData);
             UpdateSeedInfo(data);
             UpdatePlantName();
             data.GrowthOptionMenuDatas.Clear();
@@ -232,7 +232,7 @@ namespace Views
             return true;
         }
         
-        public void UpdateWuwei(PlantBaseData plantBaseData)
+        public void UpdateBaseStats(PlantBaseData plantBaseData)
         {
             Appearance.text=plantBaseData.Appearance.ToString();
             Texture.text = plantBaseData.Taste.ToString();

@@ -18,7 +18,7 @@ namespace System.StateSystem.State
             EnterGame();
         }
 
-        void OnCertiffication(int code, string errorMsg)
+        void OnCertification(int code, string errorMsg)
         {
             // Only code 500 continues into the game. Any other code leaves the state where it is.
             if (code == 500)
