@@ -69,12 +69,12 @@ namespace System
         {
             // The field name comes from URP internals; if it is not found, null is returned and
             // the indexing above throws.
-            FieldInfo propertyInfo = asset.GetType().GetField("m_RendererDataList", BindingFlags.Instance | BindingFlags.NonPublic);
-            if (propertyInfo == null)
+            FieldInfo fieldInfo = asset.GetType().GetField("m_RendererDataList", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (fieldInfo == null)
             {
                 return null;
             }
-            return (ScriptableRendererData[])propertyInfo.GetValue(asset);
+            return (ScriptableRendererData[])fieldInfo.GetValue(asset);
         }
 
         /// <summary>

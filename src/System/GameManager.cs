@@ -100,8 +100,8 @@ namespace System
             // Duration is 40 ms per scale step times the player's ShakeValue, and amplitude is 20
             // per step; for example scale 2 with ShakeValue 0.5 gives 40 ms and amplitude 40.
             int time = 40 * ((int)vibratorScale);
-            int ampitiude = ((int)vibratorScale);
-            VibratorImp.Instance.Vibrator_Normal(time * shakeValue, ampitiude * 20);
+            int amplitude = ((int)vibratorScale);
+            VibratorImp.Instance.Vibrator_Normal(time * shakeValue, amplitude * 20);
         }
         #endregion
 

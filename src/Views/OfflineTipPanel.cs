@@ -28,12 +28,12 @@ public class OfflineTipPanel : IC_AbstractModule {
         var offlineTimeSpan = MgrBase<OfflineMgr>.Instance.OfflineTimeSpan;
         double offlineSeconds = offlineTimeSpan.TotalSeconds;
         double offlineMinutes = offlineTimeSpan.TotalMinutes;
-        double ofllineAwardTotal = Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes;
+        double offlineAwardTotal = Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes;
         // math.max gives at least 1 gold for any return that is tipped.
-        int awardWithAD = (int)math.max(ofllineAwardTotal * 0.1f, 1);
+        int awardWithAD = (int)math.max(offlineAwardTotal * 0.1f, 1);
         // The text the label holds at the first open is kept as the format template.
         _content.text = string.Format(_contentText ??= _content.text, offlineSeconds.ShowSecondsTime(), awardWithAD.ShowText(),
-            ofllineAwardTotal.ShowText(), NumberShowText.ShowSecondsTime(Account.Instance.AccountGameData.GetMaxOfflineDuration*60));
+            offlineAwardTotal.ShowText(), NumberShowText.ShowSecondsTime(Account.Instance.AccountGameData.GetMaxOfflineDuration*60));
     }
 
     private void OnClick_GetAward() {
@@ -42,8 +42,8 @@ public class OfflineTipPanel : IC_AbstractModule {
         double offlineMinutes = MgrBase<OfflineMgr>.Instance.OfflineTimeSpan.TotalMinutes;
         // This repeats the formula from OnOpenView, so the gold granted matches the amount
         // displayed.
-        int ofllineAwardTotal2 = (int)math.max(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
-        EventManager.Instance.SendEvent(UIEventId.AddGoldUI, ofllineAwardTotal2);
+        int awardWithAD = (int)math.max(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
+        EventManager.Instance.SendEvent(UIEventId.AddGoldUI, awardWithAD);
         AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
         ViewConnector.CloseView();
     }

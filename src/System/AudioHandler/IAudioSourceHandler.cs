@@ -70,12 +70,12 @@ namespace System.AudioHandler
         /// "root/SE/UI/PropTip" matches "root/SE/UI/PropTip.wav". The first match in list order
         /// wins.
         /// </summary>
-        public string GetAudioPath(string pullPath)
+        public string GetAudioPath(string fullPath)
         {
-            pullPath += ".";
+            fullPath += ".";
             foreach (string path in _audioPaths)
             {
-                if (path.IndexOf(pullPath, StringComparison.Ordinal) == 0)
+                if (path.IndexOf(fullPath, StringComparison.Ordinal) == 0)
                     return path;
             }
 

@@ -47,9 +47,9 @@ namespace System.Game
         {
             float inTime = obj.GetValue<float>(0);
             float time = obj.GetValue<float>(1);
-            float f1 = obj.GetValue<float>(2);
+            float outTime = obj.GetValue<float>(2);
             float scale = obj.GetValue<float>(3);
-            _curCamera?.SetShake(inTime, time, f1, scale);
+            _curCamera?.SetShake(inTime, time, outTime, scale);
         }
 
         private void CameraNext(EventArg obj)

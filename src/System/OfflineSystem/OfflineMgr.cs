@@ -64,17 +64,17 @@ namespace System.OfflineSystem
             startTimeNode.duration = Time.realtimeSinceStartup + _extendTime;
         }
 
-        private void OnTimeLoad(long timeStr)
+        private void OnTimeLoad(long timestamp)
         {
             // A time of zero or less reports failure. The start node then stays invalid, so
             // OfflineTimeSpan reads zero.
-            if (timeStr <= 0)
+            if (timestamp <= 0)
             {
                 initCallback?.Invoke(false);
             }
             else
             {
-                startTimeNode.timestamp.Write(timeStr);
+                startTimeNode.timestamp.Write(timestamp);
                 initCallback?.Invoke(true);
             }
             // Runs after the callback. It only writes when the start node is valid, so a failed
@@ -118,10 +118,10 @@ namespace System.OfflineSystem
         /// <summary>
         /// Takes a known 13-digit timestamp and skips the network.
         /// </summary>
-        public void InitStartTime(Action<bool> callback, long timestr)
+        public void InitStartTime(Action<bool> callback, long timestamp)
         {
             this.initCallback = callback;
-            OnTimeLoad(timestr);
+            OnTimeLoad(timestamp);
         }
 
         public void UpdateHistoryTime()

@@ -16,10 +16,10 @@ namespace System.RandomPool
             return 1 - UnityEngine.Random.Range(0f, 1f);
         }
 
-        public static bool HasRandom(float rota)
+        public static bool HasRandom(float rate)
         {
             // A rate of 1 or more always passes. A rate of 0 passes only on an exact zero roll.
-            return RandomFloat() <= rota;
+            return RandomFloat() <= rate;
         }
 
         /// <summary>

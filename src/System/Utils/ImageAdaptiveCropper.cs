@@ -70,9 +70,9 @@ namespace System.Utils
                 newWidth = newHeight * (width / height);
                 if (newWidth > oWidth)
                 {
-                    float bl = newWidth / oWidth;
+                    float scale = newWidth / oWidth;
                     newWidth = oWidth;
-                    newHeight /= bl;
+                    newHeight /= scale;
                 }
             }
             else
@@ -85,9 +85,9 @@ namespace System.Utils
 
                 if (newHeight > oHeight)
                 {
-                    float bl = newHeight / oHeight;
+                    float scale = newHeight / oHeight;
                     newHeight = oHeight;
-                    newWidth /= bl;
+                    newWidth /= scale;
                 }
             }
 
