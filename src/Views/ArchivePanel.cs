@@ -144,8 +144,7 @@ public class ArchivePanel : IC_AbstractModule
         int count = 0;
         foreach (var plant in plantHistory)
         {
-            List<PlantHistoryData> data =  plant.Value;
-            count += data.Count;
+            count += plant.Value.Count;
         }
         // This shows the total number of history entries plus one; for example, 2 and 3 entries
         // across two crops show 6.

@@ -209,7 +209,6 @@ namespace Views
         /// </summary>
         Coroutine EnterAnimation(RectTransform StartPos, RectTransform EndPos, float duration)
         {
-            // --- 封装：第一阶段: 进入动画 ---
             var startPosData = (anchoredPosition: StartPos.anchoredPosition, eulerAngle: StartPos.eulerAngles);
             var endPosData = (anchoredPosition: EndPos.anchoredPosition, eulerAngle: EndPos.eulerAngles);
             return  MatrixAnimator.FlyWithMatrix(movableRoot, startPosData, endPosData, duration, this);

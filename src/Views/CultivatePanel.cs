@@ -135,8 +135,7 @@ namespace Views
             {
                 if(growthOptionMenu.CurIndex>=0)
                 {
-                    var selectCost =growthOptionMenu.GrowthOption[growthOptionMenu.CurIndex];
-                    totalCost += selectCost.Cost;
+                    totalCost += growthOptionMenu.GrowthOption[growthOptionMenu.CurIndex].Cost;
                 }
             }
             Cost.Number = totalCost;

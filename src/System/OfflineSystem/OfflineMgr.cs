@@ -180,8 +180,7 @@ namespace System.OfflineSystem
                 return 0f;
             // Elapsed time is the current session end time minus this handler's start, plus any
             // added extra time. A duration of 60 with 70 seconds elapsed returns 0.
-            double curDuration = CurDuration;
-            return (float)Math.Max(0, _duration - curDuration);
+            return (float)Math.Max(0, _duration - CurDuration);
         }
 
         public double CurDuration => (OfflineMgr.Instance.CurTimeNode.EndTime - StartTime).TotalSeconds + _extraTime;

@@ -54,10 +54,9 @@ namespace UIModules.Scripts
             Framework.Audio.AudioManager.Instance.PlaySound("achievement");
 
             // Dequeue throws on an empty queue. Callers check Count first.
-            var row = MgrBase<System.AchieveSystem.AchievementMgr>.Instance.CurAchievementCompletes.Dequeue();
+            _curRow = MgrBase<System.AchieveSystem.AchievementMgr>.Instance.CurAchievementCompletes.Dequeue();
             
             
-            _curRow = row;
             Tip.text = _curRow.State == 0 ? "普通成就" : "隐藏成就";
             Name.text = _curRow.Name;
             Name.color = _curRow.State == 0 ? NormalColor : HideColor;                

@@ -32,7 +32,7 @@ namespace Views.MvpHome
             {
                 return $"累计成本：{text}";
             };
-            txt_money.ToNumber((float)(data.PhaseContext?.TotalCost ?? 0), 0.25f);
+            txt_money.ToNumber(data.PhaseContext?.TotalCost ?? 0, 0.25f);
             
             
             var green_data = Framework.Utils.SingletonTemplate.MgrBase<MVP.PlantStrategySystem>.Instance.GetStrategyConfig("GREEN");
