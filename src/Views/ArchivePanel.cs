@@ -45,7 +45,7 @@ public class ArchivePanel : IC_AbstractModule
         CloseBtn.onClick.AddListener(OnCloseBtnClick);
         
         //订阅事件
-        EventManager.Instance.BindEvent(1002, OnUpdateData);
+        EventManager.Instance.BindEvent((int)EventEnumID.UpdateGold, OnUpdateData);
 
         //初始化数据
         LoadData();
@@ -54,7 +54,7 @@ public class ArchivePanel : IC_AbstractModule
         OnUpdateData();
     }
     
-    [BindUIEvent(1001)]
+    [BindUIEvent((int)EventEnumID.SeedItemSelected)]
     private void OnSelectBtnClick(EventArg arg)
     {
         GrowthItemData growthItemData = arg.GetValue<GrowthItemData>(0);
@@ -65,7 +65,7 @@ public class ArchivePanel : IC_AbstractModule
         ChoiceImage.anchoredPosition = Vector2.zero;
 
         _selectedGrowthItem = growthItemData;
-        ReshText();
+        RefreshText();
     }
     
     void OpenItemInfoPanel(GrowthItemData itemData)
@@ -107,8 +107,8 @@ public class ArchivePanel : IC_AbstractModule
             return;
         }
         // Event 10004 receives the negative cost, then event 1002 refreshes the money display.
-        EventManager.Instance.SendEvent(10004,-_selectedGrowthItem.rofCropsTable.BaseCost);
-        EventManager.Instance.SendEvent(1002);
+        EventManager.Instance.SendEvent((int)EventEnumID.CostGoldPos,-_selectedGrowthItem.rofCropsTable.BaseCost);
+        EventManager.Instance.SendEvent((int)EventEnumID.UpdateGold);
         // The id is read before CloseView, because closing the view sets _selectedGrowthItem to
         // null.
         int id = _selectedGrowthItem.rofCropsTable.ID;
@@ -144,8 +144,7 @@ public class ArchivePanel : IC_AbstractModule
         int count = 0;
         foreach (var plant in plantHistory)
         {
-            List<PlantHistoryData> data =  plant.Value;
-            count += data.Count;
+            count += plant.Value.Count;
         }
         // This shows the total number of history entries plus one; for example, 2 and 3 entries
         // across two crops show 6.
@@ -180,7 +179,7 @@ public class ArchivePanel : IC_AbstractModule
         _selectedGrowthItem = rofLandData[0];
     }
 
-    private void ReshText()
+    private void RefreshText()
     {
         int id = _selectedGrowthItem.rofCropsTable.ID;
 

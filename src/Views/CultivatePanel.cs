@@ -135,8 +135,7 @@ namespace Views
             {
                 if(growthOptionMenu.CurIndex>=0)
                 {
-                    var selectCost =growthOptionMenu.GrowthOption[growthOptionMenu.CurIndex];
-                    totalCost += selectCost.Cost;
+                    totalCost += growthOptionMenu.GrowthOption[growthOptionMenu.CurIndex].Cost;
                 }
             }
             Cost.Number = totalCost;
@@ -205,7 +204,7 @@ namespace Views
             // Rebuilds the menus from GrowthOptionLog, where keys are option types and values are
             // the stored selection indices. Each menu is created with -1 and then given the stored
             // index. Both the account's menus and this panel's menus receive the same objects.
-            UpdateWuwei(data.plantBaseData);
+            UpdateBaseStats(data.plantBaseData);
             UpdateSeedInfo(data);
             UpdatePlantName();
             data.GrowthOptionMenuDatas.Clear();
@@ -232,7 +231,7 @@ namespace Views
             return true;
         }
         
-        public void UpdateWuwei(PlantBaseData plantBaseData)
+        public void UpdateBaseStats(PlantBaseData plantBaseData)
         {
             Appearance.text=plantBaseData.Appearance.ToString();
             Texture.text = plantBaseData.Taste.ToString();
