@@ -59,7 +59,7 @@ public class Account : MgrBase<Account>
         Token = token;
         LoginChannel = channel;
         IsLogin = true;
-        LoadLocation();
+        LoadLocalSaves();
     }
 
     public void SetLogout()
@@ -68,7 +68,7 @@ public class Account : MgrBase<Account>
         LocalUserID = null;
         LoginChannel = -1;
         IsLogin = false;
-        LoadLocation();
+        LoadLocalSaves();
     }
 
     void LoadLocalUserID()
@@ -82,7 +82,7 @@ public class Account : MgrBase<Account>
         LocalUserID = Guid.NewGuid().ToString();
         PlayerPrefs.SetString("LOCALUSERID", LocalUserID);
     }
-    void LoadLocation()
+    void LoadLocalSaves()
     {
 
         if (SaveManager.Instance.HasSave(SaveData.AccountGameData, SaveToken))

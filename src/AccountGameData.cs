@@ -172,9 +172,9 @@ public class AccountGameData
 	/// <summary>
 	/// 增加货币，按需通知界面刷新，并保存
 	/// </summary>
-	public void OverlyCurrency(long gameLogicCurCoin, bool hasShow = true)
+	public void AddCurrency(long amount, bool hasShow = true)
 	{
-		Currency.Add(gameLogicCurCoin);
+		Currency.Add(amount);
 		if(hasShow)
 			SingletonBase<IC_UIEventManager, System.EventManager>.Instance.SendEvent(100001);
 		MgrBase<Account>.Instance.Save(SaveData.AccountGameData);

@@ -94,7 +94,7 @@ namespace System.ScriptListener
             // The amount may arrive as any numeric type. It is rounded to whole gold, and Mathf
             // rounds halves to even, so 2.5 becomes 2. A negative value deducts gold.
             int value = Mathf.RoundToInt(Convert.ToSingle(arg[0]));
-            MgrBase<global::Account>.Instance.AccountGameData.OverlyCurrency(value,true);
+            MgrBase<global::Account>.Instance.AccountGameData.AddCurrency(value,true);
             // 开启提示
             if (value > 0)
             {

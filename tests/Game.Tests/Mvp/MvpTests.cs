@@ -27,7 +27,7 @@ namespace Game.Tests.Mvp
         private static void OpenHub(long gold, int greenLevel = 0)
         {
             StartGame();
-            Data.OverlyCurrency(gold - Data.GoldCurrency, false);
+            Data.AddCurrency(gold - Data.GoldCurrency, false);
             Data.MvpStrategyLevels["GREEN"] = greenLevel;
             UIManager.Instance.OpenView("MvpHubPanel");
             Run(0.1f);

@@ -108,7 +108,7 @@ namespace Game.Tests.Start
         [InlineData(null)]
         public void AMainSaveThatIsCorruptOrGoneLoadsTheBackup(string mainText)
         {
-            Account.Instance.AccountGameData.OverlyCurrency(700, false);
+            Account.Instance.AccountGameData.AddCurrency(700, false);
             ResetGame(); // the next load copies the good main save over the backup
             Assert.Equal(700, Gold);
             var main = Path.Combine(SaveFolder, $"AccountGameData_{Account.Instance.LocalId}.json");
