@@ -33,7 +33,7 @@ public class HomePanel : IC_AbstractModule
     {
         // 当货币被使用时刷新uI show
         print("初始化主页");
-        RefresMoney();
+        RefreshMoney();
         SeedBtn.onClick.AddListener(OnSeedBtnClick);
         NewsBtn.onClick.AddListener(OnNewsBtnClick);
         SettingBtn.onClick.AddListener(OnSettingBtnClick);
@@ -44,9 +44,9 @@ public class HomePanel : IC_AbstractModule
         RenderSystem.Instance.plantRoot = PlantRoot;
 
         // The methods are overloaded by name; the EventArg overloads match these bindings, and the
-        // parameterless RefresMoney is for direct calls.
+        // parameterless RefreshMoney is for direct calls.
         UIManager.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
-        UIManager.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
+        UIManager.Instance.EventManager.BindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefreshMoney);
 
         Render();
     }
@@ -68,7 +68,7 @@ public class HomePanel : IC_AbstractModule
     {
         if (Account.Instance.AccountGameData.GoldCurrency == 0)
         {
-            System.EventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, (int)1000);
+            System.EventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, 1000);
         }
 
         //判断是否有新闻
@@ -76,7 +76,7 @@ public class HomePanel : IC_AbstractModule
         {
             NewsEventSystem.NewsEventSystem.Instance.CreateNews(1);
         }
-        RefresMoney();
+        RefreshMoney();
 
     }
 
@@ -88,10 +88,10 @@ public class HomePanel : IC_AbstractModule
     private void OnAddMoneyClick()
     {
         System.EventManager.Instance.SendEvent((int)GameEvent.UIEvent.EUIEventID.AddMoneyEvent, 500);
-        RefresMoney();
+        RefreshMoney();
     }
 
-    private void RefresMoney()
+    private void RefreshMoney()
     {
         // Animates the displayed number to the current balance over 0.25 s.
         TotalMoney.ToNumber(Account.Instance.AccountGameData.GoldCurrency, 0.25f, null);
@@ -99,7 +99,7 @@ public class HomePanel : IC_AbstractModule
     public override void OnCloseView()
     {
         UIManager.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshNews, RefreshNews);
-        UIManager.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefresMoney);
+        UIManager.Instance.EventManager.UnBindEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney, RefreshMoney);
 
     }
 
@@ -116,7 +116,7 @@ public class HomePanel : IC_AbstractModule
         }
     }
 
-    private void RefresMoney(EventArg eventArg)
+    private void RefreshMoney(EventArg eventArg)
     {
         TotalMoney.ToNumber(Account.Instance.AccountGameData.GoldCurrency, 0.25f, null);
     }
