@@ -29,12 +29,12 @@ public class GrowthItem : ScrollCellLogic
     /// True when gold covered the unlock cost at the last data update; it is not rechecked when the
     /// unlock button is clicked.
     /// </summary>
-    bool isClock;
+    bool canAffordUnlock;
     Sprite _iconSprite;
     public override void OnInit(IScrollContext context)
     {
         Select.onClick.AddListener(OnSelectSeedClick);
-        Unclock.onClick.AddListener(OnUnclockClick);
+        Unclock.onClick.AddListener(OnUnlockClick);
     }
 
     public override void OnUpdateData(object data, int index)
@@ -60,7 +60,7 @@ public class GrowthItem : ScrollCellLogic
         if (Account.Instance.AccountGameData.UnlockSeedList.Contains(_data.rofCropsTable.ID))
             _data.Isunlock = true;
         locked.gameObject.SetActive(!_data.Isunlock);
-        isClock = Account.Instance.AccountGameData.GoldCurrency >= _data.rofCropsTable.UnlockCost;
+        canAffordUnlock = Account.Instance.AccountGameData.GoldCurrency >= _data.rofCropsTable.UnlockCost;
         if (!_data.Isunlock)
         {
             times.text = "0";
@@ -95,9 +95,9 @@ public class GrowthItem : ScrollCellLogic
         }
     }
 
-    private void OnUnclockClick()
+    private void OnUnlockClick()
     {
-        if (isClock)
+        if (canAffordUnlock)
         {
             UIManagerExtend.OpenTip(UIManager.Instance, "提示", $"是否需要{_data.rofCropsTable.UnlockCost}金币解锁该种子喵？",()=> {
                 locked.gameObject.SetActive(false);

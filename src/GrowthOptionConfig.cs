@@ -53,7 +53,7 @@ public class GrowthOptionConfig : SingleScriptableObject<GrowthOptionConfig>
                 // Loaded on first access and then cached for the life of this object.
                 if (_growthOptions == null)
                 {
-                    _growthOptions = GetOptionId(OptionType);
+                    _growthOptions = GetOptionRows(OptionType);
                 }
                 return _growthOptions;
             }
@@ -86,7 +86,7 @@ public class GrowthOptionConfig : SingleScriptableObject<GrowthOptionConfig>
         return curStageRow.ID;
     }
 
-    public static List<RofGrowthOptionsRow> GetOptionId(EType type)
+    public static List<RofGrowthOptionsRow> GetOptionRows(EType type)
     {
         return MgrBase<RofManagerConfig>.Instance.RofGrowthOptionsTable.GetAllRow().FindAll(x => x.Type == GrowthOptionName[type]);
     }
