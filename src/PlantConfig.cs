@@ -61,9 +61,7 @@ public class PlantConfig : ScriptableObject
             var points = plantConfig.rootGrowthPoints;
             if (points == null || growthPointIndex >= points.Count) return null;
 
-            var pointData = points[growthPointIndex];
-
-            return pointData;
+            return points[growthPointIndex];
         }
         else if (parentNode.NodeType == PlantNodeType.Branch)
         {
@@ -76,9 +74,7 @@ public class PlantConfig : ScriptableObject
             var variant = plantConfig.branchGrowthPointVariants[variantIndex];
             if (variant.growthPoints == null || growthPointIndex >= variant.growthPoints.Count) return null;
 
-            var pointData = variant.growthPoints[growthPointIndex];
-
-            return pointData;
+            return variant.growthPoints[growthPointIndex];
         }
         return null;
     }

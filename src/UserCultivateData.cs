@@ -50,8 +50,7 @@ public class UserCultivateData
         // to a quality level. FinalScore below makes the same call, so the two always agree for
         // the same state.
         var score = GameConstConfig.Instance.JudgeScoreConfig.GetFinalScore(plantBaseData, CurrCropId);
-        var level= GameConstConfig.Instance.JudgeScoreConfig.GetQuality(score);
-        return level;
+        return GameConstConfig.Instance.JudgeScoreConfig.GetQuality(score);
     }
     /// <summary>
     /// 根据基础数据计算最终评分值
@@ -179,7 +178,7 @@ public class UserCultivateData
         }
 
         //阶段2：生长中（含成熟前的最后一档，例如 5 个阶段时的 0.8）
-        if (maturity <= (stagesForCrop - 1) / (float)stagesForCrop && maturity > 1f / (float)stagesForCrop)
+        if (maturity <= (stagesForCrop - 1) / (float)stagesForCrop && maturity > 1f / stagesForCrop)
         {
             GrowthingStage();
         }
@@ -1957,7 +1956,7 @@ public class UserCultivateData
                 fruitSprite = GetRandomSpriteFromStageAtlas(config.fruitSpriteConfig, E_GrowthStage.Maturity, out chosenAtlasIndex);
 
                 // 找/建 Anchor
-                var anchorRT = GetOrCreateGrowthAnchor(parentTransform as RectTransform, pointIndex, "FruitPoint", pointData.localPosition, pointData.rotation);
+                var anchorRT = GetOrCreateGrowthAnchor(parentTransform, pointIndex, "FruitPoint", pointData.localPosition, pointData.rotation);
                 var anchorGo = anchorRT.gameObject;
 
                 // 挂点下已有果实则跳过
