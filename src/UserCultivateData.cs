@@ -1304,10 +1304,10 @@ public class UserCultivateData
 
         E_GrowthStage stage = E_GrowthStage.Growth;
         
-        int leafSlotIndecie = 0;
+        int leafSpriteIndex = 0;
         // In this stage one sprite, and its atlas index, is picked once and shared by every new
         // leaf. This differs from the per-leaf pick in the seedling stage.
-        Sprite leafSprite = GetRandomSpriteFromStageAtlas(config.leafSpriteConfig, stage, out leafSlotIndecie);
+        Sprite leafSprite = GetRandomSpriteFromStageAtlas(config.leafSpriteConfig, stage, out leafSpriteIndex);
         
         if (leafSprite == null)
         {
@@ -1537,7 +1537,7 @@ public class UserCultivateData
                 config.growthMode,
                 stage,                 // 一定要用当前阶段（Growth）
                 0,
-                leafSlotIndecie,
+                leafSpriteIndex,
                 pointIndex,            // 记录是从哪个逻辑生长点出来的
                 false,
                 leafObj.name
