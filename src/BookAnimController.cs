@@ -221,7 +221,7 @@ public class BookAnimController : MonoBehaviour
         bool waitFinished = false;
         float waitTimer = 0f;
 
-        // 【关键】新增计时器：记录内页是从什么时候开始发射的
+        // 【关键】计时器：记录内页是从什么时候开始发射的
         float innerPagesStartTime = 0f;
         int innerPageTotalCount = pageCount;
         // Keeps running after the last launch until every flying page has finished and been

@@ -62,7 +62,7 @@ public class RenderSystem : MgrMonoBase<RenderSystem>
     }
 
     /// <summary>
-    /// 改造后的渲染核心
+    /// 渲染核心
     /// </summary>
     public void RestorePlant(List<PlantNodeData> allNodeData)
     {
@@ -99,7 +99,7 @@ public class RenderSystem : MgrMonoBase<RenderSystem>
 
             GameObject plantNodeObj;
 
-            // 【核心修改】检查是否为生长锚点，是则创建一个空的锚点物体
+            // 检查是否为生长锚点，是则创建一个空的锚点物体
             if (data.IsGrowthAnchor)
             {
                 // Anchor nodes get no prefab, sprite or config lookup. They exist only as an empty
@@ -163,11 +163,11 @@ public class RenderSystem : MgrMonoBase<RenderSystem>
             }
         }
 
-        // 【新增】3.5 第三次遍历：确保所有锚点都已创建
+        // 第三次遍历：确保所有锚点都已创建
         // 这样第四次遍历时，可以直接通过索引获取子节点的默认位置，避免运行时计算
         EnsureAllAnchorsCreated(nodeMap);
 
-        // 【核心修正】3.9 第四次遍历 (新增)：将子节点内容移入锚点
+        // 第四次遍历：将子节点内容移入锚点
         // 原理：子节点移入锚点后，会继承锚点的 (X,Y,Scale,Rotation)，然后加上自身的微调值
         foreach (var data in allNodeData)
         {

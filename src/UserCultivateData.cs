@@ -1900,7 +1900,7 @@ public class UserCultivateData
         {
             int fruitPointCount = fruitCandidates.Count;
 
-            // ★ 按新规则算出果实数量
+            // ★ 算出果实数量
             int plannedFruits = PlantGrowthConfig.Instance.GetFruitCount(
                 fruitPointCount,   // Fruit 生长点总数
                 maturity,  // 成熟度
