@@ -50,8 +50,7 @@ public class UserCultivateData
         // to a quality level. FinalScore below makes the same call, so the two always agree for
         // the same state.
         var score = GameConstConfig.Instance.JudgeScoreConfig.GetFinalScore(plantBaseData, CurrCropId);
-        var level= GameConstConfig.Instance.JudgeScoreConfig.GetQuality(score);
-        return level;
+        return GameConstConfig.Instance.JudgeScoreConfig.GetQuality(score);
     }
     /// <summary>
     /// 根据基础数据计算最终评分值
@@ -179,7 +178,7 @@ public class UserCultivateData
         }
 
         //阶段2：生长中（含成熟前的最后一档，例如 5 个阶段时的 0.8）
-        if (maturity <= (stagesForCrop - 1) / (float)stagesForCrop && maturity > 1f / (float)stagesForCrop)
+        if (maturity <= (stagesForCrop - 1) / (float)stagesForCrop && maturity > 1f / stagesForCrop)
         {
             GrowthingStage();
         }
@@ -1305,10 +1304,10 @@ public class UserCultivateData
 
         E_GrowthStage stage = E_GrowthStage.Growth;
         
-        int leafSlotIndecie = 0;
+        int leafSpriteIndex = 0;
         // In this stage one sprite, and its atlas index, is picked once and shared by every new
         // leaf. This differs from the per-leaf pick in the seedling stage.
-        Sprite leafSprite = GetRandomSpriteFromStageAtlas(config.leafSpriteConfig, stage, out leafSlotIndecie);
+        Sprite leafSprite = GetRandomSpriteFromStageAtlas(config.leafSpriteConfig, stage, out leafSpriteIndex);
         
         if (leafSprite == null)
         {
@@ -1538,7 +1537,7 @@ public class UserCultivateData
                 config.growthMode,
                 stage,                 // 一定要用当前阶段（Growth）
                 0,
-                leafSlotIndecie,
+                leafSpriteIndex,
                 pointIndex,            // 记录是从哪个逻辑生长点出来的
                 false,
                 leafObj.name
@@ -1901,7 +1900,7 @@ public class UserCultivateData
         {
             int fruitPointCount = fruitCandidates.Count;
 
-            // ★ 按新规则算出果实数量
+            // ★ 算出果实数量
             int plannedFruits = PlantGrowthConfig.Instance.GetFruitCount(
                 fruitPointCount,   // Fruit 生长点总数
                 maturity,  // 成熟度
@@ -1957,7 +1956,7 @@ public class UserCultivateData
                 fruitSprite = GetRandomSpriteFromStageAtlas(config.fruitSpriteConfig, E_GrowthStage.Maturity, out chosenAtlasIndex);
 
                 // 找/建 Anchor
-                var anchorRT = GetOrCreateGrowthAnchor(parentTransform as RectTransform, pointIndex, "FruitPoint", pointData.localPosition, pointData.rotation);
+                var anchorRT = GetOrCreateGrowthAnchor(parentTransform, pointIndex, "FruitPoint", pointData.localPosition, pointData.rotation);
                 var anchorGo = anchorRT.gameObject;
 
                 // 挂点下已有果实则跳过
