@@ -14,7 +14,7 @@ namespace Framework.UI
         {
             var node = GameObject.Find("CanvasGroup").transform.GetComponentsInChildren<CanvasNode>();
             // Views are the prefabs in Assets/GameRes/View, created under the CanvasNode found here.
-            _instance.Init(new IC_AddressabelConfig(), node);
+            _instance.Init(new IC_AddressableConfig(), node);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace System.Loader
     /// Serves view prefabs loaded from Assets/GameRes/View, keyed by prefab name. A later prefab
     /// with the same name replaces an earlier one.
     /// </summary>
-    public class IC_AddressabelConfig : IC_IViewConfig
+    public class IC_AddressableConfig : IC_IViewConfig
     {
         private Collections.Generic.Dictionary<string, IC_IViewInfo> mViewDic;
 
