@@ -48,7 +48,7 @@ public class Account : MgrBase<Account>
         return table + LastTable;
     }
 
-    protected sealed override void  OnCreateMge()
+    protected sealed override void  OnCreateMgr()
     {
         // Logging out clears LocalUserID, so the next LocalId read reloads it from PlayerPrefs and
         // the same device keeps the same ID.

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 /// </summary>
 public class AnalysisEventMgr : MgrBase<AnalysisEventMgr>
 {
-    protected override void OnCreateMge()
+    protected override void OnCreateMgr()
     {
         Debug.Log("AnalysisEventMgr 初始化完成");
     }

@@ -12,7 +12,7 @@ public class CropRenderConfigManager : MgrBase<CropRenderConfigManager>
     public List<CropRenderConfig> configsInInspector = new List<CropRenderConfig>();
     private readonly Dictionary<int, CropRenderConfig> _configByCropId = new Dictionary<int, CropRenderConfig>();
 
-    protected override void OnCreateMge()
+    protected override void OnCreateMgr()
     {
         InitConfigs();
     }

@@ -11,7 +11,7 @@ public class PlantsDataManager : MgrBase<PlantsDataManager>
     /// </summary>
     private Dictionary<int, PlantConfig> _plantCache;
 
-    protected override void OnCreateMge()
+    protected override void OnCreateMgr()
     {
         Initialize();
     }

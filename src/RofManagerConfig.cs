@@ -24,7 +24,7 @@ public class RofManagerConfig : MgrBase<RofManagerConfig>
 	[ROFPath("RofSignIn_SpecialDateReward")] public RofTable<RofSignIn_SpecialDateRewardRow>SignInSpecialDateRewardTable { get; private set; }
 	[ROFPath("RofSignIn_SpecialLogicReward")] public RofTable<RofSignIn_SpecialLogicRewardRow>SignInSpecialLogicRewardTable { get; private set; }
 
-	protected sealed override void OnCreateMge()
+	protected sealed override void OnCreateMgr()
 	{
 		// Property names and types must match what SetRofValue reads by reflection.
 		RofUtils.SetRofValue(GetType(), RofManagerConfig.Instance);

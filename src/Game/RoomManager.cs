@@ -67,7 +67,7 @@ namespace Game
             // sets HasGaming.
             SetGameState(GameState.Gaming);
         }
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
         }
 

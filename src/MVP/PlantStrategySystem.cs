@@ -25,7 +25,7 @@ namespace MVP
 
         #region 初始化
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
             Initialize();
         }

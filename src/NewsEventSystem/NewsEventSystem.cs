@@ -11,7 +11,7 @@ namespace NewsEventSystem
     /// </summary>
     public class NewsEventSystem : MgrBase<NewsEventSystem>
     {
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
         }
 

@@ -53,7 +53,7 @@ namespace System
         }
 
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
             // This reads the private renderer list by reflection; index 0 must be the game
             // renderer and index 1 the UI renderer.

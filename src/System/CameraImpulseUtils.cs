@@ -23,7 +23,7 @@ namespace System
         /// The main camera must have children named "ImpulsLegacy" and "ImpulsNormal", each with a
         /// CinemachineImpulseSource, or these lookups fail.
         /// </summary>
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
             var mainCamera = CameraGroup.Instance.GetCamera(Framework.Utils.CameraType.Main);
             _cineMachineLegacyImpulseSource = mainCamera.transform.Find("ImpulsLegacy").GetComponent<CinemachineImpulseSource>();

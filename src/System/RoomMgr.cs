@@ -18,7 +18,7 @@ namespace System
         /// </summary>
         public FJson.LiteDictionary<int, FJson.LiteDictionary<int, int>> LocalPoolLog = new FJson.LiteDictionary<int, FJson.LiteDictionary<int, int>>();
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
 
         }

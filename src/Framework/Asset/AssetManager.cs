@@ -25,7 +25,7 @@ namespace Framework.Asset
         /// </summary>
         private readonly Dictionary<string, AssetHandle> _alwaysHandles = new Dictionary<string, AssetHandle>();
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
             YooAssets.Initialize();
             _package = YooAssets.CreatePackage(PackageName);

@@ -13,7 +13,7 @@ namespace System.AchieveSystem
         /// </summary>
         public Queue<RofAchievementRow> CurAchievementCompletes;
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
             CurAchievementCompletes = new Queue<RofAchievementRow>();
         }

@@ -17,7 +17,7 @@ namespace System.Guide
 
         private Action _callback;
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
         }
 

@@ -41,7 +41,7 @@ namespace System.OfflineSystem
         private readonly OfflineTimeLoader timeLoader = new OfflineTimeLoader();
         private Action<bool> initCallback;
 
-        protected override void OnCreateMge()
+        protected override void OnCreateMgr()
         {
             startTimeNode = new TimeNode();
             string dataContent = MgrBase<global::Account>.Instance.AccountGameData.OfflineMgrTime;

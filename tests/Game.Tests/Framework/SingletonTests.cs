@@ -26,7 +26,7 @@ namespace Game.Tests.Framework
         {
             public static int Creates;
             public static bool Open = true;
-            protected override void OnCreateMge() => Creates++;
+            protected override void OnCreateMgr() => Creates++;
             protected override bool InstanceHook() => Open;
         }
 

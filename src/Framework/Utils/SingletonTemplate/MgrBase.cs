@@ -3,12 +3,12 @@ using UnityEngine;
 namespace Framework.Utils.SingletonTemplate
 {
     /// <summary>
-    /// Lazy singleton for plain classes. OnCreateMge runs once, on the first access.
+    /// Lazy singleton for plain classes. OnCreateMgr runs once, on the first access.
     /// </summary>
     public abstract class MgrBase<T> where T : MgrBase<T>, new()
     {
         private static T _instance; 
-        protected abstract void OnCreateMge();
+        protected abstract void OnCreateMgr();
         public static T Instance
         {
             get
@@ -16,7 +16,7 @@ namespace Framework.Utils.SingletonTemplate
                 if (_instance == null)
                 {
                     _instance = new T();
-                    _instance.OnCreateMge();
+                    _instance.OnCreateMgr();
                 }
                 // InstanceHook is checked on every access. Returning false makes Instance yield
                 // null, but the created object is kept.
