@@ -176,7 +176,7 @@ public class AccountGameData
 	{
 		Currency.Add(amount);
 		if(hasShow)
-			SingletonBase<IC_UIEventManager, System.EventManager>.Instance.SendEvent(100001);
+			SingletonBase<IC_UIEventManager, System.EventManager>.Instance.SendEvent((int)GameEvent.UIEvent.FVisitItemEvent.RefreshMoney);
 		MgrBase<Account>.Instance.Save(SaveData.AccountGameData);
 	}
 	
