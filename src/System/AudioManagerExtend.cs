@@ -7,7 +7,7 @@ namespace System
     /// Extension methods that map the game's audio enums to clip names through AudioCode before
     /// handing them to AudioManager.
     /// </summary>
-    public static class AudioManagerExpend
+    public static class AudioManagerExtend
     {
         //点击的音效名单
         public const string NormalBtnSound = "click_Snappy";

@@ -129,7 +129,7 @@ public class OfflineAwardPanel : IC_AbstractModule {
                     // 3 and 4 gives 3.
                     EventManager.Instance.SendEvent(UIEventId.AddScreenSpinEffect, (int)(hangLevel * 0.7f) + 1);
                     MgrMonoBase<GameManager>.Instance.Vibrator(hangLevel > 3 ? VibratorScale.HeavyLevel : VibratorScale.MediumLevel);
-                    AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
+                    AudioManagerExtend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
                     _mask.SetActive(false);
                     _upLevelText.text = $"随机等级： <color=yellow><b>+{hangLevel}</b></color>  在线时长: <color=yellow><b>+10分钟";
                     _upLevelText.gameObject.SetActive(true);
@@ -152,7 +152,7 @@ public class OfflineAwardPanel : IC_AbstractModule {
         Account.Instance.AccountGameData.OnlineAwardDurationList.Clear();
         Account.Instance.AccountGameData.OnlineAwardDuration = MgrBase<OfflineMgr>.Instance.CreateTimeHandler();
         Account.Instance.Save();
-        AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
+        AudioManagerExtend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
         RefreshText();
     }
 }

@@ -44,7 +44,7 @@ public class OfflineTipPanel : IC_AbstractModule {
         // displayed.
         int awardWithAD = (int)math.max(Account.Instance.AccountGameData.OfflineAwardUnit() * offlineMinutes * 0.1f, 1);
         EventManager.Instance.SendEvent(UIEventId.AddGoldUI, awardWithAD);
-        AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
+        AudioManagerExtend.PlaySoundEffect(AudioManager.Instance, SeAudio.OverGame_History);
         ViewConnector.CloseView();
     }
 }

@@ -75,7 +75,7 @@ public class PropTipPanel : IC_AbstractModule {
         if(_prop2Queue.Count > 0&& !_hasLock2) {
             _hasLock2 = true;
             _prop2Text.text = _prop2Queue.Dequeue();
-            AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.PropTip, volume: 0.5f);
+            AudioManagerExtend.PlaySoundEffect(AudioManager.Instance, SeAudio.PropTip, volume: 0.5f);
             // The completion callback releases the lock and shows the next queued message, so the
             // queue drains one entry at a time.
             _mint2Animator.StartAnim(() => {
@@ -90,7 +90,7 @@ public class PropTipPanel : IC_AbstractModule {
         if(_propQueue.Count > 0 && !_hasLock) {
             _hasLock = true;
             _propText.text = _propQueue.Dequeue();
-            AudioManagerExpend.PlaySoundEffect(AudioManager.Instance, SeAudio.PropTip, volume: 0.5f);
+            AudioManagerExtend.PlaySoundEffect(AudioManager.Instance, SeAudio.PropTip, volume: 0.5f);
             _mintAnimator.StartAnim(() => {
                 _hasLock = false;
                 CheckAndShow();
