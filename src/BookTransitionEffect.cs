@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 [RequireComponent(typeof(RectTransform))]
-public class BookTranstitionEffect : MonoBehaviour
+public class BookTransitionEffect : MonoBehaviour
 {
     [Header("资源设置")]
     public Sprite coverSprite;      // 第 0 页背面

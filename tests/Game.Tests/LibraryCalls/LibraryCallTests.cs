@@ -261,7 +261,7 @@ namespace Game.Tests.LibraryCalls
         {
             var go = new GameObject("Transition", typeof(RectTransform));
             go.SetActive(false);
-            var effect = go.AddComponent<BookTranstitionEffect>();
+            var effect = go.AddComponent<BookTransitionEffect>();
             effect.flipMaterialSource = new Material(Shader.Find("UI/Default"));
             effect.blankPageSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             effect.playOnStart = true;
