@@ -18,7 +18,7 @@ public class BookAnimController : MonoBehaviour
     public BookPaper coverObject;
     public Transform paperContainer;
 
-    [Header("Spawn Rhythm Control (New)")]
+    [Header("Spawn Rhythm Control")]
     [Tooltip("内页发射的总耗时 (不包含封面的等待时间)。决定了刷刷刷的整体速度。")]
     public float spawnTotalDuration = 2f;
     [Tooltip("控制内页发射节奏的曲线类型。\n建议尝试: Linear(匀速), InQuad, OutQuad, InOutSine 等")]

@@ -8,7 +8,7 @@ namespace Views
 {
     public class AssessmentLoadingPanel : IC_AbstractModule
     {
-        [Header("新的不规则进度条")]
+        [Header("不规则进度条")]
         [SerializeField] private ProgressBar progressBar;
 
         [Header("显示进度的文本")]
