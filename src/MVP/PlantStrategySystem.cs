@@ -403,7 +403,7 @@ namespace MVP
             // shuffled.
             if (count >= items.Count)
             {
-                return items.RandomListIndex(false).ToArray();
+                return items.Shuffle(false).ToArray();
             }
 
             // The true flag is passed so the weighted pick yields count distinct entries; this

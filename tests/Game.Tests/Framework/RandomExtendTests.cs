@@ -37,7 +37,7 @@ namespace Game.Tests.Framework
         public void ShuffleAndRandomGet()
         {
             var items = Enumerable.Range(0, 20).ToList();
-            var copy = items.RandomListIndex(true);
+            var copy = items.Shuffle(true);
             Assert.Equal(Enumerable.Range(0, 20), items);
             Assert.Equal(items, copy.OrderBy(i => i));
             Assert.NotEqual(items, copy);

@@ -10,7 +10,7 @@ namespace Framework.Utils.Extend
         /// Fisher–Yates shuffle, in place or on a copy when isNew. The int Random.Range excludes
         /// its upper bound, so index falls in [0, i].
         /// </summary>
-        public static IList<T> RandomListIndex<T>(this IList<T> list,bool isNew = false)
+        public static IList<T> Shuffle<T>(this IList<T> list,bool isNew = false)
 		{
             if (isNew)
             {
@@ -30,7 +30,7 @@ namespace Framework.Utils.Extend
             // The source list is left untouched.
             count = Unity.Mathematics.math.min(count, list.Count);
             List<T> resultList = new(list);
-            RandomListIndex(resultList);
+            Shuffle(resultList);
             return resultList.GetRange(0, count);
         }
         
